@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using ValnoRo.Core.Unit.Callouts.Models;
+
+namespace ValnoRo.Core.Unit.Callouts.Comparers
+{
+    /// <summary>
+    /// Orders visits by scheduled time, earliest first.
+    /// </summary>
+    public class CalloutComparer : IComparer<CalloutPOCO>
+    {
+        public static IComparer<CalloutPOCO> Instance { get; } = new CalloutComparer();
+
+        private CalloutComparer()
+        { }
+
+        public int Compare(CalloutPOCO x, CalloutPOCO y)
+        {
+            // A visit without a date sorts first. If both dates are null the result is -1 either
+            // way, so such pairs have no stable order.
+            if (x?.ScheduleDate == null)
+                return -1;
+            if (y?.ScheduleDate == null)
+                return 1;
+            var xDate = x.ScheduleDate.Value;
+            return xDate.CompareTo(y.ScheduleDate.Value);
+        }
+    }
+}

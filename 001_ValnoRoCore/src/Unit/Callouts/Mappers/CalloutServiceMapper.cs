@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ValnoRo.Core.Unit.Callouts.Entities;
+
+namespace ValnoRo.Core.Unit.Callouts.Mappers
+{
+    /// <summary>
+    /// Builds link rows between a visit and its services, each with a new random Id.
+    /// </summary>
+    public static class CalloutServiceMapper
+    {
+        public static CalloutServiceEntity ToEntity(this string serviceId, string calloutId)
+        {
+            if (string.IsNullOrEmpty(calloutId) || string.IsNullOrEmpty(serviceId))
+            {
+                return null;
+            }
+
+            return new CalloutServiceEntity
+                   {
+                       Id = Guid.NewGuid().ToString(),
+                       ServiceId = serviceId,
+                       CalloutId = calloutId
+                   };
+        }
+
+        public static List<CalloutServiceEntity> ToEntities(this IEnumerable<string> serviceIds,
+            string calloutId)
+        {
+            var entities = new List<CalloutServiceEntity>();
+
+            if (serviceIds == null || !serviceIds.Any())
+                return entities;
+
+            // Unlike the order mapper, there is no filter here, so an empty service id or
+            // calloutId puts a null entry in the list.
+            entities.AddRange(serviceIds.Select(x => CalloutServiceMapper.ToEntity(x, calloutId)));
+
+            return entities;
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using ValnoRo.Core.Unit.Callouts.Entities;
+using ValnoRo.Core.Unit.Database.Interfaces;
+using ValnoRo.Core.Unit.Database.Repository;
+using ValnoRo.Core.Unit.User.Entities;
+
+namespace ValnoRo.Core.Unit.Callouts.Repositories
+{
+    /// <summary>
+    /// Plain table access for callout-order link rows, with all behaviour in the base repository.
+    /// </summary>
+    internal class CalloutOrdersRepository : BaseRepository<CalloutOrderEntity>
+    {
+        public CalloutOrdersRepository(ISqliteConnectionService connection) : base(connection)
+        {
+        }
+    }
+}

@@ -1,0 +1,117 @@
+using ValnoRo.Core.Common.Extensions;
+using ValnoRo.Core.Common.Interfaces;
+using ValnoRo.Core.Common.Models;
+using ValnoRo.Core.Settings;
+using ValnoRo.Core.Unit.Database.Interfaces;
+using ValnoRo.Core.Unit.Discounts.API.Abstractions;
+using ValnoRo.Core.Unit.Discounts.DTO;
+using ValnoRo.Core.Unit.Discounts.Mappers;
+using ValnoRo.Core.Unit.Discounts.Models;
+using ValnoRo.Core.Unit.Discounts.Services.Adstractions;
+using ValnoRo.Core.Unit.Services.Mappers;
+using ValnoRo.Core.Unit.Services.Models;
+using MvvmCross;
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace ValnoRo.Core.Unit.Discounts.Services.Implementation
+{
+    /// <summary>
+    /// Pulls discounts changed on the server since the newest local timestamp, page by page, and
+    /// stores them with their department and service links.
+    /// </summary>
+    internal class DiscountssSyncService : IDiscountssSyncService
+    {
+        #region Fields
+
+        private readonly ISyncDataContextService _syncDataContextService;
+        private readonly IDiscountsApiService _discountsApiService;
+
+        private readonly IDataContextService _dataContextService;
+        #endregion
+
+        #region Constructors
+
+        public DiscountssSyncService(
+            ISyncDataContextService syncDataContextService,
+            IDiscountsApiService discountsApiService,
+            IDataContextService dataContextService)
+        {
+            _syncDataContextService = syncDataContextService;
+            _discountsApiService = discountsApiService;
+            _dataContextService = dataContextService;
+        }
+
+        #endregion
+
+        #region Public methods
+
+        /// <summary>
+        /// Returns false if any page fails or an exception is raised; pages stored before the
+        /// failure are kept.
+        /// </summary>
+        public async Task<bool> SyncDiscounts()
+        {
+            try
+            {
+                // An empty table gives 0, so the first sync requests everything.
+                var lastUpdated = await _dataContextService.DiscountsRepository
+                    .ExecuteScalarAsync<long>($"SELECT IFNULL(MAX(LastUpdated), 0) FROM Discounts");
+
+                return await SyncRecursiveDiscounts(lastUpdated);
+            }
+            catch (Exception ex)
+            {
+                Mvx.Resolve<IExceptionHandlerService>().HandleException(ex);
+                return false;
+            }
+        }
+
+        private async Task<bool> SyncRecursiveDiscounts(long from)
+        {
+            var discounts = await _discountsApiService.GetUpdatedDiscounts(from).ConfigureAwait(false);
+
+            if (!discounts.OperationSucceeded)
+            {
+                return false;
+            }
+
+            var dicounts = discounts.Result.Discounts;
+
+            // Discount rows are written before their links.
+            await _syncDataContextService.DiscountsEntitySyncService.InsertOrUpdate(dicounts.ToEntities()).ConfigureAwait(false);
+
+            // Links are cleared for every discount on the page, so a discount whose department
+            // list is now empty ends up with no departments.
+            await _syncDataContextService.DiscountDepartmentEntitySyncService
+                .Delete(dicounts.Select(x => x.Id).ToList());
+
+            var discountDepartmenEntities = dicounts.SelectMany(x => x.DepartmentIds.ToDiscountDepartmentEntities(x.Id)).ToList();
+
+            await _syncDataContextService.DiscountDepartmentEntitySyncService
+                .ReplaceDiscountDepartments(discountDepartmenEntities);
+
+            // Same clearing for service links, because ReplaceDiscountServices only touches
+            // discounts that still have at least one link.
+            await _syncDataContextService.DiscountServiceEntitySyncService
+                .Delete(dicounts.Select(x => x.Id).ToList());
+
+            var discountServicesEntities = dicounts.SelectMany(x => x.DiscountServicesIds.ToEntities(x.Id)).ToList();
+
+            await _syncDataContextService.DiscountServiceEntitySyncService
+                .ReplaceDiscountServices(discountServicesEntities);
+
+            // A short page means the server has nothing more. A full page continues from the
+            // largest timestamp on it; a page of 50 with MAX 1200 requests changes from 1200
+            // onward.
+            if (dicounts.Count() < AppSettings.DefaultPageSize)
+            {
+                return true;
+            }
+
+            return await SyncRecursiveDiscounts(dicounts.Max(x => x.LastUpdated));
+        }
+        #endregion
+    }
+}

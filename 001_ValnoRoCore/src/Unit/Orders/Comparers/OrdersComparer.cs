@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using ValnoRo.Core.Unit.Orders.Models;
+
+namespace ValnoRo.Core.Unit.Orders.Comparers
+{
+    /// <summary>
+    /// Orders by creation time, ascending. A null order or time sorts first, but two nulls give -1
+    /// both ways, so the order is not symmetric.
+    /// </summary>
+    public class OrdersComparer : IComparer<OrderPOCO>
+    {
+        public static IComparer<OrderPOCO> Instance { get; } = new OrdersComparer();
+
+        private OrdersComparer()
+        { }
+
+        public int Compare(OrderPOCO x, OrderPOCO y)
+        {
+            if (x?.CreationTime is null)
+            {
+                return -1;
+            }
+
+            if (y?.CreationTime is null)
+            {
+                return 1;
+            }
+
+            DateTime xTime = x.CreationTime.Value;
+
+            return xTime.CompareTo(y.CreationTime.Value);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using ValnoRo.Core.Unit.Database.Interfaces;
+using ValnoRo.Core.Unit.Database.Repository;
+using ValnoRo.Core.Unit.Orders.Entities;
+
+namespace ValnoRo.Core.Unit.Orders.Repositories
+{
+    /// <summary>
+    /// Adds nothing to BaseRepository; it only fixes the row type to OrderServiceEntity.
+    /// </summary>
+    internal class OrdersServicesRepository : BaseRepository<OrderServiceEntity>
+    {
+        public OrdersServicesRepository(ISqliteConnectionService connection) : base(connection)
+        {
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using ValnoRo.Core.Unit.Patients.API.Interfaces;
+using ValnoRo.Core.Unit.Patients.Entities;
+using ValnoRo.Core.Unit.Patients.Services.Abstractions;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using ValnoRo.Core.Common.Models;
+using ValnoRo.Core.Unit.Patients.DTO;
+using ValnoRo.Core.Unit.Patients.Mappers;
+
+namespace ValnoRo.Core.Unit.Patients.Services.Implementations
+{
+    class PatientsFetchService: IPatientsFetchService
+    {
+        private readonly IPatientsApiService _patientsApiService;
+        private readonly IPatientCacheService _patientsCacheService;
+        private readonly IPatientEntitySyncService _patientsEntityService;
+        public PatientsFetchService(IPatientsApiService patientsApiService,
+            IPatientCacheService patientCacheService,
+            IPatientEntitySyncService patientEntitySyncService)
+        {
+            _patientsApiService = patientsApiService;
+            _patientsCacheService = patientCacheService;
+            _patientsEntityService = patientEntitySyncService;
+        }
+
+        /// <summary>
+        /// Duplicate ids are collapsed first, so each patient is looked up and requested at most
+        /// once.
+        /// </summary>
+        public async Task FetchPatients(List<string> ids)
+        {
+            var distinct = ids.Distinct().ToList();
+            var patientDb = await _patientsCacheService.GetPatients(distinct);
+            // The count is compared with the original list, so when ids holds duplicates the early
+            // return is skipped and the API is still called, with only the ids missing from the
+            // cache.
+            if (patientDb.Count == ids.Count)
+            {
+                return;
+            }
+
+            // For example, ids ["a","b","c"] with "a" cached sends ["b","c"] to the server.
+            var idsToFetch = distinct.Where(x => !patientDb.Select(y => y.Id).Contains(x)).ToList();
+            TryApiResult<PatientResponse> apiresult =
+                await _patientsApiService.GetPatientsInfo(idsToFetch);
+            // On a failed call nothing is stored and nothing is thrown, so the missing patients
+            // stay absent until a later fetch.
+            if (apiresult.OperationSucceeded)
+            {
+                await _patientsEntityService.InsertOrUpdate(apiresult.Result.Patients.ToEntities());
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace ValnoRo.Core.Unit.Services.DbViews
+{
+    /// <summary>
+    /// Query projection holding only a department id.
+    /// </summary>
+    public class ServiceDepartmentIdView
+    {
+        public string DepartmentId { get; set; }
+    }
+}

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using ValnoRo.Core.Unit.Database.Interfaces;
+using ValnoRo.Core.Unit.Services.DbViews;
+using ValnoRo.Core.Unit.Services.Entities;
+using ValnoRo.Core.Unit.Services.Services.Abstractions;
+
+namespace ValnoRo.Core.Unit.Services.Services.Implementations
+{
+    class ServiceComponentCacheService : IServiceComponentCacheService
+    {
+        readonly IDataContextService _dataContext;
+
+        public ServiceComponentCacheService(IDataContextService dataContext)
+        {
+            _dataContext = dataContext;
+        }
+
+        /// <summary>
+        /// Always returns a view, even when no links exist; a null or empty result gives an empty
+        /// ComponentIds list.
+        /// </summary>
+        public async Task<ServiceComponentView> GetServiceComponents(string serviceId)
+        {
+            List<ServiceComponentEntity> componentsEntities = await _dataContext.ServiceComponentRepository
+                .GetAll(x => x.ServiceId == serviceId);
+
+            return new ServiceComponentView
+            {
+                ServiceId = serviceId,
+                ComponentIds = componentsEntities?.Select(x => x.ComponentId).ToList() ?? new List<string>()
+            };
+        }
+
+        /// <summary>
+        /// One view is returned per requested id, in the input order, including ids with no links.
+        /// Duplicate input ids produce duplicate views.
+        /// </summary>
+        public async Task<List<ServiceComponentView>> GetCompnentsForServices(List<string> serviceIds)
+        {
+            List<ServiceComponentView> compnentsForServices = new List<ServiceComponentView>();
+            if (serviceIds == null || serviceIds.Count == 0)
+            {
+                return compnentsForServices;
+            }
+
+            // All links are loaded in one query and then grouped in memory, instead of one query
+            // per service.
+            List<ServiceComponentEntity> componentsEntities =
+                    await _dataContext.ServiceComponentRepository.GetAll(x => serviceIds.Contains(x.ServiceId));
+
+            foreach (string serviceId in serviceIds)
+            {
+                compnentsForServices.Add(new ServiceComponentView
+                {
+                    ServiceId = serviceId,
+                    ComponentIds = componentsEntities?.Where(x => x.ServiceId == serviceId).Select(x => x.ComponentId).ToList() ?? new List<string>()
+                });
+            }
+            return compnentsForServices;
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using ValnoRo.Core.Unit.Orders.Models;
+using MvvmCross.Converters;
+using System;
+using System.Globalization;
+
+namespace ValnoRo.Droid.Converters
+{
+    public class OrderStatusToBarcodeFieldEnabledConverter : MvxValueConverter<OrderStatus, bool>
+    {
+        protected override bool Convert(OrderStatus value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // ErrorBarcode keeps the field editable even if it is ordered at or after Proceeded.
+            if ((int)value < (int)OrderStatus.Proceeded || value == OrderStatus.ErrorBarcode)
+            {
+                return true;
+            }
+
+            return false;
+        }
+    }
+}

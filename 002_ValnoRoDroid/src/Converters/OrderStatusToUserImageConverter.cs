@@ -1,0 +1,24 @@
+using ValnoRo.Core.Unit.Orders.Models;
+using MvvmCross.Converters;
+using System;
+using System.Globalization;
+
+namespace ValnoRo.Droid.Converters
+{
+    public class OrderStatusToUserImageConverter : MvxValueConverter<OrderStatus, string>
+    {
+        protected override string Convert(OrderStatus value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // Statuses at or above Proceeded, except ErrorBarcode, are green. Other values give an
+            // empty string, meaning no image.
+            if (value == OrderStatus.Saved || value == OrderStatus.New)
+                return "res:user_orange";
+            else if (value == OrderStatus.ErrorBarcode)
+                return "res:user_red";
+            else if (value >= OrderStatus.Proceeded)
+                return "res:user_green";
+            else
+                return string.Empty;
+        }
+    }
+}

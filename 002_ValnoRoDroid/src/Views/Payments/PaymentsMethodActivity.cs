@@ -1,0 +1,17 @@
+using Android.App;
+using Android.Content.PM;
+using ValnoRo.Core.ViewModels.Payment;
+using ValnoRo.Droid.Views.Abstract;
+
+namespace ValnoRo.Droid.Views.Payments
+{
+    /// <summary>
+    /// Portrait-only payment methods screen with an empty title. This class only supplies the
+    /// layout.
+    /// </summary>
+    [Activity(Label= "", Theme= "@style/ValnoRo.Main", ScreenOrientation=ScreenOrientation.Portrait)]
+    public class PaymentsMethodActivity : BaseScrollToolbarActivity<PaymentsMethodViewModel>
+    {
+        protected override int LayoutId => Resource.Layout.activity_payments_method;
+    }
+}
