@@ -3,8 +3,6 @@ using ValnoRo.Core.Unit.Materials.API.Abstractions;
 using ValnoRo.Core.Unit.Materials.DTO;
 using ValnoRo.Core.Unit.Network.Rest.Interfaces;
 
-using MvvmCross.Base;
-
 using System.Threading.Tasks;
 
 namespace ValnoRo.Core.Unit.Materials.API.Services
