@@ -1,5 +1,4 @@
 using ValnoRo.Core.Common.Interfaces;
-using ValnoRo.Core.Common.Services.Abstractions;
 using ValnoRo.Core.ViewModels.Abstract;
 using ValnoRo.Core.Unit.Authorization.Interfaces;
 using MvvmCross;
