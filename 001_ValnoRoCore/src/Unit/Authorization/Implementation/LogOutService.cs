@@ -4,7 +4,6 @@ using ValnoRo.Core.Common.Interfaces;
 using ValnoRo.Core.PlatformAbstractions;
 using ValnoRo.Core.Resources;
 using ValnoRo.Core.Unit.Authorization.Interfaces;
-using ValnoRo.Core.Unit.Connection;
 using ValnoRo.Core.Unit.Database.Interfaces;
 using ValnoRo.Core.Unit.Network.Interfaces;
 using ValnoRo.Core.Unit.User.Interfaces;

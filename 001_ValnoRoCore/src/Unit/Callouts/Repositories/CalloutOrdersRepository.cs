@@ -1,7 +1,6 @@
 using ValnoRo.Core.Unit.Callouts.Entities;
 using ValnoRo.Core.Unit.Database.Interfaces;
 using ValnoRo.Core.Unit.Database.Repository;
-using ValnoRo.Core.Unit.User.Entities;
 
 namespace ValnoRo.Core.Unit.Callouts.Repositories
 {

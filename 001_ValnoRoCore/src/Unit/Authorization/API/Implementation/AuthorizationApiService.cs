@@ -4,7 +4,6 @@ using ValnoRo.Core.Common.Interfaces;
 using ValnoRo.Core.Common.Models;
 using ValnoRo.Core.Unit.Authorization.API.Interfaces;
 using ValnoRo.Core.Unit.Authorization.DTO;
-using ValnoRo.Core.Unit.Connection;
 using ValnoRo.Core.Unit.Network.Rest.Interfaces;
 
 namespace ValnoRo.Core.Unit.Authorization.API.Implementation

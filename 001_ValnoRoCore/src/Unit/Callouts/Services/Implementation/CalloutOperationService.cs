@@ -15,7 +15,6 @@ using ValnoRo.Core.Unit.Callouts.Models;
 using ValnoRo.Core.Unit.Callouts.Services.Abstractions;
 using ValnoRo.Core.Unit.Database.Interfaces;
 using ValnoRo.Core.Unit.Orders.DbViews;
-using ValnoRo.Core.Unit.Orders.DTO.API;
 using ValnoRo.Core.Unit.Orders.Mappers;
 using ValnoRo.Core.Unit.Orders.Models;
 using ValnoRo.Core.Unit.Orders.Services.Abstractions;

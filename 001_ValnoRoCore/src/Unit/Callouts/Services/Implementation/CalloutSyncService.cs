@@ -16,8 +16,6 @@ using ValnoRo.Core.Unit.Database.Interfaces;
 using ValnoRo.Core.Unit.Orders.Mappers;
 using ValnoRo.Core.Unit.Orders.Repositories;
 using ValnoRo.Core.Unit.User.Interfaces;
-using ValnoRo.Core.Unit.Wounds.Mappers;
-using ValnoRo.Core.Unit.Wounds.Repository;
 using MvvmCross;
 
 namespace ValnoRo.Core.Unit.Callouts.Services.Implementation

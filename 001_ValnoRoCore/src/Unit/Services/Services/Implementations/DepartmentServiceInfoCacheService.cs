@@ -1,5 +1,4 @@
 using ValnoRo.Core.Unit.Database.Interfaces;
-using ValnoRo.Core.Unit.Models.DbViews;
 using ValnoRo.Core.Unit.Services.DbViews;
 using ValnoRo.Core.Unit.Services.Entities;
 using ValnoRo.Core.Unit.Services.Services.Abstractions;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using ValnoRo.Core.Common.Models;
 using ValnoRo.Core.Unit.Network.Enums;
 using ValnoRo.Core.Unit.WorkSchedules.DTO;
-using ValnoRo.Core.Unit.WorkSchedules.DTO.Grid;
 using ValnoRo.Core.Unit.WorkSchedules.Models;
 
 namespace ValnoRo.Core.Unit.WorkSchedules.Services.Abstractions

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using ValnoRo.Core.Unit.Calendar.Models;
-using ValnoRo.Core.Unit.WorkSchedules.DTO.Grid;
 
 namespace ValnoRo.Core.Unit.WorkSchedules.Services.Abstractions
 {
