@@ -1,4 +1,3 @@
-using ValnoRo.Core.Common.Utils;
 using ValnoRo.Core.Unit.Activation.Abstractions;
 using ValnoRo.Core.ViewModels.Abstract;
 using MvvmCross.Commands;

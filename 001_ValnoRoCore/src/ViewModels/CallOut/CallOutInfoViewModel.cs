@@ -1,5 +1,4 @@
 using ValnoRo.Core.Common.Collections;
-using ValnoRo.Core.Common.Helpers;
 using ValnoRo.Core.Common.Interfaces;
 using ValnoRo.Core.Common.Models.ViewModelParameters;
 using ValnoRo.Core.Unit.Callouts.DbViews;

@@ -1,4 +1,3 @@
-using ValnoRo.Core.Common.Converters;
 using Newtonsoft.Json;
 using SQLite;
 

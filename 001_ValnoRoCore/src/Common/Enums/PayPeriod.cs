@@ -1,0 +1,11 @@
+namespace ValnoRo.Core.Common.Enums
+{
+    /// <summary>
+    /// Period a card payment covers.
+    /// </summary>
+    public enum PayPeriod
+    {
+        Month,
+        Year
+    }
+}
