@@ -11,6 +11,6 @@ namespace ValnoRo.Core.Unit.Database.Models
         /// </summary>
         [Indexed]
         [PrimaryKey, AutoIncrement, JsonIgnore]
-        public int? DBId { get; internal set; }
+        public int? DBId { get; set; }
     }
 }

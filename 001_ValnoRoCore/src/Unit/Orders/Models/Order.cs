@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using ValnoRo.Core.Unit.OfflineData.Models;
 using ValnoRo.Core.Unit.Orders.Enums;
-using ObjectSerializer = ValnoRo.Core.Unit.Database.Models.ObjectSerializer;
 
 namespace ValnoRo.Core.Unit.Orders.Models
 {
