@@ -34,7 +34,7 @@ namespace ValnoRo.Core.Unit.Network.Services
         CancellationTokenSource _cancellationTokenSource;
 
         public string SocketVersion { get; } = "1";
-        static WebSocket _webSocket;
+        static AsyncWebSocket _webSocket;
 
         public SocketAdapterService(
             ITokenService tokenService,
@@ -48,7 +48,7 @@ namespace ValnoRo.Core.Unit.Network.Services
             _loggerService = iLoggerService;
             _messageBroker = messageBroker;
             _internalNotificationHubService = internalNotificationHubService;
-            _webSocket = new WebSocket(SettingUriData.WebSocketUri);
+            _webSocket = new AsyncWebSocket(SettingUriData.WebSocketUri);
             _webSocket.OnMessage += OnMessageReceived;
             _webSocket.OnError += OnError;
             _webSocket.OnClose += OnClose;
