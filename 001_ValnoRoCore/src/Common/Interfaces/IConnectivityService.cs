@@ -4,14 +4,14 @@ using Plugin.Connectivity.Abstractions;
 namespace ValnoRo.Core.Common.Interfaces
 {
     /// <summary>
-    /// Contract for the device's network connectivity.
+    /// Network state of the device.
     /// </summary>
     public interface IConnectivityService
     {
         bool IsConnected { get; }
 
         /// <summary>
-        /// Raised when the network is gained or lost.
+        /// Raised when the device gains or loses its network connection.
         /// </summary>
         event EventHandler<ConnectivityChangedEventArgs> Connected;
     }
