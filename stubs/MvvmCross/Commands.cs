@@ -14,10 +14,8 @@ namespace MvvmCross.Commands
         bool CanExecute();
     }
 
-    public interface IMvxCommand<T> : ICommand
+    public interface IMvxCommand<T> : IMvxCommand
     {
-        void RaiseCanExecuteChanged();
-
         void Execute(T parameter);
 
         bool CanExecute(T parameter);
@@ -87,6 +85,10 @@ namespace MvvmCross.Commands
         }
 
         public void Execute(object parameter) => Execute(parameter is T typed ? typed : default(T));
+
+        public bool CanExecute() => CanExecute(default(T));
+
+        public void Execute() => Execute(default(T));
     }
 
     /// <summary>
@@ -181,5 +183,9 @@ namespace MvvmCross.Commands
         public async void Execute(T parameter) => await ExecuteAsync(parameter);
 
         public async void Execute(object parameter) => await ExecuteAsync(parameter is T typed ? typed : default(T));
+
+        public bool CanExecute() => CanExecute(default(T));
+
+        public async void Execute() => await ExecuteAsync(default(T));
     }
 }

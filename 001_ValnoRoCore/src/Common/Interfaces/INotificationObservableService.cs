@@ -5,7 +5,7 @@ namespace ValnoRo.Core.Common.Interfaces
     /// <summary>
     /// Contract for registering observers of pushed server messages.
     /// </summary>
-    interface INotificationObservableService
+    public interface INotificationObservableService
     {
         void SetObserver(INotificationObserver observer);
     }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using ValnoRo.Core.Common.Interfaces;
 using ValnoRo.Core.Common.Models.UserInteraction;
 using ValnoRo.Core.PlatformAbstractions;
 using ValnoRo.Core.Resources;
@@ -19,6 +20,7 @@ namespace ValnoRo.Core.ViewModels.Abstract
         private IMvxNavigationService _navigationService;
         private IUserInteractionService _userInteractionService;
         private IMvxMessenger _messenger;
+        private IServerCommandWrapperService _serverCommandWrapperService;
         private string _title;
 
         /// <summary>
@@ -35,6 +37,9 @@ namespace ValnoRo.Core.ViewModels.Abstract
 
         protected IUserInteractionService UserInteractionService
             => _userInteractionService ?? (_userInteractionService = Mvx.Resolve<IUserInteractionService>());
+
+        protected IServerCommandWrapperService ServerCommandWrapperService
+            => _serverCommandWrapperService ?? (_serverCommandWrapperService = Mvx.Resolve<IServerCommandWrapperService>());
 
         protected IMvxMessenger Messenger
             => _messenger ?? (_messenger = Mvx.Resolve<IMvxMessenger>());

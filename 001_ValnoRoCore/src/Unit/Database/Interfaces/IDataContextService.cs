@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using ValnoRo.Core.Unit.Addresses.Entities;
 using ValnoRo.Core.Unit.Callouts.Entities;
 using ValnoRo.Core.Unit.Database.Repository;
 using ValnoRo.Core.Unit.Discounts.Entities;
@@ -17,6 +18,7 @@ namespace ValnoRo.Core.Unit.Database.Interfaces
     /// </summary>
     public interface IDataContextService
     {
+        BaseRepository<AddressEntity> AddressRepository { get; }
         BaseRepository<CalloutEntity> CalloutsRepository { get; }
         BaseRepository<CalloutOrderEntity> CalloutOrdersRepository { get; }
         BaseRepository<CalloutServiceEntity> CalloutServiceRepository { get; }

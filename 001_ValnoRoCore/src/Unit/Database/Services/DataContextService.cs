@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using ValnoRo.Core.Unit.Addresses.Entities;
+using ValnoRo.Core.Unit.Addresses.Repository;
 using ValnoRo.Core.Unit.Callouts.Entities;
 using ValnoRo.Core.Unit.Callouts.Repositories;
 using ValnoRo.Core.Unit.Database.Extensions;
@@ -84,6 +85,7 @@ namespace ValnoRo.Core.Unit.Database.Services
             OrdersServicesRepository = new OrdersServicesRepository(connection);
             OrdersTubesRepository = new OrdersTubesRepository(connection);
             PatientRepository = new PatientRepository(connection);
+            AddressRepository = new AddressRepository(connection);
             DepartmentServiceInfoRepository = new DepartmentServiceInfoRepository(connection);
             MaterialDepartmentServiceRepository = new MaterialDepartmentServiceRepository(connection);
             ServiceCategoriesRepository = new ServiceCategoriesRepository(connection);
@@ -112,6 +114,7 @@ namespace ValnoRo.Core.Unit.Database.Services
         public BaseRepository<OrderTubeEntity> OrdersTubesRepository { get; }
 
         public BaseRepository<PatientEntity> PatientRepository { get; }
+        public BaseRepository<AddressEntity> AddressRepository { get; }
 
         public BaseRepository<DepartmentServiceInfoEntity> DepartmentServiceInfoRepository { get; }
         public BaseRepository<MaterialDepartmentServiceEntity> MaterialDepartmentServiceRepository { get; }

@@ -1,3 +1,4 @@
+using ValnoRo.Core.Common.Interfaces;
 namespace ValnoRo.Core.Unit.Network.Interfaces
 {
     /// <summary>

@@ -18,7 +18,7 @@ namespace ValnoRo.Core.Unit.Network.Interfaces
         /// The empty apiVersion default means the service falls back to its own version; TResponse
         /// must be a class.
         /// </summary>
-        Task<TryApiResult<TResponse>> TryPostAsync<TRequest, TResponse>(TRequest request, string type, string command, string apiVersion = "") where TResponse : class;
+        Task<TryApiResult<TResponse>> TryPostAsync<TRequest, TResponse>(TRequest data, string module, string command, string apiVersion = "") where TResponse : class;
         /// <summary>
         /// Overload for commands with no response body, yielding only the response status.
         /// </summary>

@@ -9,7 +9,7 @@ namespace ValnoRo.Core.Unit.Network.Services
     /// <summary>
     /// Parses pushed server messages and fans each out to every registered observer.
     /// </summary>
-    internal class MessageBrokerService : IMessageBrokerService, INotificationObservableService
+    internal class MessageBrokerService : IMessageBrokerService
     {
         /// <summary>
         /// A set, so registering the same observer twice still delivers each message once.

@@ -8,6 +8,10 @@ namespace ValnoRo.Core.Unit.Orders.Models
         NewOrder,
         SavedOrder,
         ProceededOrder,
+        /// <summary>
+        /// Sent on to the lab: from here an order can no longer be removed, and payment may be taken.
+        /// </summary>
+        DeliveredToLab = ProceededOrder,
         CompletedOrder,
         BarcodeFix,
         CanceledOrder
