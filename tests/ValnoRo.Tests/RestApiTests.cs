@@ -141,15 +141,6 @@ namespace ValnoRo.Tests
     }
 
     /// <summary>
-    /// The core declares IRestExceptionHandlerService but has no implementation of it: the status
-    /// text stands in.
-    /// </summary>
-    internal sealed class StatusText : IRestExceptionHandlerService
-    {
-        public string Handle(HttpStatusCode status) => "http " + (int)status;
-    }
-
-    /// <summary>
     /// The REST clients against a loopback server: HTTP errors, rejected envelopes, Unauthorized
     /// leading to the automatic logout, dropped connections and the offline queue.
     /// </summary>
@@ -186,20 +177,20 @@ namespace ValnoRo.Tests
         {
             var token = new InternalTokenService(null, null, null, _hub);
             token.SetToken(Jwt);
-            var http = new HttpClientConnectivityService(new ConnectivityService(), new RestClientService(new StatusText()));
+            var http = new HttpClientConnectivityService(new ConnectivityService(), new RestClientService(new RestExceptionHandlerService()));
             return new PrivateRestApiService(new HttpAuthRestService(token, http), new ResponseHandlerService(), Queue, _hub);
         }
 
-        private PublicRestApiService PublicApi() => new PublicRestApiService(new RestClientService(new StatusText()), new ResponseHandlerService());
+        private PublicRestApiService PublicApi() => new PublicRestApiService(new RestClientService(new RestExceptionHandlerService()), new ResponseHandlerService());
 
         [Fact]
         public async Task RestClient_ReportsHttpErrorStatusWithTheHandlersText()
         {
             Serve(_ => 503);
 
-            var result = await new RestClientService(new StatusText()).PostAsync<object, ServerResponse>(new { }, SettingUriData.PublicRestUri);
+            var result = await new RestClientService(new RestExceptionHandlerService()).PostAsync<object, ServerResponse>(new { }, SettingUriData.PublicRestUri);
 
-            Assert.Equal((false, HttpStatusCode.ServiceUnavailable, "http 503"), (result.OperationSucceeded, result.StatusCode, result.Message));
+            Assert.Equal((false, HttpStatusCode.ServiceUnavailable, "503 ServiceUnavailable"), (result.OperationSucceeded, result.StatusCode, result.Message));
         }
 
         [Fact]
@@ -207,7 +198,7 @@ namespace ValnoRo.Tests
         {
             Serve(_ => null);
 
-            var result = await new RestClientService(new StatusText()).PostAsync<object, ServerResponse>(new { }, SettingUriData.PublicRestUri);
+            var result = await new RestClientService(new RestExceptionHandlerService()).PostAsync<object, ServerResponse>(new { }, SettingUriData.PublicRestUri);
 
             Assert.False(result.OperationSucceeded);
             Assert.Equal(HttpStatusCode.OK, result.StatusCode);
@@ -220,7 +211,7 @@ namespace ValnoRo.Tests
             var text = string.Concat(Enumerable.Repeat("їжак ", 700));
             Serve(_ => LoopbackServer.Envelope(200, text));
 
-            var result = await new RestClientService(new StatusText()).PostAsync<object, ServerResponse>(new { }, SettingUriData.PublicRestUri);
+            var result = await new RestClientService(new RestExceptionHandlerService()).PostAsync<object, ServerResponse>(new { }, SettingUriData.PublicRestUri);
 
             Assert.True(result.OperationSucceeded);
             Assert.Equal(text, result.Result.Status.Message);
