@@ -6,6 +6,8 @@ namespace MvvmCross.Logging
     public interface IMvxLog
     {
         void Trace(string message);
+
+        void Error(string format, params object[] args);
     }
 
     public class MvxLog : IMvxLog
@@ -13,6 +15,25 @@ namespace MvvmCross.Logging
         public void Trace(string message)
         {
             Console.WriteLine($"mvx:Trace: {message}");
+        }
+
+        /// <summary>
+        /// Writes the format filled with the arguments; a format that does not fit them is
+        /// written as it is, followed by the arguments.
+        /// </summary>
+        public void Error(string format, params object[] args)
+        {
+            string message;
+            try
+            {
+                message = args == null || args.Length == 0 ? format : string.Format(format, args);
+            }
+            catch (FormatException)
+            {
+                message = format + " " + string.Join(" ", args);
+            }
+
+            Console.WriteLine($"mvx:Error: {message}");
         }
     }
 }

@@ -105,6 +105,44 @@ namespace MvvmCross.ViewModels
         }
     }
 
+    /// <summary>
+    /// Names the view model type to load.
+    /// </summary>
+    public class MvxViewModelRequest
+    {
+        public MvxViewModelRequest(Type viewModelType)
+        {
+            ViewModelType = viewModelType;
+        }
+
+        public Type ViewModelType { get; set; }
+    }
+
+    public interface IMvxViewModelLoader
+    {
+        /// <summary>
+        /// The callers pass null for the saved state and the navigation arguments.
+        /// </summary>
+        IMvxViewModel LoadViewModel(MvxViewModelRequest request, object savedState, object navigationArgs);
+    }
+
+    /// <summary>
+    /// Builds the view model through the registered <see cref="IMvxViewModelLocator"/>, calls
+    /// Prepare() and starts Initialize() without waiting for it (a failure is logged).
+    /// </summary>
+    public class MvxViewModelLoader : IMvxViewModelLoader
+    {
+        public IMvxViewModel LoadViewModel(MvxViewModelRequest request, object savedState, object navigationArgs)
+        {
+            var viewModel = Mvx.Resolve<IMvxViewModelLocator>().Load(request.ViewModelType);
+            viewModel.Prepare();
+            viewModel.Initialize().ContinueWith(
+                t => Mvx.Resolve<MvvmCross.Logging.IMvxLog>().Error("Initialize of {0} failed: {1}", request.ViewModelType.Name, t.Exception?.GetBaseException().Message),
+                TaskContinuationOptions.OnlyOnFaulted);
+            return viewModel;
+        }
+    }
+
     public class MvxObservableCollection<T> : ObservableCollection<T>
     {
         public MvxObservableCollection()

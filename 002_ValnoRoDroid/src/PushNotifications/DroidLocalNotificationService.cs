@@ -4,7 +4,6 @@ using Android.OS;
 using ValnoRo.Core.Common.Models;
 using ValnoRo.Core.PlatformAbstractions;
 using MvvmCross;
-using MvvmCross.Base;
 using System.Collections.Generic;
 using ValnoRo.Core.Common.Enums;
 
