@@ -49,12 +49,13 @@ namespace MvvmCross.Platforms.Android.Views
 
     /// <summary>
     /// Shows a view model in the view class that declares it (MvxAppCompatActivity&lt;TViewModel&gt;
-    /// or MvxFragment&lt;TViewModel&gt; in the setup's view assemblies). An activity is created
-    /// with an Intent for its class, given the view model and run through OnCreate, OnStart and
-    /// OnResume, after the activity below it is paused (and, after, stopped; an activity whose
-    /// [Activity] says NoHistory is finished instead). A fragment is given the view model and
-    /// added with a fragment transaction of the host activity. Close finishes the view model's
-    /// activity (the one below comes back) or removes its fragment.
+    /// or MvxFragment&lt;TViewModel&gt; in the setup's view assemblies). An activity is started as
+    /// on Android, with StartActivity of the top activity (or of the application) and an Intent
+    /// for its class that carries the key of the view model, which the activity takes in its
+    /// OnCreate; Android (the stand-in) creates it and runs its lifecycle and back stack. A
+    /// fragment is given the view model and added with a fragment transaction of the host
+    /// activity. Close finishes the view model's activity (the one below comes back) or removes
+    /// its fragment.
     /// </summary>
     public class MvxAndroidViewPresenter : IMvxViewPresenter
     {
@@ -79,7 +80,7 @@ namespace MvvmCross.Platforms.Android.Views
             }
 
             if (typeof(Activity).IsAssignableFrom(viewType))
-                Launch(viewType, viewModel);
+                ShowActivity(viewType, viewModel);
             else
                 ShowFragment(viewType, viewModel);
         }
@@ -88,7 +89,7 @@ namespace MvvmCross.Platforms.Android.Views
         {
             var activity = MvxAndroidCurrentTopActivity.Instance.Activities
                 .OfType<MvxAppCompatActivity>()
-                .LastOrDefault(a => ReferenceEquals(a.ViewModel, viewModel));
+                .LastOrDefault(a => !a.IsMvxFinished && ReferenceEquals(a.ViewModel, viewModel));
             if (activity != null)
             {
                 activity.ClosedByNavigation = true;
@@ -110,32 +111,12 @@ namespace MvvmCross.Platforms.Android.Views
             return true;
         }
 
-        /// <summary>
-        /// Starts an activity of the type on top of the current one (as Android does for
-        /// StartActivity), with the view model given or, when null, the one it loads itself.
-        /// A host starts the launcher activity with it.
-        /// </summary>
-        public Activity Launch(Type activityType, IMvxViewModel viewModel = null)
+        private static void ShowActivity(Type activityType, IMvxViewModel viewModel)
         {
-            var previous = MvxAndroidCurrentTopActivity.Instance.Activity;
-            var activity = (Activity)Activator.CreateInstance(activityType);
-            activity.Intent = new Intent((Context)previous ?? global::Android.App.Application.Context, activityType);
-            var mvxActivity = activity as MvxAppCompatActivity;
-            if (viewModel != null && mvxActivity != null)
-                mvxActivity.ViewModel = viewModel;
-
-            var previousMvx = previous as MvxAppCompatActivity;
-            previousMvx?.RunPause();
-            mvxActivity?.RunStart();
-            if (previousMvx != null)
-            {
-                if (IsNoHistory(previousMvx.GetType()))
-                    previousMvx.Finish();
-                else
-                    previousMvx.RunStop();
-            }
-
-            return activity;
+            var context = (Context)MvxAndroidCurrentTopActivity.Instance.Activity ?? global::Android.App.Application.Context;
+            var intent = new Intent(context, activityType);
+            intent.PutExtra(MvxViewModelCache.ExtraKey, MvxViewModelCache.Add(viewModel));
+            context.StartActivity(intent);
         }
 
         private void ShowFragment(Type fragmentType, IMvxViewModel viewModel)
@@ -160,12 +141,6 @@ namespace MvvmCross.Platforms.Android.Views
             }
 
             fragmentHost.SupportFragmentManager.BeginTransaction().Replace(attribute.FragmentContentId, fragment).Commit();
-        }
-
-        private static bool IsNoHistory(Type activityType)
-        {
-            var attribute = activityType.GetCustomAttributes(false).FirstOrDefault(a => a.GetType().Name == "ActivityAttribute");
-            return attribute?.GetType().GetProperty("NoHistory")?.GetValue(attribute) is bool noHistory && noHistory;
         }
 
         /// <summary>
@@ -212,6 +187,41 @@ namespace MvvmCross.Platforms.Android.Views
                 Mvx.Resolve<IMvxLog>().Trace(message);
         }
     }
+    /// <summary>
+    /// View models waiting for the activity started for them, by the key put in its Intent.
+    /// </summary>
+    public static class MvxViewModelCache
+    {
+        public const string ExtraKey = "MvxSubViewModelKey";
+
+        private static readonly object _lock = new object();
+        private static readonly Dictionary<int, IMvxViewModel> _viewModels = new Dictionary<int, IMvxViewModel>();
+        private static int _lastKey;
+
+        public static int Add(IMvxViewModel viewModel)
+        {
+            lock (_lock)
+            {
+                var key = ++_lastKey;
+                _viewModels[key] = viewModel;
+                return key;
+            }
+        }
+
+        /// <summary>
+        /// Takes the view model out of the cache; null for an unknown key.
+        /// </summary>
+        public static IMvxViewModel Take(int key)
+        {
+            lock (_lock)
+            {
+                if (!_viewModels.TryGetValue(key, out var viewModel))
+                    return null;
+                _viewModels.Remove(key);
+                return viewModel;
+            }
+        }
+    }
 }
 
 namespace MvvmCross.Droid.Support.V7.AppCompat
@@ -221,21 +231,14 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
 
     /// <summary>
     /// An AppCompat activity bound to its view model. OnCreate makes sure MvvmCross is set up
-    /// and, when no view model was handed in, loads one (for MvxAppCompatActivity&lt;T&gt;, a T).
-    /// SetContentView(layout) inflates the layout with its MvxBind bindings against the view
-    /// model. The activity reports its lifecycle to the current top activity. Finish runs it
-    /// down (OnPause, OnStop, OnDestroy), brings the activity below it back (OnRestart, OnStart,
-    /// OnResume) and, unless the navigation service closed it, closes its view model there so
-    /// a navigation waiting for a result completes.
+    /// and takes the view model the presenter put in its Intent; started without one, it loads
+    /// one (for MvxAppCompatActivity&lt;T&gt;, a T). SetContentView(layout) inflates the layout
+    /// with its MvxBind bindings against the view model. The activity reports its lifecycle to
+    /// the current top activity. Finish, unless the navigation service closed it, also closes
+    /// its view model there, so a navigation waiting for a result completes.
     /// </summary>
     public class MvxAppCompatActivity : global::Android.Support.V7.App.AppCompatActivity, IMvxAndroidView
     {
-        private bool _created;
-        private bool _started;
-        private bool _resumed;
-        private bool _destroyed;
-        private bool _finished;
-
         public MvxAppCompatActivity()
         {
             BindingContext = new MvxAndroidBindingContext(this, this);
@@ -266,6 +269,8 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
         /// </summary>
         internal bool ClosedByNavigation { get; set; }
 
+        internal bool IsMvxFinished { get; private set; }
+
         protected virtual void OnViewModelSet()
         {
         }
@@ -289,104 +294,40 @@ namespace MvvmCross.Droid.Support.V7.AppCompat
             MvxAndroidSetupSingleton.EnsureSingletonAvailable(global::Android.App.Application.Context).EnsureInitialized();
             if (ViewModel == null)
             {
-                var viewModel = LoadViewModel();
+                var key = Intent?.GetIntExtra(MvxViewModelCache.ExtraKey, 0) ?? 0;
+                var viewModel = (key != 0 ? MvxViewModelCache.Take(key) : null) ?? LoadViewModel();
                 if (viewModel != null)
                     ViewModel = viewModel;
             }
 
             base.OnCreate(savedInstanceState);
-            _created = true;
             MvxAndroidCurrentTopActivity.Instance.Created(this);
-        }
-
-        protected override void OnStart()
-        {
-            base.OnStart();
-            _started = true;
         }
 
         protected override void OnResume()
         {
             base.OnResume();
-            _resumed = true;
             MvxAndroidCurrentTopActivity.Instance.Resumed(this);
-        }
-
-        protected override void OnPause()
-        {
-            base.OnPause();
-            _resumed = false;
-        }
-
-        protected override void OnStop()
-        {
-            base.OnStop();
-            _started = false;
         }
 
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            _destroyed = true;
             MvxAndroidCurrentTopActivity.Instance.Destroyed(this);
             BindingContext.ClearAllBindings();
         }
 
         public override void Finish()
         {
-            if (_finished)
+            if (IsMvxFinished)
                 return;
 
-            _finished = true;
-            var wasTop = ReferenceEquals(MvxAndroidCurrentTopActivity.Instance.Activity, this);
+            IsMvxFinished = true;
             base.Finish();
-            RunPause();
-            RunStop();
-            if (_created && !_destroyed)
-                OnDestroy();
-
-            if (wasTop)
-                (MvxAndroidCurrentTopActivity.Instance.Activity as MvxAppCompatActivity)?.RunRestart();
 
             var viewModel = ViewModel;
             if (!ClosedByNavigation && viewModel != null && Mvx.CanResolve<IMvxNavigationService>())
                 Mvx.Resolve<IMvxNavigationService>().Close(viewModel);
-        }
-
-        internal void RunStart()
-        {
-            if (!_created)
-                OnCreate(null);
-            if (!_started)
-                OnStart();
-            if (!_resumed)
-                OnResume();
-        }
-
-        internal void RunPause()
-        {
-            if (_resumed)
-                OnPause();
-        }
-
-        internal void RunStop()
-        {
-            if (_started)
-                OnStop();
-        }
-
-        internal void RunRestart()
-        {
-            if (_destroyed)
-                return;
-            if (!_started)
-            {
-                OnRestart();
-                OnStart();
-            }
-
-            if (!_resumed)
-                OnResume();
         }
     }
 
