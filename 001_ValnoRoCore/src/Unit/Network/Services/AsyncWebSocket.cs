@@ -65,9 +65,11 @@ namespace ValnoRo.Core.Unit.Network.Services
                 return Task.FromResult(false);
             }
 
-            var completion = new TaskCompletionSource<bool>();
-            _webSocket.SendAsync(message, completed => completion.TrySetResult(completed));
-            return completion.Task;
+            return Task.Run(() =>
+            {
+                _webSocket.Send(message);
+                return true;
+            });
         }
 
         public Task CloseAsync()
