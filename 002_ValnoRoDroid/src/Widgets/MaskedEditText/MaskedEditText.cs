@@ -12,7 +12,6 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using Java.Lang;
-using Java.Util;
 using Object = Java.Lang.Object;
 using String = System.String;
 
