@@ -1,0 +1,246 @@
+// The host plays Android's part for the ValnoRo app here, where there is no phone: it points the core at
+// the server replacement, starts MainApplication and the launcher activity on the Android stand-in
+// (stubs/Android) and then acts as the user, one command a line from standard input.
+using System;
+using System.Collections.Concurrent;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Android.App;
+using Android.Content;
+using Android.Runtime;
+using Android.Support.V7.Widget;
+using Android.Views;
+using Android.Widget;
+using ValnoRo.Core.Settings;
+using ValnoRo.Droid;
+using ValnoRo.Droid.PushNotifications;
+
+namespace ValnoRo.Host
+{
+    public static class Program
+    {
+        private const string Usage = "commands: screen | tap ID [N] | type ID TEXT | menu ID|home | back | push TITLE BODY | tap notification N"
+            + " | in a dialog: tap LABEL|positive|negative|neutral|item N, type date YYYY-MM-DD, type time HH:MM";
+
+        private static int _toastsShown;
+
+        public static int Main(string[] args)
+        {
+            var repo = FindRepo(AppContext.BaseDirectory) ?? FindRepo(Directory.GetCurrentDirectory());
+            if (repo == null)
+            {
+                Console.Error.WriteLine("002_ValnoRoDroid not found above " + AppContext.BaseDirectory);
+                return 1;
+            }
+            SettingUriData.BaseUri = Option(args, "--server") ?? Environment.GetEnvironmentVariable("VALNORO_SERVER") ?? "http://127.0.0.1:5080";
+            var dataDirectory = Path.GetFullPath(Option(args, "--data") ?? Path.Combine(repo, "002_ValnoRoDroid", "host", "data"));
+            AndroidHost.Register(typeof(Resource), Path.Combine(repo, "002_ValnoRoDroid", "Resources"), dataDirectory);
+            Console.WriteLine("server " + SettingUriData.BaseUri + ", data " + dataDirectory);
+            Console.WriteLine(Usage);
+
+            AndroidHost.StartApplication(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
+            AndroidHost.StartActivity(AndroidHost.FindLauncherActivity(typeof(Resource).Assembly));
+            AndroidHost.RunUntilIdle();
+            PrintToasts();
+
+            // Lines are read on their own thread so that the main loop keeps running between commands.
+            var lines = new BlockingCollection<string>();
+            new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                    lines.Add(line);
+                lines.CompleteAdding();
+            }) { IsBackground = true }.Start();
+
+            while (!lines.IsCompleted)
+            {
+                if (!lines.TryTake(out var line, 50))
+                {
+                    AndroidHost.RunPending();
+                    continue;
+                }
+                try
+                {
+                    var failure = Execute(line);
+                    if (failure != null)
+                        Console.WriteLine(failure);
+                    AndroidHost.RunUntilIdle();
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("error: " + e);
+                }
+                PrintToasts();
+            }
+            return 0;
+        }
+
+        /// <summary>Runs one command; returns null when it was done, else why not.</summary>
+        private static string Execute(string line)
+        {
+            var words = Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Cast<Match>()
+                .Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value).ToList();
+            if (words.Count == 0)
+                return null;
+            var activity = AndroidHost.TopActivity;
+            var dialog = AndroidHost.Dialogs.LastOrDefault();
+            var rest = string.Join(" ", words.Skip(2));
+            switch (words[0])
+            {
+                case "screen":
+                    PrintScreen();
+                    return null;
+                case "back":
+                    return AndroidHost.Back() ? null : "nothing to go back from";
+                case "tap" when words.Count == 3 && words[1] == "notification":
+                    return AndroidHost.TapNotification(int.Parse(words[2])) ? null : "no notification " + words[2];
+                case "tap" when words.Count >= 2 && dialog != null:
+                    return TapDialog(dialog, words) ? null : "the dialog has no " + string.Join(" ", words.Skip(1));
+                case "tap" when words.Count == 2 || words.Count == 3:
+                    return Tap(activity, words[1], words.Count == 3 ? int.Parse(words[2]) : -1);
+                case "type" when words.Count >= 2 && dialog is DatePickerDialog datePicker && words[1] == "date":
+                    var date = DateTime.ParseExact(rest, "yyyy-MM-dd", CultureInfo.InvariantCulture);
+                    datePicker.UpdateDate(date.Year, date.Month - 1, date.Day);
+                    return null;
+                case "type" when words.Count >= 2 && dialog is TimePickerDialog timePicker && words[1] == "time":
+                    var time = TimeSpan.ParseExact(rest, "hh\\:mm", CultureInfo.InvariantCulture);
+                    timePicker.UpdateTime(time.Hours, time.Minutes);
+                    return null;
+                case "type" when words.Count >= 2 && dialog == null:
+                    return TypeText(activity, words[1], rest);
+                case "menu" when words.Count == 2 && dialog == null:
+                    var itemId = words[1] == "home" ? Android.Resource.Id.Home : FindMenuItem(activity, words[1])?.ItemId ?? 0;
+                    return AndroidHost.SelectMenuItem(activity, itemId) ? null : "no menu item " + words[1];
+                case "push" when words.Count >= 3:
+                    Application.Context.StartService(new Intent(Application.Context, typeof(PushGcmListenerService))
+                        .PutExtra("from", "host").PutExtra("title", words[1]).PutExtra("body", rest));
+                    return null;
+                default:
+                    return dialog != null && (words[0] == "type" || words[0] == "menu") ? "a dialog is showing: answer it first" : Usage;
+            }
+        }
+
+        /// <summary>A tap on the view, or on item N of a list (a spinner selects item N).</summary>
+        private static string Tap(Activity activity, string idName, int item)
+        {
+            var view = AndroidHost.FindView(activity, idName);
+            if (view == null)
+                return "no #" + idName + " on " + activity?.GetType().Name;
+            if (item < 0)
+                return AndroidHost.Tap(view) ? null : "#" + idName + " is hidden, disabled or takes no taps";
+            if (view is Spinner spinner)
+            {
+                spinner.SetSelection(item);
+                return spinner.SelectedItemPosition == item ? null : "#" + idName + " has no item " + item;
+            }
+            var list = view as ViewGroup;
+            if (list == null || item >= list.ChildCount)
+                return "#" + idName + " has no item " + item;
+            return AndroidHost.Tap(list.GetChildAt(item)) ? null : "item " + item + " of #" + idName + " takes no taps";
+        }
+
+        /// <summary>Typing into a field, or into the search view of a menu item.</summary>
+        private static string TypeText(Activity activity, string idName, string text)
+        {
+            var view = AndroidHost.FindView(activity, idName) ?? FindMenuItem(activity, idName)?.ActionView;
+            if (view is SearchView search)
+            {
+                search.SetQuery(text, false);
+                return null;
+            }
+            if (view is TextView field)
+                return AndroidHost.EnterText(field, text) ? null : "#" + idName + " is hidden or disabled";
+            return "no field #" + idName + " on " + activity?.GetType().Name;
+        }
+
+        /// <summary>A dialog's button (by its label or positive/negative/neutral) or list item (by its text or "item N").</summary>
+        private static bool TapDialog(Dialog dialog, System.Collections.Generic.IList<string> words)
+        {
+            if (!(dialog is AlertDialog alert))
+                return false;
+            var label = string.Join(" ", words.Skip(1));
+            var item = words.Count == 3 && words[1] == "item" ? int.Parse(words[2]) : alert.Items.IndexOf(label);
+            if (alert.ListView != null && item >= 0 && item < alert.Items.Count)
+                return alert.ListView.PerformItemClick(null, item, item);
+            foreach (DialogButtonType type in Enum.GetValues(typeof(DialogButtonType)))
+            {
+                var button = alert.GetButton((int)type);
+                if (button != null && (string.Equals(label, type.ToString(), StringComparison.OrdinalIgnoreCase) || string.Equals(label, button.Text, StringComparison.OrdinalIgnoreCase)))
+                    return button.PerformClick();
+            }
+            return false;
+        }
+
+        private static IMenuItem FindMenuItem(Activity activity, string idName)
+        {
+            var menu = AndroidHost.GetOptionsMenu(activity);
+            for (var i = 0; menu != null && i < menu.Size(); i++)
+            {
+                if (AndroidHost.GetIdName(menu.GetItem(i).ItemId) == idName)
+                    return menu.GetItem(i);
+            }
+            return null;
+        }
+
+        private static void PrintScreen()
+        {
+            var activity = AndroidHost.TopActivity;
+            Console.Write(activity == null ? "no activity\n" : AndroidHost.Describe(activity));
+            var menu = AndroidHost.GetOptionsMenu(activity);
+            for (var i = 0; menu != null && i < menu.Size(); i++)
+            {
+                if (menu.GetItem(i).ActionView is SearchView search)
+                    Console.WriteLine("  search #" + AndroidHost.GetIdName(menu.GetItem(i).ItemId) + " query=\"" + search.Query + "\"");
+            }
+            foreach (var dialog in AndroidHost.Dialogs)
+            {
+                Console.WriteLine("dialog " + dialog.GetType().Name + (dialog.Title == null ? "" : " \"" + dialog.Title + "\""));
+                if (!(dialog is AlertDialog alert))
+                    continue;
+                if (alert.Message != null)
+                    Console.WriteLine("  message \"" + alert.Message + "\"");
+                for (var i = 0; i < alert.Items.Count; i++)
+                    Console.WriteLine("  item " + i + " \"" + alert.Items[i] + "\"");
+                if (alert is DatePickerDialog datePicker)
+                    Console.WriteLine("  date " + datePicker.DatePicker.DateTime.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+                if (alert is TimePickerDialog timePicker)
+                    Console.WriteLine("  time " + timePicker.HourOfDay.ToString("00") + ":" + timePicker.Minute.ToString("00"));
+                foreach (DialogButtonType type in Enum.GetValues(typeof(DialogButtonType)))
+                {
+                    var button = alert.GetButton((int)type);
+                    if (button != null)
+                        Console.WriteLine("  button " + type.ToString().ToLowerInvariant() + " \"" + button.Text + "\"");
+                }
+            }
+            foreach (var notification in AndroidHost.Notifications)
+                Console.WriteLine("notification " + notification.Key + " \"" + notification.Value + "\"");
+        }
+
+        private static void PrintToasts()
+        {
+            var toasts = AndroidHost.Toasts;
+            for (; _toastsShown < toasts.Count; _toastsShown++)
+                Console.WriteLine("toast \"" + toasts[_toastsShown].Text + "\"");
+        }
+
+        private static string Option(string[] args, string name)
+        {
+            var index = Array.IndexOf(args, name);
+            return index >= 0 && index + 1 < args.Length ? args[index + 1] : null;
+        }
+
+        private static string FindRepo(string start)
+        {
+            for (var directory = new DirectoryInfo(start); directory != null; directory = directory.Parent)
+            {
+                if (File.Exists(Path.Combine(directory.FullName, "002_ValnoRoDroid", "ValnoRo.Droid.csproj")))
+                    return directory.FullName;
+            }
+            return null;
+        }
+    }
+}
