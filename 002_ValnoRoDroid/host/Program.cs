@@ -3,6 +3,7 @@
 // (stubs/Android) and then acts as the user, one command a line from standard input.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -22,19 +23,16 @@ namespace ValnoRo.Host
 {
     public static class Program
     {
-        private const string Usage = "commands: screen | tap ID [N] | type ID TEXT | menu ID|home | back | push TITLE BODY | tap notification N"
-            + " | in a dialog: tap LABEL|positive|negative|neutral|item N, type date YYYY-MM-DD, type time HH:MM";
+        private const string Usage = "screen | tap ID [N] | type ID TEXT | menu ID|home | back | push TITLE BODY | tap notification N;"
+            + " dialogs: tap LABEL|positive|negative|item N, type date YYYY-MM-DD, type time HH:MM";
 
         private static int _toastsShown;
 
-        public static int Main(string[] args)
+        public static void Main(string[] args)
         {
             var repo = FindRepo(AppContext.BaseDirectory) ?? FindRepo(Directory.GetCurrentDirectory());
             if (repo == null)
-            {
-                Console.Error.WriteLine("002_ValnoRoDroid not found above " + AppContext.BaseDirectory);
-                return 1;
-            }
+                throw new DirectoryNotFoundException("002_ValnoRoDroid not found above " + AppContext.BaseDirectory);
             SettingUriData.BaseUri = Option(args, "--server") ?? Environment.GetEnvironmentVariable("VALNORO_SERVER") ?? "http://127.0.0.1:5080";
             var dataDirectory = Path.GetFullPath(Option(args, "--data") ?? Path.Combine(repo, "002_ValnoRoDroid", "host", "data"));
             AndroidHost.Register(typeof(Resource), Path.Combine(repo, "002_ValnoRoDroid", "Resources"), dataDirectory);
@@ -76,7 +74,6 @@ namespace ValnoRo.Host
                 }
                 PrintToasts();
             }
-            return 0;
         }
 
         /// <summary>Runs one command; returns null when it was done, else why not.</summary>
@@ -110,9 +107,9 @@ namespace ValnoRo.Host
                     var time = TimeSpan.ParseExact(rest, "hh\\:mm", CultureInfo.InvariantCulture);
                     timePicker.UpdateTime(time.Hours, time.Minutes);
                     return null;
-                case "type" when words.Count >= 2 && dialog == null:
+                case "type" when words.Count >= 2:
                     return TypeText(activity, words[1], rest);
-                case "menu" when words.Count == 2 && dialog == null:
+                case "menu" when words.Count == 2:
                     var itemId = words[1] == "home" ? Android.Resource.Id.Home : FindMenuItem(activity, words[1])?.ItemId ?? 0;
                     return AndroidHost.SelectMenuItem(activity, itemId) ? null : "no menu item " + words[1];
                 case "push" when words.Count >= 3:
@@ -120,7 +117,7 @@ namespace ValnoRo.Host
                         .PutExtra("from", "host").PutExtra("title", words[1]).PutExtra("body", rest));
                     return null;
                 default:
-                    return dialog != null && (words[0] == "type" || words[0] == "menu") ? "a dialog is showing: answer it first" : Usage;
+                    return Usage;
             }
         }
 
@@ -129,18 +126,12 @@ namespace ValnoRo.Host
         {
             var view = AndroidHost.FindView(activity, idName);
             if (view == null)
-                return "no #" + idName + " on " + activity?.GetType().Name;
-            if (item < 0)
-                return AndroidHost.Tap(view) ? null : "#" + idName + " is hidden, disabled or takes no taps";
-            if (view is Spinner spinner)
-            {
+                return "no #" + idName;
+            if (view is Spinner spinner && item >= 0)
                 spinner.SetSelection(item);
-                return spinner.SelectedItemPosition == item ? null : "#" + idName + " has no item " + item;
-            }
-            var list = view as ViewGroup;
-            if (list == null || item >= list.ChildCount)
-                return "#" + idName + " has no item " + item;
-            return AndroidHost.Tap(list.GetChildAt(item)) ? null : "item " + item + " of #" + idName + " takes no taps";
+            else if (!AndroidHost.Tap(item < 0 ? view : (view as ViewGroup)?.GetChildAt(item)))
+                return "no tap on #" + idName + (item < 0 ? "" : " item " + item);
+            return null;
         }
 
         /// <summary>Typing into a field, or into the search view of a menu item.</summary>
@@ -154,11 +145,11 @@ namespace ValnoRo.Host
             }
             if (view is TextView field)
                 return AndroidHost.EnterText(field, text) ? null : "#" + idName + " is hidden or disabled";
-            return "no field #" + idName + " on " + activity?.GetType().Name;
+            return "no field #" + idName;
         }
 
         /// <summary>A dialog's button (by its label or positive/negative/neutral) or list item (by its text or "item N").</summary>
-        private static bool TapDialog(Dialog dialog, System.Collections.Generic.IList<string> words)
+        private static bool TapDialog(Dialog dialog, IList<string> words)
         {
             if (!(dialog is AlertDialog alert))
                 return false;
@@ -166,55 +157,43 @@ namespace ValnoRo.Host
             var item = words.Count == 3 && words[1] == "item" ? int.Parse(words[2]) : alert.Items.IndexOf(label);
             if (alert.ListView != null && item >= 0 && item < alert.Items.Count)
                 return alert.ListView.PerformItemClick(null, item, item);
-            foreach (DialogButtonType type in Enum.GetValues(typeof(DialogButtonType)))
-            {
-                var button = alert.GetButton((int)type);
-                if (button != null && (string.Equals(label, type.ToString(), StringComparison.OrdinalIgnoreCase) || string.Equals(label, button.Text, StringComparison.OrdinalIgnoreCase)))
-                    return button.PerformClick();
-            }
-            return false;
+            var button = Buttons(alert).FirstOrDefault(b => string.Equals(label, b.Name, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(label, b.Button.Text, StringComparison.OrdinalIgnoreCase)).Button;
+            return button != null && button.PerformClick();
+        }
+
+        private static IEnumerable<(string Name, Button Button)> Buttons(AlertDialog alert)
+            => new[] { DialogButtonType.Positive, DialogButtonType.Negative, DialogButtonType.Neutral }
+                .Select(type => (type.ToString().ToLowerInvariant(), alert.GetButton((int)type))).Where(b => b.Item2 != null);
+
+        private static IMenuItem[] MenuItems(Activity activity)
+        {
+            var menu = AndroidHost.GetOptionsMenu(activity);
+            return Enumerable.Range(0, menu?.Size() ?? 0).Select(i => menu.GetItem(i)).ToArray();
         }
 
         private static IMenuItem FindMenuItem(Activity activity, string idName)
-        {
-            var menu = AndroidHost.GetOptionsMenu(activity);
-            for (var i = 0; menu != null && i < menu.Size(); i++)
-            {
-                if (AndroidHost.GetIdName(menu.GetItem(i).ItemId) == idName)
-                    return menu.GetItem(i);
-            }
-            return null;
-        }
+            => MenuItems(activity).FirstOrDefault(item => AndroidHost.GetIdName(item.ItemId) == idName);
 
         private static void PrintScreen()
         {
             var activity = AndroidHost.TopActivity;
             Console.Write(activity == null ? "no activity\n" : AndroidHost.Describe(activity));
-            var menu = AndroidHost.GetOptionsMenu(activity);
-            for (var i = 0; menu != null && i < menu.Size(); i++)
-            {
-                if (menu.GetItem(i).ActionView is SearchView search)
-                    Console.WriteLine("  search #" + AndroidHost.GetIdName(menu.GetItem(i).ItemId) + " query=\"" + search.Query + "\"");
-            }
+            foreach (var item in MenuItems(activity).Where(item => item.ActionView is SearchView))
+                Console.WriteLine("  search #" + AndroidHost.GetIdName(item.ItemId) + " query=\"" + ((SearchView)item.ActionView).Query + "\"");
             foreach (var dialog in AndroidHost.Dialogs)
             {
-                Console.WriteLine("dialog " + dialog.GetType().Name + (dialog.Title == null ? "" : " \"" + dialog.Title + "\""));
+                Console.WriteLine("dialog " + dialog.GetType().Name + " \"" + dialog.Title + "\"" + (dialog is AlertDialog a && a.Message != null ? " \"" + a.Message + "\"" : ""));
                 if (!(dialog is AlertDialog alert))
                     continue;
-                if (alert.Message != null)
-                    Console.WriteLine("  message \"" + alert.Message + "\"");
                 for (var i = 0; i < alert.Items.Count; i++)
                     Console.WriteLine("  item " + i + " \"" + alert.Items[i] + "\"");
                 if (alert is DatePickerDialog datePicker)
                     Console.WriteLine("  date " + datePicker.DatePicker.DateTime.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
                 if (alert is TimePickerDialog timePicker)
                     Console.WriteLine("  time " + timePicker.HourOfDay.ToString("00") + ":" + timePicker.Minute.ToString("00"));
-                foreach (DialogButtonType type in Enum.GetValues(typeof(DialogButtonType)))
-                {
-                    var button = alert.GetButton((int)type);
-                    if (button != null)
-                        Console.WriteLine("  button " + type.ToString().ToLowerInvariant() + " \"" + button.Text + "\"");
-                }
+                foreach (var (name, button) in Buttons(alert))
+                    Console.WriteLine("  button " + name + " \"" + button.Text + "\"");
             }
             foreach (var notification in AndroidHost.Notifications)
                 Console.WriteLine("notification " + notification.Key + " \"" + notification.Value + "\"");
@@ -228,10 +207,7 @@ namespace ValnoRo.Host
         }
 
         private static string Option(string[] args, string name)
-        {
-            var index = Array.IndexOf(args, name);
-            return index >= 0 && index + 1 < args.Length ? args[index + 1] : null;
-        }
+            => args.SkipWhile(a => a != name).Skip(1).FirstOrDefault();
 
         private static string FindRepo(string start)
         {
