@@ -998,6 +998,30 @@ namespace ValnoRo.Droid {
 			
 			public const int wrap_content = 2131231215;
 			
+			// aapt resource value: 0x7f0801f0
+			public const int action_save = 2131231216;
+			
+			// aapt resource value: 0x7f0801f1
+			public const int clDate = 2131231217;
+			
+			// aapt resource value: 0x7f0801f2
+			public const int clGreen = 2131231218;
+			
+			// aapt resource value: 0x7f0801f3
+			public const int iv_today_icon = 2131231219;
+			
+			// aapt resource value: 0x7f0801f4
+			public const int menu_done = 2131231220;
+			
+			// aapt resource value: 0x7f0801f5
+			public const int menu_filter = 2131231221;
+			
+			// aapt resource value: 0x7f0801f6
+			public const int tvDateFrom = 2131231222;
+			
+			// aapt resource value: 0x7f0801f7
+			public const int tvDateTo = 2131231223;
+			
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1278,6 +1302,51 @@ namespace ValnoRo.Droid {
 			
 			public const int weekdays_layout = 2131427429;
 			
+			// aapt resource value: 0x7f0b0066
+			public const int activity_activation = 2131427430;
+			
+			// aapt resource value: 0x7f0b0067
+			public const int activity_add_schedule = 2131427431;
+			
+			// aapt resource value: 0x7f0b0068
+			public const int activity_authorization = 2131427432;
+			
+			// aapt resource value: 0x7f0b0069
+			public const int activity_autocomplete_callout_services = 2131427433;
+			
+			// aapt resource value: 0x7f0b006a
+			public const int activity_autocomplete_discount = 2131427434;
+			
+			// aapt resource value: 0x7f0b006b
+			public const int activity_autocomplete_doctor_patient = 2131427435;
+			
+			// aapt resource value: 0x7f0b006c
+			public const int activity_autocomplete_order_services = 2131427436;
+			
+			// aapt resource value: 0x7f0b006d
+			public const int activity_edit_patient = 2131427437;
+			
+			// aapt resource value: 0x7f0b006e
+			public const int activity_filter = 2131427438;
+			
+			// aapt resource value: 0x7f0b006f
+			public const int activity_payment = 2131427439;
+			
+			// aapt resource value: 0x7f0b0070
+			public const int activity_payments_method = 2131427440;
+			
+			// aapt resource value: 0x7f0b0071
+			public const int activity_select_address = 2131427441;
+			
+			// aapt resource value: 0x7f0b0072
+			public const int activity_working_days = 2131427442;
+			
+			// aapt resource value: 0x7f0b0073
+			public const int fragment_callout_list = 2131427443;
+			
+			// aapt resource value: 0x7f0b0074
+			public const int fragment_profile = 2131427444;
+			
 			static Layout()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1302,6 +1371,15 @@ namespace ValnoRo.Droid {
 			// aapt resource value: 0x7f0c0003
 			public const int search_autocomplete_with_done_menu = 2131492867;
 			
+			// aapt resource value: 0x7f0c0004
+			public const int SaveMenu = 2131492868;
+			
+			// aapt resource value: 0x7f0c0005
+			public const int search__check_menu = 2131492869;
+			
+			// aapt resource value: 0x7f0c0006
+			public const int search_plus_menu = 2131492870;
+			
 			static Menu()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1311,6 +1389,115 @@ namespace ValnoRo.Droid {
 			{
 			}
 		}
+		public class Attribute {
+			
+			// aapt resource value: 0x7f010000
+			public const int allowed_chars = 2130771968;
+			
+			// aapt resource value: 0x7f010001
+			public const int char_representation = 2130771969;
+			
+			// aapt resource value: 0x7f010002
+			public const int denied_chars = 2130771970;
+			
+			// aapt resource value: 0x7f010003
+			public const int keep_hint = 2130771971;
+			
+			// aapt resource value: 0x7f010004
+			public const int mask = 2130771972;
+			
+			static Attribute()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Attribute()
+			{
+			}
+		}
+		
+		public class Color {
+			
+			// aapt resource value: 0x7f040000
+			public const int callout_green = 2130968576;
+			
+			// aapt resource value: 0x7f040001
+			public const int callout_orange = 2130968577;
+			
+			// aapt resource value: 0x7f040002
+			public const int colorActiveDay = 2130968578;
+			
+			// aapt resource value: 0x7f040003
+			public const int colorActiveMonthDay = 2130968579;
+			
+			// aapt resource value: 0x7f040004
+			public const int colorInactiveDay = 2130968580;
+			
+			static Color()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Color()
+			{
+			}
+		}
+		
+		public class Drawable {
+			
+			// aapt resource value: 0x7f060000
+			public const int user_green = 2131099648;
+			
+			// aapt resource value: 0x7f060001
+			public const int user_orange = 2131099649;
+			
+			// aapt resource value: 0x7f060002
+			public const int user_red = 2131099650;
+			
+			static Drawable()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable()
+			{
+			}
+		}
+		
+		public class Styleable {
+			
+			public static int[] MaskedEditText = new int[] {
+					2130771968,
+					2130771969,
+					2130771970,
+					2130771971,
+					2130771972};
+			
+			// aapt resource value: 0
+			public const int MaskedEditText_allowed_chars = 0;
+			
+			// aapt resource value: 1
+			public const int MaskedEditText_char_representation = 1;
+			
+			// aapt resource value: 2
+			public const int MaskedEditText_denied_chars = 2;
+			
+			// aapt resource value: 3
+			public const int MaskedEditText_keep_hint = 3;
+			
+			// aapt resource value: 4
+			public const int MaskedEditText_mask = 4;
+			
+			static Styleable()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Styleable()
+			{
+			}
+		}
+		
 	}
 }
 #pragma warning restore 1591

@@ -276,6 +276,8 @@ namespace Android.Content
         public virtual Resources Resources => Resources.Instance;
         public virtual string PackageName => AndroidHost.PackageName;
         public virtual ContentResolver ContentResolver => ContentResolver.Instance;
+        /// <summary>The app's private files folder ({DataDirectory}/files), created when asked for.</summary>
+        public virtual Java.IO.File FilesDir => new Java.IO.File(Directory.CreateDirectory(Path.Combine(AndroidHost.DataDirectory, "files")).FullName);
         public virtual Looper MainLooper => Looper.MainLooper;
 
         public virtual Java.Lang.Object GetSystemService(string name)

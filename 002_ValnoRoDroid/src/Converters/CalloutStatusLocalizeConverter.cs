@@ -16,7 +16,7 @@ namespace ValnoRo.Droid.Converters
             {
                 CalloutStatusEnum.New => Translator.GetText("NewCalloutStatusString"),
                 CalloutStatusEnum.Scheduled => Translator.GetText("ScheduledCalloutStatusString"),
-                CalloutStatusEnum.Partial => Translator.GetText("PartialyFinishedCalloutStatusString"),
+                CalloutStatusEnum.PartialyFinished => Translator.GetText("PartialyFinishedCalloutStatusString"),
                 CalloutStatusEnum.Finished => Translator.GetText("FinishedCalloutStatusString"),
                 _ => string.Empty
             };

@@ -13,6 +13,6 @@ namespace ValnoRo.Droid.Converters
         /// other status, including any added later, shows it.
         /// </summary>
         protected override ViewStates Convert(CalloutStatusEnum value, Type targetType, object parameter, CultureInfo culture) => 
-            value == CalloutStatusEnum.OnWay ? ViewStates.Gone : ViewStates.Visible;
+            value == CalloutStatusEnum.Finished ? ViewStates.Gone : ViewStates.Visible;
     }
 }

@@ -13,17 +13,17 @@ namespace ValnoRo.Droid.Converters
             // Unlisted statuses are transparent.
             switch (value)
             {
-                case OrderStatus.New:
+                case OrderStatus.NewOrder:
                     return Color.ParseColor("#FF333333");
-                case OrderStatus.Saved:
+                case OrderStatus.SavedOrder:
                     return Color.ParseColor("#FFF27506");
-                case OrderStatus.Portfolio:
+                case OrderStatus.CanceledOrder:
                     return Color.DarkRed;
-                case OrderStatus.ErrorBarcode:
+                case OrderStatus.BarcodeFix:
                     return Color.Red;
-                case OrderStatus.Done:
+                case OrderStatus.CompletedOrder:
                     return Color.DarkBlue;
-                case OrderStatus.Proceeded:
+                case OrderStatus.ProceededOrder:
                     return Color.ParseColor("#FF139757");
                 default:
                     return Color.Transparent;

@@ -14,12 +14,12 @@ namespace ValnoRo.Droid.Converters
         protected override string Convert(OrderStatus value, Type targetType, object parameter, CultureInfo culture) =>
             value switch
             {
-                OrderStatus.New => Translator.GetText("NewOrderStatusString"),
-                OrderStatus.Saved => Translator.GetText("SavedOrderStatusString"),
-                OrderStatus.Proceeded => Translator.GetText("ProceededOrderStatusString"),
-                OrderStatus.Done => Translator.GetText("CompletedOrderStatusString"),
-                OrderStatus.ErrorBarcode => Translator.GetText("BarcodeFixStatusString"),
-                OrderStatus.Portfolio => Translator.GetText("CanceledOrderStatusString"),
+                OrderStatus.NewOrder => Translator.GetText("NewOrderStatusString"),
+                OrderStatus.SavedOrder => Translator.GetText("SavedOrderStatusString"),
+                OrderStatus.ProceededOrder => Translator.GetText("ProceededOrderStatusString"),
+                OrderStatus.CompletedOrder => Translator.GetText("CompletedOrderStatusString"),
+                OrderStatus.BarcodeFix => Translator.GetText("BarcodeFixStatusString"),
+                OrderStatus.CanceledOrder => Translator.GetText("CanceledOrderStatusString"),
                 _ => string.Format("{0}", value)
             };
     }

@@ -11,11 +11,11 @@ namespace ValnoRo.Droid.Converters
         {
             // Statuses at or above Proceeded, except ErrorBarcode, are green. Other values give an
             // empty string, meaning no image.
-            if (value == OrderStatus.Saved || value == OrderStatus.New)
+            if (value == OrderStatus.SavedOrder || value == OrderStatus.NewOrder)
                 return "res:user_orange";
-            else if (value == OrderStatus.ErrorBarcode)
+            else if (value == OrderStatus.BarcodeFix)
                 return "res:user_red";
-            else if (value >= OrderStatus.Proceeded)
+            else if (value >= OrderStatus.ProceededOrder)
                 return "res:user_green";
             else
                 return string.Empty;

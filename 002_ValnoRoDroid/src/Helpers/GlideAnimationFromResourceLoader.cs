@@ -28,7 +28,7 @@ namespace ValnoRo.Droid.Helpers
 
             // Glide must not be started for a destroyed activity, so the call is skipped when
             // there is no live activity.
-            var activity = imageView.Context.GetActivity();
+            var activity = ActivityFromContext.GetActivity(imageView.Context);
             if (activity == null || activity.IsDestroyed)
                 return;
 

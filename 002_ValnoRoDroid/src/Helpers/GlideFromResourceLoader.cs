@@ -35,7 +35,7 @@ namespace ValnoRo.Droid.Helpers
                 return;
             }
 
-            var activity = imageView.Context.GetActivity();
+            var activity = ActivityFromContext.GetActivity(imageView.Context);
             if (activity == null || activity.IsDestroyed)
             {
                 return;

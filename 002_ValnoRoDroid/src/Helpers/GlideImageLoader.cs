@@ -68,7 +68,7 @@ namespace ValnoRo.Droid.Helpers
             // Any other animation value leaves Glide's default transition in place.
             switch (optionalParameters.GlideAnimType)
             {
-                case Enums.GlideAnim.None:
+                case Enums.GlideAnim.DontAnimate:
 
                     return builder.Transition(Com.Bumptech.Glide.GenericTransitionOptions.WithNoTransition());
 

@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 using MvvmCross;
 using MvvmCross.Platforms.Android;
 using ValnoRo.Core.Common.Models;
-using ValnoRo.Core.CoreExtensions;
 using ValnoRo.Core.Resources;
 
 namespace ValnoRo.Droid.Services

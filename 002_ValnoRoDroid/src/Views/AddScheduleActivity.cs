@@ -4,7 +4,6 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Widget;
 using Android.Views;
-using ValnoRo.Core.Extensions;
 using ValnoRo.Core.Resources;
 using ValnoRo.Core.ViewModels.Profile;
 using ValnoRo.Droid.Views.Abstract;

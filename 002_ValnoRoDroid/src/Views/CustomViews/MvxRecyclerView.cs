@@ -4,7 +4,6 @@ using Android.Content;
 using Android.Runtime;
 using Android.Support.V7.Widget;
 using Android.Util;
-using ValnoRo.Core.Interfaces.Communications;
 using MvvmCross;
 using MvvmCross.Binding.Extensions;
 using RecyclerView = Android.Support.V7.Widget.RecyclerView;

@@ -88,7 +88,7 @@ namespace ValnoRo.Droid.Views.Fragments
                 _syncStatus = value;
                 switch (value)
                 {
-                    case SyncStatus.Close:
+                    case SyncStatus.Error:
                         var gradientDrawable = new Android.Graphics.Drawables.GradientDrawable();
                         gradientDrawable.SetShape(Android.Graphics.Drawables.ShapeType.Rectangle);
                         gradientDrawable.SetCornerRadius(Helpers.PixelsConverter.DpToPx(10));
@@ -96,7 +96,7 @@ namespace ValnoRo.Droid.Views.Fragments
                         _clGreenLayout.Background = gradientDrawable;
                         _ivTodayIcon.Visibility = ViewStates.Invisible;
                         break;
-                    case SyncStatus.Open:
+                    case SyncStatus.Syncing:
                         var gradientDrawable1 = new Android.Graphics.Drawables.GradientDrawable();
                         gradientDrawable1.SetShape(Android.Graphics.Drawables.ShapeType.Rectangle);
                         gradientDrawable1.SetCornerRadius(Helpers.PixelsConverter.DpToPx(10));
@@ -104,7 +104,7 @@ namespace ValnoRo.Droid.Views.Fragments
                         _clGreenLayout.Background = gradientDrawable1;
                         _ivTodayIcon.Visibility = ViewStates.Invisible;
                         break;
-                    case SyncStatus.Sync:
+                    case SyncStatus.Synced:
                         var gradientDrawable2 = new Android.Graphics.Drawables.GradientDrawable();
                         gradientDrawable2.SetShape(Android.Graphics.Drawables.ShapeType.Rectangle);
                         gradientDrawable2.SetCornerRadius(Helpers.PixelsConverter.DpToPx(10));
