@@ -61,6 +61,40 @@ namespace MvvmCross.Converters
         }
     }
 
+    /// <summary>
+    /// MvvmCross's built-in "CommandParameter" converter: the bound command, run with the binding's
+    /// ConverterParameter.
+    /// </summary>
+    public class MvxCommandParameterValueConverter : MvxValueConverter<ICommand, ICommand>
+    {
+        protected override ICommand Convert(ICommand value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value == null ? null : new ParameterCommand(value, parameter);
+        }
+
+        private sealed class ParameterCommand : ICommand
+        {
+            private readonly ICommand _command;
+            private readonly object _parameter;
+
+            public ParameterCommand(ICommand command, object parameter)
+            {
+                _command = command;
+                _parameter = parameter;
+            }
+
+            public event EventHandler CanExecuteChanged
+            {
+                add => _command.CanExecuteChanged += value;
+                remove => _command.CanExecuteChanged -= value;
+            }
+
+            public bool CanExecute(object parameter) => _command.CanExecute(_parameter);
+
+            public void Execute(object parameter) => _command.Execute(_parameter);
+        }
+    }
+
     public interface IMvxValueConverterRegistry
     {
         void AddOrOverwrite(string name, IMvxValueConverter converter);

@@ -127,6 +127,7 @@ namespace MvvmCross.Platforms.Android.Core
             var converters = new MvxValueConverterRegistry();
             Mvx.RegisterSingleton<IMvxValueConverterRegistry>(converters);
             Mvx.RegisterSingleton<IMvxValueConverterLookup>(converters);
+            converters.AddOrOverwrite("CommandParameter", new MvxCommandParameterValueConverter());
             FillValueConverters(converters);
 
             Mvx.RegisterSingleton<IMvxViewPresenter>(CreateViewPresenter());

@@ -5,6 +5,19 @@ using System.Windows.Input;
 
 namespace MvvmCross.Commands
 {
+    /// <summary>
+    /// A command parameter as T; a number given for an enum becomes that enum value, as a cast does.
+    /// </summary>
+    internal static class MvxCommandParameter
+    {
+        public static T As<T>(object parameter)
+        {
+            if (parameter is T typed)
+                return typed;
+            return parameter != null && typeof(T).IsEnum ? (T)Enum.ToObject(typeof(T), parameter) : default(T);
+        }
+    }
+
     public interface IMvxCommand : ICommand
     {
         void RaiseCanExecuteChanged();
@@ -76,7 +89,7 @@ namespace MvvmCross.Commands
 
         public bool CanExecute(T parameter) => _canExecute == null || _canExecute(parameter);
 
-        public bool CanExecute(object parameter) => CanExecute(parameter is T typed ? typed : default(T));
+        public bool CanExecute(object parameter) => CanExecute(MvxCommandParameter.As<T>(parameter));
 
         public void Execute(T parameter)
         {
@@ -84,7 +97,7 @@ namespace MvvmCross.Commands
                 _execute(parameter);
         }
 
-        public void Execute(object parameter) => Execute(parameter is T typed ? typed : default(T));
+        public void Execute(object parameter) => Execute(MvxCommandParameter.As<T>(parameter));
 
         public bool CanExecute() => CanExecute(default(T));
 
@@ -173,7 +186,7 @@ namespace MvvmCross.Commands
 
         public bool CanExecute(T parameter) => !IsRunning && (_canExecute == null || _canExecute(parameter));
 
-        public bool CanExecute(object parameter) => CanExecute(parameter is T typed ? typed : default(T));
+        public bool CanExecute(object parameter) => CanExecute(MvxCommandParameter.As<T>(parameter));
 
         public Task ExecuteAsync(T parameter)
         {
@@ -182,7 +195,7 @@ namespace MvvmCross.Commands
 
         public async void Execute(T parameter) => await ExecuteAsync(parameter);
 
-        public async void Execute(object parameter) => await ExecuteAsync(parameter is T typed ? typed : default(T));
+        public async void Execute(object parameter) => await ExecuteAsync(MvxCommandParameter.As<T>(parameter));
 
         public bool CanExecute() => CanExecute(default(T));
 
