@@ -998,6 +998,28 @@ namespace ValnoRo.Droid {
 			
 			public const int wrap_content = 2131231215;
 			
+			public const int action_map = 2131232512;
+			
+			public const int tabLayout = 2131232513;
+			
+			public const int tvAddOrder = 2131232514;
+			
+			public const int tvClose = 2131232515;
+			
+			public const int tvDeleteService = 2131232516;
+			
+			public const int tvEditPatient = 2131232517;
+			
+			public const int tvEditServices = 2131232518;
+			
+			public const int tvNext = 2131232519;
+			
+			public const int tvOrderSubstance = 2131232520;
+			
+			public const int tvPrev = 2131232521;
+			
+			public const int tvProceed = 2131232522;
+			
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1278,6 +1300,32 @@ namespace ValnoRo.Droid {
 			
 			public const int weekdays_layout = 2131427429;
 			
+			public const int activity_calendar = 2131429120;
+			
+			public const int activity_callout_info = 2131429121;
+			
+			public const int activity_main = 2131429122;
+			
+			public const int activity_map = 2131429123;
+			
+			public const int activity_order_info = 2131429124;
+			
+			public const int item_calendar_day = 2131429125;
+			
+			public const int item_callout_order = 2131429126;
+			
+			public const int item_callout_service = 2131429127;
+			
+			public const int item_order_material = 2131429128;
+			
+			public const int item_order_service = 2131429129;
+			
+			public const int item_preanalytic_info = 2131429130;
+			
+			public const int item_preanalytic_question = 2131429131;
+			
+			public const int item_preanalytic_tube = 2131429132;
+			
 			static Layout()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1301,6 +1349,9 @@ namespace ValnoRo.Droid {
 			
 			// aapt resource value: 0x7f0c0003
 			public const int search_autocomplete_with_done_menu = 2131492867;
+			
+			// aapt resource value: 0x7f0c0700
+			public const int main_menu = 2131494656;
 			
 			static Menu()
 			{
