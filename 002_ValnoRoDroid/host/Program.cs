@@ -23,7 +23,7 @@ namespace ValnoRo.Host
 {
     public static class Program
     {
-        private const string Usage = "screen | tap ID [N] | type ID TEXT | menu ID|home | back | push TITLE BODY | tap notification N;"
+        private const string Usage = "screen | tap ID [N] | hold ID N | type ID TEXT | menu ID|home | back | push TITLE BODY | tap notification N;"
             + " dialogs: tap LABEL|positive|negative|item N, type date YYYY-MM-DD, type time HH:MM";
 
         private static int _toastsShown;
@@ -99,6 +99,8 @@ namespace ValnoRo.Host
                     return TapDialog(dialog, words) ? null : "the dialog has no " + string.Join(" ", words.Skip(1));
                 case "tap" when words.Count == 2 || words.Count == 3:
                     return Tap(activity, words[1], words.Count == 3 ? int.Parse(words[2]) : -1);
+                case "hold" when words.Count == 3:
+                    return (AndroidHost.FindView(activity, words[1]) as ViewGroup)?.GetChildAt(int.Parse(words[2]))?.PerformLongClick() == true ? null : "no long press on #" + words[1] + " item " + words[2];
                 case "type" when words.Count >= 2 && dialog is DatePickerDialog datePicker && words[1] == "date":
                     var date = DateTime.ParseExact(rest, "yyyy-MM-dd", CultureInfo.InvariantCulture);
                     datePicker.UpdateDate(date.Year, date.Month - 1, date.Day);

@@ -560,6 +560,23 @@ namespace Android.Views
             return true;
         }
 
+        public event EventHandler<LongClickEventArgs> LongClick;
+
+        public bool PerformLongClick()
+        {
+            if (LongClick == null)
+                return false;
+            var args = new LongClickEventArgs(true);
+            LongClick(this, args);
+            return args.Handled;
+        }
+
+        public class LongClickEventArgs : EventArgs
+        {
+            public LongClickEventArgs(bool handled) => Handled = handled;
+            public bool Handled { get; set; }
+        }
+
         public IOnFocusChangeListener OnFocusChangeListener { get; set; }
         public event EventHandler<FocusChangeEventArgs> FocusChange;
 

@@ -416,9 +416,9 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
 
     /// <summary>
     /// A RecyclerView bound through its adapter: ItemsSource, ItemTemplateId (the layout's
-    /// "MvxItemTemplate" attribute, "@layout/name") and ItemClick. With no rendering here, the
-    /// view itself holds one child per item: the template inflated and bound to the item, whose
-    /// Click runs ItemClick with the item.
+    /// "MvxItemTemplate" attribute, "@layout/name"), ItemClick and ItemLongClick. With no rendering
+    /// here, the view itself holds one child per item: the template inflated and bound to the item,
+    /// whose Click runs ItemClick and LongClick ItemLongClick with the item.
     /// </summary>
     public class MvxRecyclerView : global::Android.Support.V7.Widget.RecyclerView
     {
@@ -488,6 +488,8 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
             set => Adapter.ItemClick = value;
         }
 
+        public ICommand ItemLongClick { get; set; }
+
         private void OnDataSetChanged(object sender, EventArgs e)
         {
             Refresh();
@@ -523,6 +525,11 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
                     var command = Adapter?.ItemClick;
                     if (command != null && command.CanExecute(item))
                         command.Execute(item);
+                };
+                content.LongClick += (s, e) =>
+                {
+                    if (ItemLongClick != null && ItemLongClick.CanExecute(item))
+                        ItemLongClick.Execute(item);
                 };
                 AddView(content);
             }

@@ -2,6 +2,7 @@ using Android.OS;
 using Android.Views;
 using MvvmCross.Droid.Support.V7.AppCompat;
 using MvvmCross.ViewModels;
+using ValnoRo.Core.ViewModels.Abstract;
 using Toolbar = Android.Support.V7.Widget.Toolbar;
 
 namespace ValnoRo.Droid.Views.Abstract
@@ -26,6 +27,15 @@ namespace ValnoRo.Droid.Views.Abstract
             _toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
             SetSupportActionBar(_toolbar);
             SupportActionBar?.SetDisplayHomeAsUpEnabled(true);
+        }
+
+        /// <summary>
+        /// The screen's view model releases its handlers with the screen.
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            (ViewModel as BaseViewModel)?.OnDestroy();
         }
 
         public override bool OnCreateOptionsMenu(IMenu menu)

@@ -4,6 +4,7 @@ using Android.Views;
 using MvvmCross.Droid.Support.V4;
 using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.ViewModels;
+using ValnoRo.Core.ViewModels.Abstract;
 using ValnoRo.Droid.Interfaces;
 using Toolbar = Android.Support.V7.Widget.Toolbar;
 
@@ -27,6 +28,12 @@ namespace ValnoRo.Droid.Views.Abstract
             var view = this.BindingInflate(LayoutId, null);
             _toolbar = view.FindViewById<Toolbar>(Resource.Id.toolbar);
             return view;
+        }
+
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            (ViewModel as BaseViewModel)?.OnDestroy();
         }
 
         public override void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
