@@ -103,6 +103,11 @@ namespace Android.OS
                 _queue.Add(action);
         }
 
+        internal void Clear()
+        {
+            while (_queue.TryTake(out _)) { }
+        }
+
         internal bool RunOne(int waitMilliseconds)
         {
             if (!_queue.TryTake(out var action, waitMilliseconds))
@@ -1033,6 +1038,15 @@ namespace Android.App
                 activity.Window.DecorView.DispatchDetachedFromWindow();
             foreach (var dialog in AndroidHost.ShownDialogs.Where(d => d.Context == activity).ToList())
                 dialog.Dismiss();
+        }
+
+        internal static void Reset()
+        {
+            foreach (var a in Stack.AsEnumerable().Reverse().ToList())
+                Destroy(a);
+            foreach (var service in _services.Values.ToList())
+                service.OnDestroy();
+            _services.Clear();
         }
 
         internal static ComponentName StartService(Intent intent)

@@ -120,6 +120,20 @@ namespace Android.Runtime
             return count;
         }
 
+        /// <summary>
+        /// Ends the app as a kill of its process would (for hosts that start it again, e.g. tests): its
+        /// activities and services are destroyed, queued work, dialogs, toasts and notifications dropped.
+        /// </summary>
+        public static void Reset()
+        {
+            ActivityThread.Reset();
+            Looper.MainLooper.Clear();
+            lock (ShownDialogs) ShownDialogs.Clear();
+            lock (ShownToasts) ShownToasts.Clear();
+            lock (PostedNotifications) PostedNotifications.Clear();
+            Application.Current = null;
+        }
+
         /// <summary>The back stack, bottom first.</summary>
         public static IReadOnlyList<Activity> Activities => ActivityThread.Stack.ToList();
         public static Activity TopActivity => ActivityThread.Top;

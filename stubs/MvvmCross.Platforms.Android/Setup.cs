@@ -194,6 +194,7 @@ namespace MvvmCross.Platforms.Android.Core
     {
         private static readonly object _lock = new object();
         private static MvxAndroidSetupSingleton _instance;
+        private readonly Context _application = global::Android.App.Application.Context;
         private bool _initialized;
 
         private MvxAndroidSetupSingleton(MvxAndroidSetup setup)
@@ -207,7 +208,8 @@ namespace MvvmCross.Platforms.Android.Core
         {
             lock (_lock)
             {
-                if (_instance != null)
+                // One setup per running application (process); an application started anew gets a new one.
+                if (_instance != null && ReferenceEquals(_instance._application, global::Android.App.Application.Context))
                     return _instance;
 
                 var setupType = FindSetupType(applicationContext);
