@@ -27,6 +27,7 @@ namespace ValnoRo.Tests
         public readonly Dictionary<string, object> Settings = new Dictionary<string, object>();
         public readonly List<IMvxViewModel> Shown = new List<IMvxViewModel>();
         public readonly List<string> Alerts = new List<string>();
+        public readonly List<Exception> Errors = new List<Exception>();
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "valnoro-" + Guid.NewGuid().ToString("N"));
 
         /// <summary>
@@ -88,7 +89,10 @@ namespace ValnoRo.Tests
 
         public Task UnregisterDevice() => Task.CompletedTask;
 
-        public void LogError(Exception e) { }
+        public void LogError(Exception e)
+        {
+            lock (Errors) Errors.Add(e);
+        }
 
         public Task<TryResult<string>> PayForCard(PayPeriod period) => Task.FromResult(TryResult.Unsucceed<string>());
 

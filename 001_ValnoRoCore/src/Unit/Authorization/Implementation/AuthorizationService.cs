@@ -35,6 +35,7 @@ namespace ValnoRo.Core.Unit.Authorization.Implementation
             
             _internalTokenService.SetToken(apiResult.Result.Token);
             _credentialsStorageService.SetCredentials(login, password);
+            await _profileService.SyncProfile();
           
             return TryResult.Create<string>(true, apiResult.ErrorKey);
         }
