@@ -1,6 +1,7 @@
 // Replacement for MvvmCross's Android binding (not served here): binding inflation of layouts with MvxBind attributes, the list adapter and list item views, and the RecyclerView with its adapter.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Reflection;
@@ -79,6 +80,9 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
             if (view == null)
                 return;
 
+            // The children the bindings add (a list's items) are bound by their own contexts.
+            var group = view as ViewGroup;
+            var children = Enumerable.Range(0, group?.ChildCount ?? 0).Select(i => group.GetChildAt(i)).ToList();
             var bindText = MvxAndroidAttributes.Read(view, "MvxBind");
             if (!string.IsNullOrWhiteSpace(bindText))
             {
@@ -86,11 +90,8 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
                     AddBinding(new MvxTargetBinding(view, description));
             }
 
-            if (view is ViewGroup group)
-            {
-                for (var i = 0; i < group.ChildCount; i++)
-                    BindTree(group.GetChildAt(i));
-            }
+            foreach (var child in children)
+                BindTree(child);
         }
     }
 
@@ -245,7 +246,7 @@ namespace MvvmCross.Platforms.Android.Binding.Views
                 _itemsSource = value;
                 if (_itemsSource is INotifyCollectionChanged observable)
                 {
-                    NotifyCollectionChangedEventHandler handler = (s, e) => NotifyDataSetChanged();
+                    NotifyCollectionChangedEventHandler handler = (s, e) => MvvmCross.Binding.MvxUiThread.Run(NotifyDataSetChanged);
                     observable.CollectionChanged += handler;
                     _subscription = new MvxDisposable(() => observable.CollectionChanged -= handler);
                 }
@@ -380,7 +381,7 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
                 _itemsSource = value;
                 if (_itemsSource is INotifyCollectionChanged observable)
                 {
-                    NotifyCollectionChangedEventHandler handler = (s, e) => NotifyDataSetChanged();
+                    NotifyCollectionChangedEventHandler handler = (s, e) => MvvmCross.Binding.MvxUiThread.Run(NotifyDataSetChanged);
                     observable.CollectionChanged += handler;
                     _subscription = new MvxDisposable(() => observable.CollectionChanged -= handler);
                 }
@@ -516,7 +517,18 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
             }
 
             var holder = (Adapter as MvxRecyclerAdapter)?.BindingContext?.LayoutInflaterHolder ?? Context as IMvxLayoutInflaterHolder;
-            foreach (var item in items.Cast<object>().ToList())
+            List<object> snapshot;
+            try
+            {
+                snapshot = items.Cast<object>().ToList();
+            }
+            catch (InvalidOperationException)
+            {
+                // Changed meanwhile on another thread: that change's own notice refreshes again.
+                return;
+            }
+
+            foreach (var item in snapshot)
             {
                 var itemView = new MvxListItemView(Context, holder, item, this, templateId);
                 var content = itemView.Content;

@@ -159,6 +159,22 @@ namespace MvvmCross.Binding
         }
     }
 
+    /// <summary>
+    /// MvvmCross raises property and collection changes on the UI thread: a change raised on another
+    /// thread reaches the views through the app's main loop.
+    /// </summary>
+    internal static class MvxUiThread
+    {
+        public static void Run(Action action)
+        {
+            var main = global::Android.App.Application.SynchronizationContext;
+            if (System.Threading.SynchronizationContext.Current == main)
+                action();
+            else
+                main.Post(_ => action(), null);
+        }
+    }
+
     internal static class MvxBindingLog
     {
         public static void Trace(string message)
@@ -315,9 +331,12 @@ namespace MvvmCross.Binding
                     {
                         if (_updatingSource || !(string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == name))
                             return;
-                        SubscribeSource();
-                        if (_description.Mode != MvxBindingMode.OneWayToSource)
-                            UpdateTarget();
+                        MvxUiThread.Run(() =>
+                        {
+                            SubscribeSource();
+                            if (_description.Mode != MvxBindingMode.OneWayToSource)
+                                UpdateTarget();
+                        });
                     };
                     notifying.PropertyChanged += handler;
                     _sourceUnsubscribes.Add(() => notifying.PropertyChanged -= handler);

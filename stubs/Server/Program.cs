@@ -7,6 +7,7 @@ using System.IO;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
@@ -45,8 +46,10 @@ namespace ValnoRo.Server
             });
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
 
-            var app = builder.Build();
             var state = new ServerState(seedPath ?? Path.Combine(AppContext.BaseDirectory, "seed.json"));
+            // Readable by a host that starts the server in-process (tests): app.Services.GetService(typeof(ServerState)).
+            builder.Services.AddSingleton(state);
+            var app = builder.Build();
             foreach (var callout in state.Get("callouts"))
             {
                 Handlers.CalloutHandlers.Recount(state, callout);

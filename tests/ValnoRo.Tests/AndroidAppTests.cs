@@ -2,32 +2,47 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
+using Android.Gms.Iid;
 using Android.Gms.Maps;
+using Android.Graphics.Drawables;
 using Android.Runtime;
+using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
+using Microsoft.AspNetCore.Builder;
 using MvvmCross;
+using Newtonsoft.Json.Linq;
+using ValnoRo.Core.PlatformAbstractions;
+using ValnoRo.Core.Resources;
 using ValnoRo.Core.Settings;
+using ValnoRo.Core.Unit.Callouts.API.Abstractions;
+using ValnoRo.Core.Unit.Callouts.DTO;
 using ValnoRo.Core.Unit.Network.Interfaces;
+using ValnoRo.Core.Unit.OfflineData.Abstractions;
+using ValnoRo.Core.Unit.Orders.API.Abstractions;
 using ValnoRo.Droid;
 using ValnoRo.Droid.PushNotifications;
 using ValnoRo.Droid.Views;
+using ValnoRo.Droid.Views.Autocompletes;
+using ValnoRo.Droid.Views.Payments;
+using ValnoRo.Server;
+using welbeTra.Core.Units.Payments.Models;
 using Xunit;
 
 namespace ValnoRo.Tests
 {
     /// <summary>
-    /// The Android app as it is joined (MainApplication, Setup, launcher, layouts, bindings) on the
-    /// Android stand-in, against stubs/Server in-process, driven as 002_ValnoRoDroid/host does.
+    /// Each job of the design run as a user runs it: the Android app as it is joined (MainApplication,
+    /// Setup, launcher, layouts, bindings) on the Android stand-in, against stubs/Server in-process,
+    /// driven by the layouts' view ids as 002_ValnoRoDroid/host does. The nurse is the seed's Anna
+    /// Miller: today callout-1 (order-1001, saved), callout-2 (order-1002, proceeded), callout-3 (no orders).
     /// </summary>
     [Collection("App")]
     public class AndroidAppTests
     {
-        /// <summary>
-        /// The seed's callouts of today for 5550100 (stubs/Server/seed.json), in list order.
-        /// </summary>
         static readonly (string Address, double Lat, double Lon)[] TodaysCallouts =
         {
             ("215 S Grand Ave W, Springfield", 39.789, -89.661),
@@ -35,48 +50,264 @@ namespace ValnoRo.Tests
             ("1801 E Cook St, Springfield", 39.796, -89.628),
         };
 
-        [Fact]
-        public void FirstWalkActivatesSignsInAndListsTheDaysCallouts() => Run(() =>
+        static WebApplication _server;
+        static string _data;
+
+        static AndroidAppTests()
         {
-            SignIn();
+            // Each app started here keeps a pool thread blocked in the core's socket message loop
+            // (one app a process on a phone); enough threads keep the later apps from waiting for more.
+            ThreadPool.SetMinThreads(100, 100);
+        }
 
-            var list = (ViewGroup)View("rvCalloutList");
-            var addresses = Enumerable.Range(0, list.ChildCount)
-                .Select(i => ((TextView)list.GetChildAt(i).FindViewById(Resource.Id.tvAddress)).Text);
-            Assert.Equal(TodaysCallouts.Select(c => c.Address), addresses);
-        });
+        // 1. Start
 
         [Fact]
-        public void PushIsPostedOnlyWhileTheAppIsNotInTheForegroundAndItsTapOpensTheMainScreen() => Run(() =>
+        public void Start_OpensActivationThenSignInThenTheMainScreenAsTheStoredStateSays() => Run(() =>
         {
+            Activate();
+            Restart();
+            Until<AuthorizationActivity>();
             SignIn();
-
-            Push("Shown in the app", "not posted");
-
-            // Back out of the app (the activation screen stays under the main screen).
-            while (AndroidHost.TopActivity != null)
-            {
-                AndroidHost.Back();
-                AndroidHost.RunUntilIdle();
-            }
-            Push("Callout moved", "Tomorrow 10:00");
-
-            // GCM delivers off the main thread: the later push being posted, the earlier has been handled.
-            Until(() => AndroidHost.Notifications.Count > 0, "a notification");
-            var notification = Assert.Single(AndroidHost.Notifications);
-            Assert.Equal("Callout moved: Tomorrow 10:00", notification.Value.ToString());
-
-            Assert.True(AndroidHost.TapNotification(notification.Key));
+            Restart();
             Until<MainActivity>();
-            Assert.Empty(AndroidHost.Notifications);
+            Until(() => Rows("rvCalloutList") == 3, "the day's callouts");
         });
 
+        // 2. Activation
+
         [Fact]
-        public void MapDrawsAMarkerPerCalloutAndTheRouteThroughThem() => Run(() =>
+        public void Activation_AWrongCodeIsRefusedTheSeedCodeBindsTheDevice() => Run(() =>
+        {
+            Type("etActivationCode", "111111");
+            Tap("ActivationCodeButton");
+            Assert.Equal(Translator.GetText("invalid_activation"), Answer());
+            Assert.IsType<ActivationActivity>(AndroidHost.TopActivity);
+
+            Activate();
+            Assert.Equal(Mvx.Resolve<IUniqueDeviceIdService>().UniqueDeviceId, (string)Held("activation_codes", x => (string)x["code"] == "482913")["device_id"]);
+        });
+
+        // 3. Sign-in
+
+        [Fact]
+        public void SignIn_AnEmptyFieldOrAWrongPasswordIsRefusedTheSeedCredentialsOpenTheMainScreen() => Run(() =>
+        {
+            Activate();
+            Tap("LogInButton");
+            Assert.Equal(Translator.GetText("WrongLoginString"), Answer());
+            Type("etLogIn", "5550100");
+            Type("etPassword", "wrong");
+            Tap("LogInButton");
+            Assert.Equal(Translator.GetText("invalid_credentials"), Answer());
+            Assert.IsType<AuthorizationActivity>(AndroidHost.TopActivity);
+
+            Type("etPassword", "nurse123");
+            Tap("LogInButton");
+            Until<MainActivity>();
+        });
+
+        // 4. Main screen
+
+        [Fact]
+        public void MainScreen_ListsTheDaysCalloutsShowsTheSyncStatusAndTheProfile() => Run(() =>
         {
             SignIn();
 
-            Assert.True(AndroidHost.SelectMenuItem(AndroidHost.TopActivity, Resource.Id.action_map));
+            Assert.Equal(TodaysCallouts.Select(c => c.Address), Column("rvCalloutList", "tvAddress"));
+            Assert.Equal(new[] { "1", "1", "0" }, Column("rvCalloutList", "tvCount"));
+            Assert.Equal(DateTime.Today.ToString("dddd, dd.MM.yyyy"), Text("tvDate"));
+            Until(() => PanelColour() == "#FF1CC272", "the panel green (synced)");
+
+            ProfileTab();
+            Assert.Equal(1, ((Android.Support.V4.View.ViewPager)View("viewPager")).CurrentItem);
+            Assert.Equal("Miller Anna J.", Text("tvProfileName"));
+        });
+
+        // 5. Filter
+
+        [Fact]
+        public void Filter_ShowsTheFinishedCalloutOnlyWhenAsked() => Run(() =>
+        {
+            Arrange(state => state.Find("callouts", "callout-3")["status"] = 3);
+            SignIn(rows: 2);
+
+            Menu(Resource.Id.menu_filter);
+            Until<FilterActivity>();
+            Assert.False(((CompoundButton)View("sSwitch")).Checked);
+            Tap("sSwitch");
+            Menu(Resource.Id.action_save);
+
+            Until<MainActivity>();
+            Until(() => Rows("rvCalloutList") == 3, "the finished callout listed");
+            Assert.Equal(Translator.GetText("FinishedCalloutStatusString"), Column("rvCalloutList", "tvStatus")[2]);
+        });
+
+        // 6. Callout info
+
+        [Fact]
+        public void CalloutInfo_ShowsTheCalloutDeletesAnOrderAndAddsOne() => Run(() =>
+        {
+            SignIn();
+            OpenCallout(0);
+            Assert.Equal(("215 S Grand Ave W, Springfield, 215", "Grand Apartments", "Apartment 4B, ring twice"),
+                (Text("tvCalloutAddressDescription"), Text("tvCalloutTargetPlaceDescription"), Text("tvCalloutCommentToAddress")));
+            Assert.Equal(new[] { "Hughes Robert A." }, Column("rvCalloutOrders", "tvPatientName"));
+            Assert.Equal(new[] { "Home visit - 25 UAH" }, Column("rvCalloutServices", "tvCalloutServiceName"));
+            Assert.Equal(("18", "25", "43"), (Text("tvOrdersSum"), Text("tvServicesSum"), Text("tvToPay")));
+
+            Hold("rvCalloutOrders", 0);
+            Assert.Equal(Translator.GetText("RemoveOrderString"), Answer());
+            Until(() => Rows("rvCalloutOrders") == 0, "the order gone");
+            Assert.True((bool)Held("orders", "order-1001")["deleted"]);
+            Assert.Equal(25, (double)Held("callouts", "callout-1")["total_amount"]);
+
+            Tap("tvAddOrder");
+            Until<OrderInfoActivity>();
+            Tap("tvSave");
+            Until<CallOutInfoActivity>();
+            Until(() => Rows("rvCalloutOrders") == 1, "the new order listed");
+            Assert.Equal(Translator.GetText("SavedOrderStatusString"), Column("rvCalloutOrders", "tvStatus")[0]);
+            var added = (string)Assert.Single(Held("callouts", "callout-1")["order_ids"]);
+            Assert.NotEqual("order-1001", added);
+            Assert.NotNull(Held("orders", added));
+        });
+
+        // 7. Order info
+
+        [Fact]
+        public void OrderInfo_SavesTheOrderWithAChangedServiceADiscountAndABarcode() => Run(() =>
+        {
+            SignIn();
+            OpenOrder();
+            Assert.Equal(("1001-7Q2", "Hughes Robert A.", "Brooks Helen K."), (Text("tvWebcode"), Text("tvPatientName"), Text("tvDoctorName")));
+            Assert.Equal(new[] { "Glucose, fasting", "Complete blood count" }, Column("rvServices", "tvServiseName"));
+            Assert.Equal(new[] { "EDTA tube", "Fluoride tube" }, Column("rvTubesFromPreanalytics", "tvTubes"));
+            Assert.Equal("18", Text("tvToPay"));
+
+            Tap(Cell("rvServices", 0, "tvDeleteService"));
+            Answer();
+            Until(() => Rows("rvServices") == 1 && Text("tvToPay") == "12", "the glucose test removed");
+            Tap("tvServiceButton");
+            Until<AutocompleteOrderServicesActivity>();
+            TapItem("rvServices", "tvName", "Thyroid-stimulating hormone (TSH)");
+            Until<OrderInfoActivity>();
+            Tap("tvDiscountName");
+            Until<AutocompleteDiscountActivity>();
+            TapItem("rvDiscounts", "tvDiscountName", "Seniors 10%");
+            Until<OrderInfoActivity>();
+            Until(() => Text("tvServicesSum") == "27" && Text("tvDiscountPrice") == "2.7", "the totals with the discount");
+            Assert.Equal(("Seniors 10%", "24.3"), (Text("tvDiscountName"), Text("tvToPay")));
+            Type("etNumberDiscount", "SN-7");
+            Type("etBarcode", "87654321");
+            Tap("tvSave");
+
+            Until<CallOutInfoActivity>();
+            var saved = Held("orders", "order-1001");
+            Assert.Equal(("disc-senior", "SN-7", 87654321L, 24.3), ((string)saved["discount_id"], (string)saved["discount_number"], (long)saved["barcode"], (double)saved["amount"]));
+            Assert.Equal(new[] { "svc-cbc", "svc-tsh" }, saved["orders_services"].Select(x => (string)x["service_id"]).OrderBy(x => x));
+        });
+
+        // 8. Edit patient
+
+        [Fact]
+        public void EditPatient_SavesTheChangedEmailAndBirthdayOnTheServerAndShowsThemOnTheOrder() => Run(() =>
+        {
+            SignIn();
+            OpenOrder();
+            Tap("tvEditPatient");
+            Until<EditPatientActivity>();
+            Until(() => Text("etLastName") == "Hughes", "the patient loaded");
+            Type("etEmail", "robert.hughes@example.com");
+            Tap("clDate");
+            var picker = Assert.IsType<DatePickerDialog>(Dialog());
+            picker.UpdateDate(1948, 2, 15);
+            Answer();
+            Menu(Resource.Id.action_save);
+
+            Until<OrderInfoActivity>();
+            Until(() => Text("tvEmail") == "robert.hughes@example.com", "the new email on the order");
+            Assert.Equal("15.03.1948", Text("tvBirthDayPatient"));
+            var patient = Held("patients", "pat-1");
+            Assert.Equal(("robert.hughes@example.com", "Hughes"), ((string)patient["email"], (string)patient["last_name"]));
+            Assert.StartsWith("1948-03-15", (string)patient["birthday"]);
+        });
+
+        // 9. Pickers (the order's services and discounts are picked in 7)
+
+        [Fact]
+        public void Pickers_ChangeTheOrdersPatientAndDoctorAndTheCalloutsServices() => Run(() =>
+        {
+            SignIn();
+            OpenOrder();
+            Tap("clPatient");
+            Until<AutocompleteDoctorPatientActivity>();
+            Search("Lopez");
+            TapItem("rvPatients", "tvName", "Lopez Maria");
+            Until<OrderInfoActivity>();
+            Tap("tvDoctorName");
+            Until<AutocompleteDoctorPatientActivity>();
+            Search("Endocrine");
+            TapItem("rvPatients", "tvName", "Nguyen Sarah T.");
+            Until<OrderInfoActivity>();
+            Assert.Equal(("Lopez Maria ", "Nguyen Sarah T."), (Text("tvPatientName"), Text("tvDoctorName")));
+            Tap("tvSave");
+            Until<CallOutInfoActivity>();
+            var order = Held("orders", "order-1001");
+            Assert.Equal(("pat-4", "doc-3"), ((string)order["patient_id"], (string)order["doctor_id"]));
+
+            Tap("tvEditServices");
+            Until<AutocompleteCalloutServicesActivity>();
+            Search("urgent");
+            TapItem("rvServices", "cbCheckBoxService", "Urgent home visit (within 2 hours)");
+            Menu(Resource.Id.menu_done);
+            Until<CallOutInfoActivity>();
+            Until(() => Rows("rvCalloutServices") == 2 && Text("tvServicesSum") == "80", "the urgent visit added");
+            Assert.Equal(new[] { "svc-visit", "svc-visit-urgent" }, Held("callouts", "callout-1")["service_ids"].Select(x => (string)x).OrderBy(x => x));
+        });
+
+        // 10. Payment and payment method
+
+        [Fact]
+        public void Payment_IsRefusedWithAnOrderNotProceededClosesTheCalloutInCashAndIsRefusedByCard() => Run(() =>
+        {
+            SignIn();
+            OpenCallout(0);
+            Tap("tvPay");
+            Assert.Equal(Translator.GetText("NotAllOrdersProceeded"), Answer());
+            Back();
+
+            Pay(2, "tvCash");
+            Assert.True(AndroidHost.IsShown(View("clCash")));
+            Assert.Equal("25", Text("tvToPay"));
+            Type("etReceivedFromCustomer", "20");
+            Tap("tvPay");
+            Assert.Equal(Translator.GetText("NotEnoughMoney"), Answer());
+            Type("etReceivedFromCustomer", "30,50");
+            Assert.Equal("5.5", Text("tvOddMoney"));
+            Tap("tvPay");
+            Until<PaymentsMethodActivity>();
+            Assert.Equal((3, (int)PaymentType.Cash), ((int)Held("callouts", "callout-3")["status"], (int)Held("callouts", "callout-3")["payment_type"]));
+            Back();
+            Back();
+            Until<MainActivity>();
+            Until(() => Rows("rvCalloutList") == 2, "the paid callout gone from the list");
+
+            // By card no money is entered (LiqPay is reached from no screen): the payment is refused.
+            Pay(1, "tvCard");
+            Assert.False(AndroidHost.IsShown(View("clCash")));
+            Tap("tvPay");
+            Assert.Equal(Translator.GetText("NotEnoughMoney"), Answer());
+            Assert.Equal(1, (int)Held("callouts", "callout-2")["status"]);
+        });
+
+        // 11. Map
+
+        [Fact]
+        public void Map_DrawsAMarkerPerCalloutAndTheRouteAndAMarkerTapShowsItsCallout() => Run(() =>
+        {
+            SignIn();
+            Menu(Resource.Id.action_map);
 
             Until<MapActivity>();
             var map = ((MapView)View("mvMap")).Map;
@@ -85,7 +316,149 @@ namespace ValnoRo.Tests
             Assert.Equal(expected, map.Markers.Select(m => (m.Position.Latitude, m.Position.Longitude)).OrderBy(p => p));
             var route = Assert.Single(map.Polylines);
             Assert.Equal(expected, route.Points.Select(p => (Math.Round(p.Latitude, 5), Math.Round(p.Longitude, 5))).OrderBy(p => p));
+
+            Assert.False(AndroidHost.IsShown(View("smvSelectedMarker")));
+            map.PerformMarkerClick(map.Markers.Single(m => m.Position.Latitude == TodaysCallouts[1].Lat));
+            Until(() => AndroidHost.IsShown(View("smvSelectedMarker")), "the marker's callout");
+            Assert.Equal(TodaysCallouts[1].Address, Text("tvAddress"));
         });
+
+        // 12. Work schedule
+
+        [Fact]
+        public void WorkSchedule_AddsAnIntervalAtAnAddressForTodayAndSavesIt() => Run(() =>
+        {
+            SignIn();
+            ProfileTab();
+            Tap("tvMyTimetable");
+            Until<CalendarActivity>();
+            Until(() => Today() != null, "the month");
+            Tap(Today());
+
+            Until<WorkingDaysActivity>();
+            Tap("clAddress");
+            Until<SelectAddressActivity>();
+            TapItem("rvAddresses", "tvAddress", "North clinic, 1200 N 5th St");
+            Until<WorkingDaysActivity>();
+            Until(() => Text("tvAddress") == "North clinic, 1200 N 5th St", "the address chosen");
+            Tap("vAddButton");
+            Until<AddScheduleActivity>();
+            Tap("tvDateFrom");
+            Assert.IsType<TimePickerDialog>(Dialog()).UpdateTime(9, 0);
+            Answer();
+            Tap("tvDateTo");
+            Assert.IsType<TimePickerDialog>(Dialog()).UpdateTime(13, 30);
+            Answer();
+            Menu(Resource.Id.action_save);
+            Until<WorkingDaysActivity>();
+            Until(() => Rows("rvTimetableItem") == 1, "the interval listed");
+            Assert.Equal(new[] { "09:00 - 13:30" }, Column("rvTimetableItem", "tvTime"));
+            Menu(Resource.Id.action_save);
+
+            Until<CalendarActivity>();
+            Until(() => AndroidHost.IsShown(Today()?.FindViewById(Resource.Id.vEvent)), "today marked");
+            var held = Held("work_schedules", x => (string)x["user_id"] == "u-nurse-1" && ((string)x["day"]).StartsWith(DateTime.Today.ToString("yyyy-MM-dd")));
+            Assert.Equal("ua-2", (string)held["address_id"]);
+            var interval = Assert.Single(held["day_work_schedules"]);
+            Assert.Equal((DateTime.Today.AddHours(9), DateTime.Today.AddHours(13.5)), (DateTime.Parse((string)interval["from"]), DateTime.Parse((string)interval["to"])));
+        });
+
+        // 13. Sync and the offline queue
+
+        [Fact]
+        public void Sync_APaymentWhileTheServerIsDownIsQueuedAndSentWhenItIsUp() => Run(() =>
+        {
+            SignIn();
+            var server = SettingUriData.BaseUri;
+            SettingUriData.BaseUri = "http://127.0.0.1:9";
+
+            Pay(2, "tvCash");
+            Type("etReceivedFromCustomer", "25");
+            Tap("tvPay");
+            Until<PaymentsMethodActivity>();
+            Back();
+            Back();
+            Until<MainActivity>();
+            Until(() => Rows("rvCalloutList") == 2, "the paid callout gone from the list");
+            Assert.Equal(0, (int)Held("callouts", "callout-3")["status"]);
+            Tap("tvToday");
+            Until(() => PanelColour() == "#FF00A8FF", "the panel blue (syncing)");
+
+            SettingUriData.BaseUri = server;
+            Until(() => PanelColour() == "#FF1CC272", "the panel green (synced)");
+            Assert.Equal(3, (int)Held("callouts", "callout-3")["status"]);
+            Assert.Empty(Task.Run(() => Mvx.Resolve<IOfflineCommandsOperationService>().GetOfflineCommands()).Result);
+        });
+
+        // 14. Live updates over the socket
+
+        [Fact]
+        public void Socket_ACalloutClosedElsewhereLeavesTheListAnOrderChangedElsewhereShowsInItsCallout() => Run(() =>
+        {
+            SignIn();
+            // Sent straight to the server, as from another device: the app learns it from the socket.
+            Elsewhere(() => Mvx.Resolve<ICalloutsApiService>().CloseCallout(new CloseCalloutData { Id = "callout-2", Type = PaymentType.Cash, DateTime = DateTime.Now }));
+            Until(() => Rows("rvCalloutList") == 2, "callout-2 gone from the list");
+            Assert.Equal(new[] { TodaysCallouts[0].Address, TodaysCallouts[2].Address }, Column("rvCalloutList", "tvAddress"));
+
+            Elsewhere(() => Mvx.Resolve<IOrdersApiService>().UpdateOrderBarcode("order-1001", 123));
+            Until(() => Held("orders", "order-1001")["status"].ToString() == "4", "the order's new status on the server");
+            // The open screens are told of callouts only: the changed order shows when its callout is opened.
+            OpenCallout(0);
+            Until(() => Column("rvCalloutOrders", "tvStatus")[0] == Translator.GetText("BarcodeFixStatusString"), "the order's new status");
+        });
+
+        // 15. Push
+
+        [Fact]
+        public void Push_TheTokenIsRegisteredAtSignInAPushIsPostedOnlyOutsideTheAppAndOpensIt() => Run(() =>
+        {
+            SignIn();
+            var token = InstanceID.GetInstance(Application.Context).GetToken("YOUR_GCM_SENDER_ID", "GCM", null);
+            Until(() => Held("push_tokens", x => (string)x["user_id"] == "u-nurse-1")?["pushtoken"]?.ToString() == token, "the token on the server");
+
+            Push("Shown in the app", "not posted");
+            while (AndroidHost.TopActivity != null)
+                Back();
+            Push("Callout moved", "Tomorrow 10:00");
+
+            // GCM delivers off the main thread: the later push being posted, the earlier has been handled.
+            Until(() => AndroidHost.Notifications.Count > 0, "a notification");
+            var notification = Assert.Single(AndroidHost.Notifications);
+            Assert.Equal("Callout moved: Tomorrow 10:00", notification.Value.ToString());
+            Assert.True(AndroidHost.TapNotification(notification.Key));
+            Until<MainActivity>();
+            Assert.Empty(AndroidHost.Notifications);
+        });
+
+        // 16. Logout
+
+        [Fact]
+        public void Logout_ByTheUserOpensSignInAndTheAppStartsThereAgain() => Run(() =>
+        {
+            SignIn();
+            ProfileTab();
+            Tap("tvExit");
+            Until<AuthorizationActivity>();
+            Restart();
+            Until<AuthorizationActivity>();
+        });
+
+        [Fact]
+        public void Logout_OnUnauthorizedAfterAnAlertOpensSignIn() => Run(() =>
+        {
+            SignIn();
+            var url = _server.Urls.First();
+            Task.Run(() => _server.DisposeAsync().AsTask()).Wait();
+            // The same address, a new server that never issued this session.
+            _server = Task.Run(() => ValnoRo.Server.Program.StartAsync(url)).Result;
+
+            Tap("tvReload");
+            Assert.Equal(Translator.GetText("AuthorizationErrorPlsRelogin"), Answer());
+            Until<AuthorizationActivity>();
+        });
+
+        // The shared start, sign-in and driving.
 
         /// <summary>
         /// A fresh install (new data folder) against a fresh server: the app is started as Android
@@ -94,39 +467,124 @@ namespace ValnoRo.Tests
         static void Run(Action walk)
         {
             var context = SynchronizationContext.Current;
-            var data = Path.Combine(Path.GetTempPath(), "valnoro-droid-" + Guid.NewGuid().ToString("N"));
-            var server = ValnoRo.Server.Program.StartAsync("http://127.0.0.1:0").GetAwaiter().GetResult();
+            _data = Path.Combine(Path.GetTempPath(), "valnoro-droid-" + Guid.NewGuid().ToString("N"));
+            _server = ValnoRo.Server.Program.StartAsync("http://127.0.0.1:0").GetAwaiter().GetResult();
             try
             {
-                SettingUriData.BaseUri = server.Urls.First();
-                AndroidHost.Register(typeof(Resource), Path.Combine(FindRepo(), "002_ValnoRoDroid", "Resources"), data);
-                AndroidHost.StartApplication(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
-                AndroidHost.StartActivity(AndroidHost.FindLauncherActivity(typeof(Resource).Assembly));
+                SettingUriData.BaseUri = _server.Urls.First();
+                StartApp();
                 Until<ActivationActivity>();
                 walk();
             }
             finally
             {
-                AndroidHost.Reset();
+                // The app's last requests are let reach this server (the next test's knows none of its sessions).
+                AndroidHost.RunUntilIdle(500, 2000);
+                EndApp();
                 SynchronizationContext.SetSynchronizationContext(context);
-                // The core's web socket is static (as the process is on a phone): closed here, as its end would.
-                if (Mvx.CanResolve<ISocketAdapterService>())
-                    Mvx.Resolve<ISocketAdapterService>().CloseAsync().Wait();
-                server.DisposeAsync().AsTask().GetAwaiter().GetResult();
-                try { Directory.Delete(data, true); } catch (IOException) { }
+                _server.DisposeAsync().AsTask().GetAwaiter().GetResult();
+                try { Directory.Delete(_data, true); } catch (IOException) { }
             }
         }
 
-        static void SignIn()
+        static void StartApp()
+        {
+            AndroidHost.Register(typeof(Resource), Path.Combine(FindRepo(), "002_ValnoRoDroid", "Resources"), _data);
+            AndroidHost.StartApplication(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
+            AndroidHost.StartActivity(AndroidHost.FindLauncherActivity(typeof(Resource).Assembly));
+        }
+
+        /// <summary>
+        /// As a kill of the app's process: the stand-in drops its activities, the core's web socket
+        /// (static, as the process is on a phone) is closed.
+        /// </summary>
+        static void EndApp()
+        {
+            AndroidHost.Reset();
+            SynchronizationContext.SetSynchronizationContext(null);
+            if (Mvx.CanResolve<ISocketAdapterService>())
+                Mvx.Resolve<ISocketAdapterService>().CloseAsync().Wait();
+        }
+
+        static void Restart()
+        {
+            EndApp();
+            StartApp();
+        }
+
+        /// <summary>
+        /// Changes the server's data before the app first reads it.
+        /// </summary>
+        static void Arrange(Action<ServerState> change)
+        {
+            lock (State.Lock) change(State);
+        }
+
+        static ServerState State => (ServerState)_server.Services.GetService(typeof(ServerState));
+
+        /// <summary>
+        /// What the server now holds (a copy).
+        /// </summary>
+        static JObject Held(string collection, string id) => Held(collection, x => (string)x["id"] == id);
+
+        static JObject Held(string collection, Func<JObject, bool> which)
+        {
+            lock (State.Lock) return (JObject)State.Get(collection).FirstOrDefault(which)?.DeepClone();
+        }
+
+        /// <summary>
+        /// A request through the app's own API client off the main thread, as another device would send it.
+        /// </summary>
+        static void Elsewhere(Func<Task> send) => Task.Run(send).Wait();
+
+        static void Activate()
         {
             Type("etActivationCode", "482913");
             Tap("ActivationCodeButton");
             Until<AuthorizationActivity>();
+        }
+
+        static void SignIn(int rows = 3)
+        {
+            if (AndroidHost.TopActivity is ActivationActivity)
+                Activate();
             Type("etLogIn", "5550100");
             Type("etPassword", "nurse123");
             Tap("LogInButton");
             Until<MainActivity>();
-            Until(() => ((ViewGroup)View("rvCalloutList")).ChildCount == TodaysCallouts.Length, "the day's callouts");
+            Until(() => Rows("rvCalloutList") == rows, "the day's callouts");
+        }
+
+        /// <summary>
+        /// The list's callout, once its screen has loaded (its services come last).
+        /// </summary>
+        static void OpenCallout(int row)
+        {
+            TapItem("rvCalloutList", row);
+            Until<CallOutInfoActivity>();
+            Until(() => Rows("rvCalloutServices") > 0, "the callout loaded");
+        }
+
+        static void ProfileTab() => Tap(((ViewGroup)View("tabLayout")).GetChildAt(1));
+
+        static void OpenOrder()
+        {
+            OpenCallout(0);
+            TapItem("rvCalloutOrders", 0);
+            Until<OrderInfoActivity>();
+            Until(() => Text("tvLoadingState") == "Loaded", "the preanalytics");
+        }
+
+        /// <summary>
+        /// From the list, the callout's payment screen by the given method.
+        /// </summary>
+        static void Pay(int callout, string method)
+        {
+            OpenCallout(callout);
+            Tap("tvPay");
+            Until<PaymentsMethodActivity>();
+            Tap(method);
+            Until<PaymentActivity>();
         }
 
         /// <summary>
@@ -135,36 +593,135 @@ namespace ValnoRo.Tests
         static void Until(Func<bool> done, string what)
         {
             var deadline = DateTime.UtcNow.AddSeconds(20);
-            while (!done())
+            while (!Holds(done))
             {
                 Assert.True(DateTime.UtcNow < deadline, "waited in vain for " + what + " on\n"
                     + (AndroidHost.TopActivity == null ? "no activity" : AndroidHost.Describe(AndroidHost.TopActivity)));
-                AndroidHost.RunUntilIdle(50, 500);
+                Pump();
             }
         }
+
+        static bool Holds(Func<bool> condition)
+        {
+            try { return condition(); }
+            catch (Xunit.Sdk.XunitException) { return false; }
+            catch (ArgumentOutOfRangeException) { return false; }
+        }
+
+        /// <summary>
+        /// Runs what the main loop has (a loop kept busy, e.g. by a sync retrying, is left after a moment).
+        /// </summary>
+        static void Pump() => AndroidHost.RunUntilIdle(20, 200);
 
         static void Until<TActivity>() => Until(() => AndroidHost.TopActivity is TActivity, typeof(TActivity).Name);
 
         static View View(string id)
             => AndroidHost.FindView(AndroidHost.TopActivity, id) ?? throw new Xunit.Sdk.XunitException("no #" + id + " in\n" + AndroidHost.Describe(AndroidHost.TopActivity));
 
+        static string Text(string id) => ((TextView)View(id)).Text;
+
+        static int Rows(string list) => ((ViewGroup)View(list)).ChildCount;
+
+        static View Cell(string list, int row, string id) => ((ViewGroup)View(list)).GetChildAt(row).FindViewById((int)typeof(Resource.Id).GetField(id).GetValue(null));
+
+        /// <summary>
+        /// The texts of one view of each row of a list.
+        /// </summary>
+        static string[] Column(string list, string id)
+            => Enumerable.Range(0, Rows(list)).Select(i => ((TextView)Cell(list, i, id)).Text).ToArray();
+
         static void Type(string id, string text)
         {
-            Assert.True(AndroidHost.EnterText((TextView)View(id), text));
-            AndroidHost.RunUntilIdle();
+            Assert.True(AndroidHost.EnterText((TextView)View(id), text), "#" + id + " takes no text");
+            Pump();
         }
 
-        static void Tap(string id)
+        static void Tap(string id) => Tap(View(id));
+
+        static void Tap(View view)
         {
-            Assert.True(AndroidHost.Tap(View(id)));
-            AndroidHost.RunUntilIdle();
+            Assert.True(AndroidHost.Tap(view), "no tap on " + AndroidHost.Describe(view));
+            Pump();
+        }
+
+        static void TapItem(string list, int row) => Tap(((ViewGroup)View(list)).GetChildAt(row));
+
+        /// <summary>
+        /// Taps the row of the list whose view shows the text (once the list shows it).
+        /// </summary>
+        static void TapItem(string list, string id, string text)
+        {
+            Until(() => Column(list, id).Contains(text), "\"" + text + "\" in #" + list);
+            TapItem(list, Array.IndexOf(Column(list, id), text));
+        }
+
+        static void Hold(string list, int row)
+        {
+            Assert.True(((ViewGroup)View(list)).GetChildAt(row).PerformLongClick(), "no long press on #" + list + " row " + row);
+            Pump();
+        }
+
+        static void Menu(int itemId)
+        {
+            Until(() => AndroidHost.GetOptionsMenu(AndroidHost.TopActivity)?.FindItem(itemId) != null, "the menu item");
+            Assert.True(AndroidHost.SelectMenuItem(AndroidHost.TopActivity, itemId));
+            Pump();
+        }
+
+        static void Back()
+        {
+            AndroidHost.Back();
+            Pump();
+        }
+
+        /// <summary>
+        /// Types into the search view of the screen's menu.
+        /// </summary>
+        static void Search(string query)
+        {
+            Until(() => AndroidHost.GetOptionsMenu(AndroidHost.TopActivity)?.FindItem(Resource.Id.menu_search) != null, "the search");
+            ((SearchView)AndroidHost.GetOptionsMenu(AndroidHost.TopActivity).FindItem(Resource.Id.menu_search).ActionView).SetQuery(query, false);
+            Pump();
+        }
+
+        static Dialog Dialog()
+        {
+            Until(() => AndroidHost.Dialogs.Count > 0, "a dialog");
+            return AndroidHost.Dialogs.Last();
+        }
+
+        /// <summary>
+        /// Taps the dialog's positive button (OK, Yes, Set); hands back its message.
+        /// </summary>
+        static string Answer()
+        {
+            var dialog = (AlertDialog)Dialog();
+            Assert.True(dialog.GetButton((int)DialogButtonType.Positive).PerformClick());
+            Until(() => !AndroidHost.Dialogs.Contains(dialog), "the dialog closed");
+            return dialog.Message;
+        }
+
+        /// <summary>
+        /// The sync status panel's colour.
+        /// </summary>
+        static string PanelColour() => (View("clGreen").Background as GradientDrawable)?.Color.ToString();
+
+        /// <summary>
+        /// Today's cell of the calendar's month grid (which starts with the last days of the month before), once filled.
+        /// </summary>
+        static View Today()
+        {
+            var grid = (GridView)View("cvWorkCalendar");
+            var days = Enumerable.Range(0, grid.ChildCount).Select(i => (grid.GetChildAt(i)?.FindViewById(Resource.Id.tvDay) as TextView)?.Text).ToList();
+            var first = days.IndexOf("1");
+            return first < 0 ? null : grid.GetChildAt(first + DateTime.Today.Day - 1);
         }
 
         static void Push(string title, string body)
         {
             Application.Context.StartService(new Intent(Application.Context, typeof(PushGcmListenerService))
                 .PutExtra("from", "test").PutExtra("title", title).PutExtra("body", body));
-            AndroidHost.RunUntilIdle();
+            Pump();
         }
 
         static string FindRepo()

@@ -6,7 +6,9 @@ using Android.Support.Design.Widget;
 using Android.Support.V4.View;
 using Android.Views;
 using Android.Views.InputMethods;
+using MvvmCross;
 using MvvmCross.Droid.Support.V4;
+using ValnoRo.Core.PlatformAbstractions;
 using ValnoRo.Core.Resources;
 using ValnoRo.Core.ViewModels;
 using ValnoRo.Droid.Adapters;
@@ -44,6 +46,9 @@ namespace ValnoRo.Droid.Views
             _tabLayout.SetupWithViewPager(_viewPager);
             _tabLayout.GetTabAt(0)?.SetText(Translator.GetText("CallListString"));
             _tabLayout.GetTabAt(1)?.SetText(Translator.GetText("ProfileString"));
+
+            // Signed in: the device's push token goes to the server (RegistrationIntentService).
+            Mvx.Resolve<IPushNotificationService>().RegisterAppForRemoteNotification();
         }
 
         public override bool OnOptionsItemSelected(IMenuItem item)

@@ -80,10 +80,14 @@ namespace ValnoRo.Core.Unit.Authorization.Implementation
 
         private async void AutoLogout(object sender, LogoutType e)
         {
-            if(!_isSubscribed)
-                return;
+            // Unauthorized answers to parallel requests arrive on several threads: one logout.
+            lock (this)
+            {
+                if(!_isSubscribed)
+                    return;
             
-            _isSubscribed = false;
+                _isSubscribed = false;
+            }
             _notificationHubService.OnAutoLogout -= AutoLogout;
             
             await _userInteractionService.AlertAsync(Translator.GetText("AuthorizationErrorPlsRelogin"), Translator.GetText("Attention"), Translator.GetText("OkString"));
