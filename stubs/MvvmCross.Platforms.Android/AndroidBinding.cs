@@ -242,15 +242,8 @@ namespace MvvmCross.Platforms.Android.Binding.Views
                     return;
 
                 _subscription?.Dispose();
-                _subscription = null;
                 _itemsSource = value;
-                if (_itemsSource is INotifyCollectionChanged observable)
-                {
-                    NotifyCollectionChangedEventHandler handler = (s, e) => MvvmCross.Binding.MvxUiThread.Run(NotifyDataSetChanged);
-                    observable.CollectionChanged += handler;
-                    _subscription = new MvxDisposable(() => observable.CollectionChanged -= handler);
-                }
-
+                _subscription = MvxDisposable.ObserveItems(value, NotifyDataSetChanged);
                 NotifyDataSetChanged();
             }
         }
@@ -319,6 +312,20 @@ namespace MvvmCross.Platforms.Android.Binding.Views
             _dispose?.Invoke();
             _dispose = null;
         }
+
+        /// <summary>
+        /// Calls changed on the main loop at each change of an observable item source, until
+        /// disposed; null for a source that is not observable.
+        /// </summary>
+        public static IDisposable ObserveItems(IEnumerable items, Action changed)
+        {
+            if (!(items is INotifyCollectionChanged observable))
+                return null;
+
+            NotifyCollectionChangedEventHandler handler = (s, e) => MvvmCross.Binding.MvxUiThread.Run(changed);
+            observable.CollectionChanged += handler;
+            return new MvxDisposable(() => observable.CollectionChanged -= handler);
+        }
     }
 
     internal static class MvxAndroidBindingContextHelpers
@@ -377,15 +384,8 @@ namespace MvvmCross.Droid.Support.V7.RecyclerView
                     return;
 
                 _subscription?.Dispose();
-                _subscription = null;
                 _itemsSource = value;
-                if (_itemsSource is INotifyCollectionChanged observable)
-                {
-                    NotifyCollectionChangedEventHandler handler = (s, e) => MvvmCross.Binding.MvxUiThread.Run(NotifyDataSetChanged);
-                    observable.CollectionChanged += handler;
-                    _subscription = new MvxDisposable(() => observable.CollectionChanged -= handler);
-                }
-
+                _subscription = MvxDisposable.ObserveItems(value, NotifyDataSetChanged);
                 NotifyDataSetChanged();
             }
         }
