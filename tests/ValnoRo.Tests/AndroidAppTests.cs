@@ -14,7 +14,9 @@ using Android.Views;
 using Android.Widget;
 using Microsoft.AspNetCore.Builder;
 using MvvmCross;
+using MvvmCross.ViewModels;
 using Newtonsoft.Json.Linq;
+using ValnoRo.Core;
 using ValnoRo.Core.PlatformAbstractions;
 using ValnoRo.Core.Resources;
 using ValnoRo.Core.Settings;
@@ -72,6 +74,19 @@ namespace ValnoRo.Tests
             Restart();
             Until<MainActivity>();
             Until(() => Rows("rvCalloutList") == 3, "the day's callouts");
+        });
+
+        [Fact]
+        public void Start_EveryViewModelIsBuiltWithItsServices() => Run(() =>
+        {
+            var locator = Mvx.Resolve<IMvxViewModelLocator>();
+            var viewModels = typeof(App).Assembly.GetTypes()
+                .Where(t => typeof(IMvxViewModel).IsAssignableFrom(t) && !t.IsAbstract && t.Namespace.StartsWith("ValnoRo.Core.ViewModels"));
+
+            foreach (var type in viewModels)
+            {
+                Assert.IsType(type, locator.Load(type));
+            }
         });
 
         // 2. Activation
