@@ -34,7 +34,7 @@ namespace ValnoRo.Server
 
         /// <summary>
         /// Queues a server-initiated message (no message_id) about an item of the given department,
-        /// sent once the command is done to the sockets of that department's users.
+        /// sent once the command is done to the sockets of that department's users but the sender's.
         /// </summary>
         public void Push(string type, string command, JObject data)
         {
@@ -137,7 +137,7 @@ namespace ValnoRo.Server
 
             foreach (var push in call.Pushes)
             {
-                _hub.Broadcast(push.Department, push.Message);
+                _hub.Broadcast(push.Department, push.Message, token);
             }
 
             return Envelope(messageId, type, version, name, reply).ToString(Formatting.None);

@@ -19,6 +19,7 @@ namespace ValnoRo.Server
         {
             public WebSocket Socket;
             public string UserId;
+            public string Token;
             public readonly SemaphoreSlim SendLock = new SemaphoreSlim(1, 1);
         }
 
@@ -57,7 +58,7 @@ namespace ValnoRo.Server
                 return;
             }
 
-            var connection = new Connection { Socket = await context.WebSockets.AcceptWebSocketAsync(), UserId = userId };
+            var connection = new Connection { Socket = await context.WebSockets.AcceptWebSocketAsync(), UserId = userId, Token = token };
             var id = Guid.NewGuid();
             _connections[id] = connection;
             try
@@ -94,12 +95,18 @@ namespace ValnoRo.Server
         }
 
         /// <summary>
-        /// Sends a message to the open sockets of the department's users.
+        /// Sends a message to the open sockets of the department's users, except those opened with
+        /// the session token that caused it: that app has already counted its own change.
         /// </summary>
-        public void Broadcast(string department, string message)
+        public void Broadcast(string department, string message, string senderToken)
         {
             foreach (var connection in _connections.Values)
             {
+                if (senderToken != null && connection.Token == senderToken)
+                {
+                    continue;
+                }
+
                 string userDepartment;
                 lock (_state.Lock)
                 {

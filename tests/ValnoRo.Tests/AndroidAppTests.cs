@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
@@ -15,16 +16,23 @@ using Android.Widget;
 using Microsoft.AspNetCore.Builder;
 using MvvmCross;
 using MvvmCross.ViewModels;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ValnoRo.Core;
 using ValnoRo.Core.PlatformAbstractions;
 using ValnoRo.Core.Resources;
 using ValnoRo.Core.Settings;
-using ValnoRo.Core.Unit.Callouts.API.Abstractions;
+using ValnoRo.Core.Unit.Activation.DTO;
+using ValnoRo.Core.Unit.Activation.Enums;
+using ValnoRo.Core.Unit.Authorization.DTO;
 using ValnoRo.Core.Unit.Callouts.DTO;
+using ValnoRo.Core.Unit.Network.Enums;
+using ValnoRo.Core.Unit.Network.Factories;
 using ValnoRo.Core.Unit.Network.Interfaces;
 using ValnoRo.Core.Unit.OfflineData.Abstractions;
-using ValnoRo.Core.Unit.Orders.API.Abstractions;
+using ValnoRo.Core.Unit.Orders.DTO;
+using ValnoRo.Core.Unit.Orders.Models;
+using ValnoRo.Core.Unit.Orders.Services.Abstractions;
 using ValnoRo.Droid;
 using ValnoRo.Droid.PushNotifications;
 using ValnoRo.Droid.Views;
@@ -215,9 +223,16 @@ namespace ValnoRo.Tests
             Assert.Equal(("Seniors 10%", "24.3"), (Text("tvDiscountName"), Text("tvToPay")));
             Type("etNumberDiscount", "SN-7");
             Type("etBarcode", "87654321");
-            Tap("tvSave");
+            // The main loop is held until the server has the order, so that any socket message about it
+            // comes before the app's own recount of the callout, as on a slow answer.
+            Assert.True(AndroidHost.Tap(View("tvSave")));
+            Assert.True(SpinWait.SpinUntil(() => (double)Held("orders", "order-1001")["amount"] == 24.3, 5000));
+            Thread.Sleep(500);
 
             Until<CallOutInfoActivity>();
+            // Counted once: 18 becomes 24.3 (30.6 if the app's own change came back to it over the socket).
+            Until(() => Text("tvOrdersSum") != "18", "the callout's new orders sum");
+            Assert.Equal(("24.3", "49.3"), (Text("tvOrdersSum"), Text("tvToPay")));
             var saved = Held("orders", "order-1001");
             Assert.Equal(("disc-senior", "SN-7", 87654321L, 24.3), ((string)saved["discount_id"], (string)saved["discount_number"], (long)saved["barcode"], (double)saved["amount"]));
             Assert.Equal(new[] { "svc-cbc", "svc-tsh" }, saved["orders_services"].Select(x => (string)x["service_id"]).OrderBy(x => x));
@@ -411,13 +426,14 @@ namespace ValnoRo.Tests
         public void Socket_ACalloutClosedElsewhereLeavesTheListAnOrderChangedElsewhereShowsInItsCallout() => Run(() =>
         {
             SignIn();
-            // Sent straight to the server, as from another device: the app learns it from the socket.
-            Elsewhere(() => Mvx.Resolve<ICalloutsApiService>().CloseCallout(new CloseCalloutData { Id = "callout-2", Type = PaymentType.Cash, DateTime = DateTime.Now }));
+            // Sent from a second session of the nurse, as from another device: the app learns it from the socket.
+            var elsewhere = SecondSession();
+            Post(elsewhere, "404", "close_callout", new CloseCalloutData { Id = "callout-2", Type = PaymentType.Cash, DateTime = DateTime.Now });
             Until(() => Rows("rvCalloutList") == 2, "callout-2 gone from the list");
             Assert.Equal(new[] { TodaysCallouts[0].Address, TodaysCallouts[2].Address }, Column("rvCalloutList", "tvAddress"));
 
-            Elsewhere(() => Mvx.Resolve<IOrdersApiService>().UpdateOrderBarcode("order-1001", 123));
-            Until(() => Held("orders", "order-1001")["status"].ToString() == "4", "the order's new status on the server");
+            Post(elsewhere, ResponseStatus.Authorized.ToString(), "update_order_barcode", new UpdateOrderBarcodeData("order-1001", 123));
+            Until(() => Task.Run(() => Mvx.Resolve<IOrderCacheService>().GetOrderView("order-1001")).Result.Status == OrderStatus.BarcodeFix, "the order's new status from the socket");
             // The open screens are told of callouts only: the changed order shows when its callout is opened.
             OpenCallout(0);
             Until(() => Column("rvCalloutOrders", "tvStatus")[0] == Translator.GetText("BarcodeFixStatusString"), "the order's new status");
@@ -548,9 +564,27 @@ namespace ValnoRo.Tests
         }
 
         /// <summary>
-        /// A request through the app's own API client off the main thread, as another device would send it.
+        /// The nurse signed in on a second device (the seed's second code): its session token.
         /// </summary>
-        static void Elsewhere(Func<Task> send) => Task.Run(send).Wait();
+        static string SecondSession()
+        {
+            var device = (string)Post(null, "100", "activation", new ActivationData("731605", "second-device", DeviceType.Mobile));
+            return (string)Post(device, "200", "login", new AuthorizationData("5550100", "nurse123"));
+        }
+
+        /// <summary>
+        /// A request in the app's envelope, sent as another device sends it; hands back the answer's token.
+        /// </summary>
+        static JToken Post(string token, string type, string command, object data)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Post, token == null ? SettingUriData.PublicRestUri : SettingUriData.PrivateRestUri)
+            {
+                Content = new StringContent(JsonConvert.SerializeObject(ServerRequestsFactory.CreateServerRestRequest(type, "1", command, data)))
+            };
+            request.Headers.Add(SettingUriData.SecureHeader, token ?? string.Empty);
+            using (var client = new HttpClient())
+                return JObject.Parse(client.SendAsync(request).Result.Content.ReadAsStringAsync().Result).SelectToken("data.token");
+        }
 
         static void Activate()
         {

@@ -140,7 +140,7 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
             {
                 // Example: orders at 80 minus an order of 30 leave 50, and with services at 20 the
                 // total is 70.
-                callout.OrdersTotalAmount = callout.OrdersTotalAmount - (order?.Amount ?? 0);
+                callout.OrdersTotalAmount = callout.OrdersTotalAmount - order.Amount;
                 callout.TotalAmount = callout.OrdersTotalAmount + callout.ServicesTotalAmount;
                 await _syncDataContextService.CalloutEntitySyncService.InsertOrUpdateWithoutTime(
                     new List<CalloutEntity> {callout});
