@@ -1,6 +1,9 @@
+using Android.Widget;
+using MvvmCross.Binding.Bindings.Target.Construction;
 using MvvmCross.Droid.Support.V7.AppCompat;
 using MvvmCross.IoC;
 using ValnoRo.Core;
+using ValnoRo.Droid.Bindings;
 using ValnoRo.Droid.PushNotifications;
 using ValnoRo.Droid.Services;
 
@@ -8,7 +11,8 @@ namespace ValnoRo.Droid
 {
     /// <summary>
     /// Registers the Android implementations of the core's platform services before the core's
-    /// App starts. The converters of this assembly are registered by name by the base setup.
+    /// App starts. The converters of this assembly are registered by name by the base setup, the
+    /// custom binding targets here.
     /// </summary>
     public class Setup : MvxAppCompatSetup<App>
     {
@@ -23,6 +27,12 @@ namespace ValnoRo.Droid
             }.AsInterfaces().RegisterAsLazySingleton();
 
             base.InitializeFirstChance();
+        }
+
+        protected override void FillTargetFactories(IMvxTargetBindingFactoryRegistry registry)
+        {
+            registry.RegisterCustomBindingFactory<ImageView>("ImageUrl", view => new ImageUrlTargetBinding(view));
+            base.FillTargetFactories(registry);
         }
     }
 }

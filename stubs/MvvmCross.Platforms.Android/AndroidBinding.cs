@@ -158,6 +158,34 @@ namespace MvvmCross.Platforms.Android.Binding.BindingContext
     }
 }
 
+namespace MvvmCross.Platforms.Android.Binding.Target
+{
+    using MvvmCross.Binding.Bindings.Target;
+
+    /// <summary>
+    /// Base of a custom binding target on a view: SetValueImpl gets the view and the bound value.
+    /// </summary>
+    public abstract class MvxAndroidTargetBinding<TTarget, TValue> : IMvxTargetBinding
+        where TTarget : class
+    {
+        protected MvxAndroidTargetBinding(TTarget target)
+        {
+            Target = target;
+        }
+
+        protected TTarget Target { get; }
+
+        public Type TargetValueType => typeof(TValue);
+
+        public void SetValue(object value)
+        {
+            SetValueImpl(Target, (TValue)value);
+        }
+
+        protected abstract void SetValueImpl(TTarget target, TValue value);
+    }
+}
+
 namespace MvvmCross.Platforms.Android.Binding.Views
 {
     using MvvmCross.Platforms.Android.Binding.BindingContext;

@@ -1,6 +1,7 @@
-// Replacement for MvvmCross's data binding (not served here): binding contexts, the MvxBind syntax, bindings kept up to date on INotifyPropertyChanged, and fluent binding sets.
+// Replacement for MvvmCross's data binding (not served here): binding contexts, the MvxBind syntax, bindings kept up to date on INotifyPropertyChanged, fluent binding sets and the registry of custom binding targets.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
@@ -11,6 +12,8 @@ using System.Windows.Input;
 using Android.Views;
 using Android.Widget;
 using MvvmCross.Binding.Attributes;
+using MvvmCross.Binding.Bindings.Target;
+using MvvmCross.Binding.Bindings.Target.Construction;
 using MvvmCross.Converters;
 using MvvmCross.Logging;
 
@@ -188,7 +191,8 @@ namespace MvvmCross.Binding
     /// Keeps a target property equal to a source path of the data context. The source side
     /// follows INotifyPropertyChanged at every step of the path. Special targets: "Click" runs the
     /// bound command on the view's Click and keeps the view enabled as the command's CanExecute;
-    /// "Visible"/"Hidden" set a view's Visibility from a bool. Other targets are set as a property
+    /// "Visible"/"Hidden" set a view's Visibility from a bool; a name registered in the setup's
+    /// IMvxTargetBindingFactoryRegistry for the view's type gets that custom binding. Other targets are set as a property
     /// of that name, or with a one-argument Set{Name} method (TextColor, BackgroundColor). The
     /// text of an EditText and Checked of a CompoundButton are two-way unless the mode says
     /// otherwise: their changes are written back to the source (through ConvertBack when a
@@ -200,6 +204,7 @@ namespace MvvmCross.Binding
         private readonly MvxBindingDescription _description;
         private readonly List<Action> _sourceUnsubscribes = new List<Action>();
         private Action _targetUnsubscribe;
+        private readonly IMvxTargetBinding _custom;
         private ICommand _command;
         private EventHandler _canExecuteChanged;
         private object _dataContext;
@@ -214,6 +219,9 @@ namespace MvvmCross.Binding
             if (string.IsNullOrEmpty(description.TargetName))
                 description.TargetName = DefaultTargetName(target);
 
+            _custom = Mvx.CanResolve<IMvxTargetBindingFactoryRegistry>()
+                ? Mvx.Resolve<IMvxTargetBindingFactoryRegistry>().CreateBinding(target, description.TargetName)
+                : null;
             SubscribeTarget();
         }
 
@@ -345,6 +353,14 @@ namespace MvvmCross.Binding
                 var property = FindProperty(current.GetType(), part);
                 current = property?.GetValue(current);
             }
+
+            // A converted collection (e.g. to a visibility) is converted again at each change of its items.
+            if (current is INotifyCollectionChanged collection && _description.Converter != null)
+            {
+                NotifyCollectionChangedEventHandler handler = (s, e) => MvxUiThread.Run(UpdateTarget);
+                collection.CollectionChanged += handler;
+                _sourceUnsubscribes.Add(() => collection.CollectionChanged -= handler);
+            }
         }
 
         private bool TryReadSource(out object value)
@@ -400,6 +416,12 @@ namespace MvvmCross.Binding
 
         private void SetTarget(object value)
         {
+            if (_custom != null)
+            {
+                _custom.SetValue(Coerce(Convert(value, _custom.TargetValueType), _custom.TargetValueType));
+                return;
+            }
+
             var name = _description.TargetName;
             if (name == "Click" && _target is View clickView)
             {
@@ -557,6 +579,54 @@ namespace MvvmCross.Binding
             {
                 property.SetValue(_target, null);
             }
+        }
+    }
+}
+
+namespace MvvmCross.Binding.Bindings.Target
+{
+    /// <summary>
+    /// A binding target of the app's own: it is handed the bound value (after the converter).
+    /// </summary>
+    public interface IMvxTargetBinding
+    {
+        Type TargetValueType { get; }
+
+        void SetValue(object value);
+    }
+}
+
+namespace MvvmCross.Binding.Bindings.Target.Construction
+{
+    using MvvmCross.Binding.Bindings.Target;
+
+    public interface IMvxTargetBindingFactoryRegistry
+    {
+        /// <summary>
+        /// A binding to the target name on a TTarget (or a subtype) is made by the creator.
+        /// </summary>
+        void RegisterCustomBindingFactory<TTarget>(string targetName, Func<TTarget, IMvxTargetBinding> creator)
+            where TTarget : class;
+
+        /// <summary>
+        /// The custom binding registered last for the target and name; null when there is none.
+        /// </summary>
+        IMvxTargetBinding CreateBinding(object target, string targetName);
+    }
+
+    public class MvxTargetBindingFactoryRegistry : IMvxTargetBindingFactoryRegistry
+    {
+        private readonly List<Tuple<Type, string, Func<object, IMvxTargetBinding>>> _factories = new List<Tuple<Type, string, Func<object, IMvxTargetBinding>>>();
+
+        public void RegisterCustomBindingFactory<TTarget>(string targetName, Func<TTarget, IMvxTargetBinding> creator)
+            where TTarget : class
+        {
+            _factories.Add(Tuple.Create(typeof(TTarget), targetName, (Func<object, IMvxTargetBinding>)(target => creator((TTarget)target))));
+        }
+
+        public IMvxTargetBinding CreateBinding(object target, string targetName)
+        {
+            return _factories.LastOrDefault(f => f.Item2 == targetName && f.Item1.IsInstanceOfType(target))?.Item3(target);
         }
     }
 }

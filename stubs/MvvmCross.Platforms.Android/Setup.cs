@@ -1,10 +1,11 @@
-// Replacement for MvvmCross's Android platform (not served here): the setup and its singleton, and the current top activity.
+// Replacement for MvvmCross's Android platform (not served here): the setup (converters, custom binding targets, presenter) and its singleton, and the current top activity.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Android.App;
 using Android.Content;
+using MvvmCross.Binding.Bindings.Target.Construction;
 using MvvmCross.Converters;
 using MvvmCross.IoC;
 using MvvmCross.Platforms.Android.Views;
@@ -130,6 +131,10 @@ namespace MvvmCross.Platforms.Android.Core
             converters.AddOrOverwrite("CommandParameter", new MvxCommandParameterValueConverter());
             FillValueConverters(converters);
 
+            var targetFactories = new MvxTargetBindingFactoryRegistry();
+            Mvx.RegisterSingleton<IMvxTargetBindingFactoryRegistry>(targetFactories);
+            FillTargetFactories(targetFactories);
+
             Mvx.RegisterSingleton<IMvxViewPresenter>(CreateViewPresenter());
 
             var app = CreateApp();
@@ -168,6 +173,13 @@ namespace MvvmCross.Platforms.Android.Core
         {
             foreach (var assembly in ValueConverterAssemblies)
                 MvxValueConverterRegistry.Fill(registry, assembly);
+        }
+
+        /// <summary>
+        /// Where the app registers its custom binding targets.
+        /// </summary>
+        protected virtual void FillTargetFactories(IMvxTargetBindingFactoryRegistry registry)
+        {
         }
 
         protected virtual IMvxViewPresenter CreateViewPresenter()

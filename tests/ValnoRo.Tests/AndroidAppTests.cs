@@ -135,10 +135,21 @@ namespace ValnoRo.Tests
         [Fact]
         public void MainScreen_ListsTheDaysCalloutsShowsTheSyncStatusAndTheProfile() => Run(() =>
         {
+            // A second order in the first callout: a count shows from two patients on.
+            Arrange(state =>
+            {
+                var order = (JObject)state.Find("orders", "order-1001").DeepClone();
+                order["id"] = "order-1009";
+                state.Get("orders").Add(order);
+                ((JArray)state.Find("callouts", "callout-1")["order_ids"]).Add("order-1009");
+            });
             SignIn();
 
             Assert.Equal(TodaysCallouts.Select(c => c.Address), Column("rvCalloutList", "tvAddress"));
-            Assert.Equal(new[] { "1", "1", "0" }, Column("rvCalloutList", "tvCount"));
+            Assert.Equal(new[] { "2", "1", "0" }, Column("rvCalloutList", "tvCount"));
+            Assert.Equal(new[] { ViewStates.Visible, ViewStates.Gone, ViewStates.Gone }, Cells("rvCalloutList", "tvCount").Select(x => x.Visibility));
+            Until(() => Cells("rvCalloutList", "ivPatientIcon").All(x => Image(x) == "@drawable/user_orange"), "the open callouts' orange icons");
+            Assert.Equal(ViewStates.Gone, View("tvEmptyList").Visibility);
             Assert.Equal(DateTime.Today.ToString("dddd, dd.MM.yyyy"), Text("tvDate"));
             Until(() => PanelColour() == "#FF1CC272", "the panel green (synced)");
 
@@ -164,6 +175,7 @@ namespace ValnoRo.Tests
             Until<MainActivity>();
             Until(() => Rows("rvCalloutList") == 3, "the finished callout listed");
             Assert.Equal(Translator.GetText("FinishedCalloutStatusString"), Column("rvCalloutList", "tvStatus")[2]);
+            Until(() => Image(Cell("rvCalloutList", 2, "ivPatientIcon")) == "@drawable/user_green", "the finished callout's green icon");
         });
 
         // 6. Callout info
@@ -178,10 +190,13 @@ namespace ValnoRo.Tests
             Assert.Equal(new[] { "Hughes Robert A." }, Column("rvCalloutOrders", "tvPatientName"));
             Assert.Equal(new[] { "Home visit - 25 UAH" }, Column("rvCalloutServices", "tvCalloutServiceName"));
             Assert.Equal(("18", "25", "43"), (Text("tvOrdersSum"), Text("tvServicesSum"), Text("tvToPay")));
+            Until(() => Image(Cell("rvCalloutOrders", 0, "ivPatient")) == "@drawable/user_orange", "the saved order's orange icon");
 
             Hold("rvCalloutOrders", 0);
             Assert.Equal(Translator.GetText("RemoveOrderString"), Answer());
             Until(() => Rows("rvCalloutOrders") == 0, "the order gone");
+            Until(() => View("tvEmptyList").Visibility == ViewStates.Visible, "nothing here");
+            Assert.Equal(ViewStates.Gone, View("rvCalloutOrders").Visibility);
             Assert.True((bool)Held("orders", "order-1001")["deleted"]);
             Assert.Equal(25, (double)Held("callouts", "callout-1")["total_amount"]);
 
@@ -673,11 +688,14 @@ namespace ValnoRo.Tests
 
         static View Cell(string list, int row, string id) => ((ViewGroup)View(list)).GetChildAt(row).FindViewById((int)typeof(Resource.Id).GetField(id).GetValue(null));
 
+        static View[] Cells(string list, string id) => Enumerable.Range(0, Rows(list)).Select(i => Cell(list, i, id)).ToArray();
+
         /// <summary>
         /// The texts of one view of each row of a list.
         /// </summary>
-        static string[] Column(string list, string id)
-            => Enumerable.Range(0, Rows(list)).Select(i => ((TextView)Cell(list, i, id)).Text).ToArray();
+        static string[] Column(string list, string id) => Cells(list, id).Select(x => ((TextView)x).Text).ToArray();
+
+        static string Image(View view) => ((ImageView)view).ImageSource;
 
         static void Type(string id, string text)
         {
