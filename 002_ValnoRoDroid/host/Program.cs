@@ -11,6 +11,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Android.App;
 using Android.Content;
+using Android.Gms.Maps;
 using Android.Runtime;
 using Android.Support.V7.Widget;
 using Android.Views;
@@ -23,7 +24,7 @@ namespace ValnoRo.Host
 {
     public static class Program
     {
-        private const string Usage = "screen | tap ID [N] | hold ID N | type ID TEXT | menu ID|home | back | push TITLE BODY | tap notification N;"
+        private const string Usage = "screen | tap ID [N] | hold ID N | type ID TEXT | menu ID|home | back | push TITLE BODY | tap notification N | tap marker N;"
             + " dialogs: tap LABEL|positive|negative|item N, type date YYYY-MM-DD, type time HH:MM";
 
         private static int _toastsShown;
@@ -95,6 +96,10 @@ namespace ValnoRo.Host
                     return AndroidHost.Back() ? null : "nothing to go back from";
                 case "tap" when words.Count == 3 && words[1] == "notification":
                     return AndroidHost.TapNotification(int.Parse(words[2])) ? null : "no notification " + words[2];
+                case "tap" when words.Count == 3 && words[1] == "marker" && dialog == null:
+                    var map = FindMap(activity?.Window.DecorView)?.Map;
+                    var marker = map?.Markers.ElementAtOrDefault(int.Parse(words[2]));
+                    return marker != null && map.PerformMarkerClick(marker) ? null : "no marker " + words[2];
                 case "tap" when words.Count >= 2 && dialog != null:
                     return TapDialog(dialog, words) ? null : "the dialog has no " + string.Join(" ", words.Skip(1));
                 case "tap" when words.Count == 2 || words.Count == 3:
@@ -134,6 +139,15 @@ namespace ValnoRo.Host
             else if (!AndroidHost.Tap(item < 0 ? view : (view as ViewGroup)?.GetChildAt(item)))
                 return "no tap on #" + idName + (item < 0 ? "" : " item " + item);
             return null;
+        }
+
+        /// <summary>The first map of the view tree.</summary>
+        private static MapView FindMap(View view)
+        {
+            if (view is MapView map)
+                return map;
+            var group = view as ViewGroup;
+            return Enumerable.Range(0, group?.ChildCount ?? 0).Select(i => FindMap(group.GetChildAt(i))).FirstOrDefault(m => m != null);
         }
 
         /// <summary>Typing into a field, or into the search view of a menu item.</summary>

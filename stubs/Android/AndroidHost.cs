@@ -335,10 +335,35 @@ namespace Android.Runtime
             if (view.IsFocused)
                 sb.Append(" (focused)");
             sb.AppendLine();
+            if (view is Android.Gms.Maps.MapView mapView && mapView.Map != null && view.Visibility != ViewStates.Gone)
+                DescribeMap(mapView.Map, sb, depth + 1);
             if (view.Visibility == ViewStates.Gone || !(view is ViewGroup group))
                 return;
             for (var i = 0; i < group.ChildCount; i++)
                 Describe(group.GetChildAt(i), sb, depth + 1);
+        }
+
+        /// <summary>A map's markers (index, position, title, icon) and route lines (point count, first and last point).</summary>
+        private static void DescribeMap(Android.Gms.Maps.GoogleMap map, StringBuilder sb, int depth)
+        {
+            string Point(Android.Gms.Maps.Model.LatLng p) => "(" + p.Latitude.ToString(CultureInfo.InvariantCulture) + ", " + p.Longitude.ToString(CultureInfo.InvariantCulture) + ")";
+            var markers = map.Markers;
+            for (var i = 0; i < markers.Count; i++)
+            {
+                sb.Append(' ', depth * 2).Append("marker ").Append(i).Append(' ').Append(Point(markers[i].Position));
+                if (!string.IsNullOrEmpty(markers[i].Title))
+                    sb.Append(" \"").Append(markers[i].Title).Append('"');
+                if (markers[i].Icon != null)
+                    sb.Append(" icon=").Append(markers[i].Icon);
+                sb.AppendLine(markers[i].Visible ? "" : " (hidden)");
+            }
+            foreach (var line in map.Polylines)
+            {
+                sb.Append(' ', depth * 2).Append("polyline ").Append(line.Points.Count).Append(" points");
+                if (line.Points.Count > 0)
+                    sb.Append(' ').Append(Point(line.Points[0])).Append(" .. ").Append(Point(line.Points[line.Points.Count - 1]));
+                sb.AppendLine();
+            }
         }
 
         internal static string StableHex(string seed, int length)

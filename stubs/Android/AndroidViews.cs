@@ -254,6 +254,8 @@ namespace Android.Graphics
         public int Width { get; }
         public int Height { get; }
         public bool IsRecycled { get; private set; }
+        /// <summary>The drawable last drawn on it, if any (stand-in: in place of pixels).</summary>
+        internal string Content { get; set; }
 
         public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(width, height);
 
@@ -288,9 +290,12 @@ namespace Android.Graphics
     {
         public Canvas(Bitmap bitmap)
         {
+            Bitmap = bitmap;
             Width = bitmap.Width;
             Height = bitmap.Height;
         }
+
+        internal Bitmap Bitmap { get; }
 
         public int Width { get; }
         public int Height { get; }
@@ -353,7 +358,7 @@ namespace Android.Graphics.Drawables
         internal string Name { get; }
         public override int IntrinsicWidth => 48;
         public override int IntrinsicHeight => 48;
-        public override void Draw(Canvas canvas) { }
+        public override void Draw(Canvas canvas) => canvas.Bitmap.Content = ToString();
         public override string ToString() => "@drawable/" + (Name ?? Id.ToString());
     }
 

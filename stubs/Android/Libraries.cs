@@ -368,12 +368,14 @@ namespace Android.Gms.Maps.Model
 
     public sealed class BitmapDescriptor : Java.Lang.Object
     {
-        internal BitmapDescriptor() { }
+        private readonly string _content;
+        internal BitmapDescriptor(string content) { _content = content; }
+        public override string ToString() => _content;
     }
 
     public static class BitmapDescriptorFactory
     {
-        public static BitmapDescriptor FromBitmap(Android.Graphics.Bitmap image) => new BitmapDescriptor();
+        public static BitmapDescriptor FromBitmap(Android.Graphics.Bitmap image) => new BitmapDescriptor(image.Content ?? "bitmap " + image.Width + "x" + image.Height);
     }
 
     public class MarkerOptions : Java.Lang.Object
@@ -396,12 +398,14 @@ namespace Android.Gms.Maps.Model
             Id = id;
             Position = options.Position;
             Title = options.Title;
+            Icon = options.Icon;
             _remove = remove;
         }
 
         public string Id { get; }
         public LatLng Position { get; set; }
         public string Title { get; set; }
+        public BitmapDescriptor Icon { get; }
         public bool Visible { get; set; } = true;
 
         public void Remove() => _remove(this);
