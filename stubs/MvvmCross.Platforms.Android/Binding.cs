@@ -192,19 +192,19 @@ namespace MvvmCross.Binding
     /// follows INotifyPropertyChanged at every step of the path. Special targets: "Click" runs the
     /// bound command on the view's Click and keeps the view enabled as the command's CanExecute;
     /// "Visible"/"Hidden" set a view's Visibility from a bool; a name registered in the setup's
-    /// IMvxTargetBindingFactoryRegistry for the view's type gets that custom binding. Other targets are set as a property
-    /// of that name, or with a one-argument Set{Name} method (TextColor, BackgroundColor). The
-    /// text of an EditText and Checked of a CompoundButton are two-way unless the mode says
-    /// otherwise: their changes are written back to the source (through ConvertBack when a
-    /// converter is given).
+    /// IMvxTargetBindingFactoryRegistry for the view's type gets that custom binding. Other
+    /// targets are set as a property of that name, or with a one-argument Set{Name} method
+    /// (TextColor, BackgroundColor). The text of an EditText and Checked of a CompoundButton are
+    /// two-way unless the mode says otherwise: their changes are written back to the source
+    /// (through ConvertBack when a converter is given).
     /// </summary>
     public sealed class MvxTargetBinding : IDisposable
     {
         private readonly object _target;
         private readonly MvxBindingDescription _description;
         private readonly List<Action> _sourceUnsubscribes = new List<Action>();
-        private Action _targetUnsubscribe;
         private readonly IMvxTargetBinding _custom;
+        private Action _targetUnsubscribe;
         private ICommand _command;
         private EventHandler _canExecuteChanged;
         private object _dataContext;
