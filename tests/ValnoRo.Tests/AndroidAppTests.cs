@@ -15,10 +15,14 @@ using Android.Views;
 using Android.Widget;
 using Microsoft.AspNetCore.Builder;
 using MvvmCross;
+using MvvmCross.Platforms.Android.Binding.BindingContext;
 using MvvmCross.ViewModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ValnoRo.Core;
+using ValnoRo.Core.Common.Enums;
+using ValnoRo.Core.Common.Interfaces;
+using ValnoRo.Core.Common.Models;
 using ValnoRo.Core.PlatformAbstractions;
 using ValnoRo.Core.Resources;
 using ValnoRo.Core.Settings;
@@ -34,6 +38,7 @@ using ValnoRo.Core.Unit.Orders.DTO;
 using ValnoRo.Core.Unit.Orders.Models;
 using ValnoRo.Core.Unit.Orders.Services.Abstractions;
 using ValnoRo.Droid;
+using ValnoRo.Droid.Adapters;
 using ValnoRo.Droid.PushNotifications;
 using ValnoRo.Droid.Views;
 using ValnoRo.Droid.Views.Autocompletes;
@@ -378,6 +383,11 @@ namespace ValnoRo.Tests
             Tap("tvMyTimetable");
             Until<CalendarActivity>();
             Until(() => Today() != null, "the month");
+            // A calendar adapter made with the screen's binding context sizes its days as the screen's does.
+            var calendar = (CalendarActivity)AndroidHost.TopActivity;
+            var grid = (GridView)View("cvWorkCalendar");
+            var adapter = new CalendarAdapter(calendar, (IMvxAndroidBindingContext)calendar.BindingContext) { ItemTemplateId = Resource.Layout.item_calendar_day, ItemsSource = ((CalendarAdapter)grid.Adapter).ItemsSource };
+            Assert.Equal(Today().LayoutParameters.Width, adapter.GetView(1, null, grid).LayoutParameters.Width);
             Tap(Today());
 
             Until<WorkingDaysActivity>();
@@ -475,6 +485,10 @@ namespace ValnoRo.Tests
             Assert.True(AndroidHost.TapNotification(notification.Key));
             Until<MainActivity>();
             Assert.Empty(AndroidHost.Notifications);
+
+            // A chat message without a key is posted as any other.
+            Mvx.Resolve<INotifyService>().SendLocalNotification(new LocalNotification { Type = LocalNotificationType.ChatMessage, Title = "Chat", Text = "Hello" });
+            Assert.Equal("Chat: Hello", Assert.Single(AndroidHost.Notifications).Value.ToString());
         });
 
         // 16. Logout

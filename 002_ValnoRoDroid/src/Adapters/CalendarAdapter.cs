@@ -25,6 +25,8 @@ namespace ValnoRo.Droid.Adapters
 
 		public CalendarAdapter(Context context, IMvxAndroidBindingContext bindingContext) : base(context, bindingContext)
         {
+            _context = context;
+            _itemWidth = Android.Content.Res.Resources.System.DisplayMetrics.WidthPixels / 7;
         }
 
         protected CalendarAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)

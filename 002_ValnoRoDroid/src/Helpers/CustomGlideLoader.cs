@@ -55,7 +55,7 @@ namespace ValnoRo.Droid.Helpers
             public IModelLoader Build(MultiModelLoaderFactory p0)
             {
                 // Delegates to whichever loader is registered for GlideUrl to InputStream.
-                return p0.Build(Class.FromType(typeof(GlideUrl)), Class.FromType(typeof(Java.IO.InputStream)));
+                return new CustomGlideLoader(p0.Build(Class.FromType(typeof(GlideUrl)), Class.FromType(typeof(Java.IO.InputStream))));
             }
 
             public void Teardown()

@@ -91,13 +91,12 @@ namespace ValnoRo.Droid.Helpers
                 case Enums.GlideCacheStrategy.None:
                     glideOptions.InvokeDiskCacheStrategy(DiskCacheStrategy.None);
                     break;
-                // Result maps to Data, and Source maps to Resource. The names are swapped against
-                // Glide's own.
+                // Result caches the transformed resource, and Source the original data.
                 case Enums.GlideCacheStrategy.Result:
-                    glideOptions.InvokeDiskCacheStrategy(DiskCacheStrategy.Data);
+                    glideOptions.InvokeDiskCacheStrategy(DiskCacheStrategy.Resource);
                     break;
                 case Enums.GlideCacheStrategy.Source:
-                    glideOptions.InvokeDiskCacheStrategy(DiskCacheStrategy.Resource);
+                    glideOptions.InvokeDiskCacheStrategy(DiskCacheStrategy.Data);
                     break;
             }
 

@@ -29,8 +29,8 @@ namespace ValnoRo.Droid.Helpers
     {
         /// <summary>
         /// The first key whose check passes wins. Dictionary enumeration order is not guaranteed by
-        /// contract, and GlideFromUrlLoader's "http" check also matches any base URI that starts
-        /// with http.
+        /// contract. GlideFromUrlLoader's "http" check also matches any base URI that starts with
+        /// http, so the API loader is checked before it.
         /// </summary>
         private static IDictionary<Func<ImageView, string, bool>, GlideImageLoader> _loaderDictionary = new Dictionary<Func<ImageView, string, bool>, GlideImageLoader>
         {
@@ -39,8 +39,8 @@ namespace ValnoRo.Droid.Helpers
             {GlideFromResourceLoader.Check, new GlideFromResourceLoader()},
             {GlideFromMediaUrlLoader.Check, new GlideFromMediaUrlLoader()},
             {GlideFromStorageUrlLoader.Check, new GlideFromStorageUrlLoader()},
-            {GlideFromUrlLoader.Check, new GlideFromUrlLoader()},
             {GlideFromApiUrlLoader.Check, new GlideFromApiUrlLoader()},
+            {GlideFromUrlLoader.Check, new GlideFromUrlLoader()},
         };
 
         private static IHeaders _headers;

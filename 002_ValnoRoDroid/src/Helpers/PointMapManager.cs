@@ -34,6 +34,7 @@ namespace ValnoRo.Droid.Helpers
         private readonly GoogleMap _googleMap;
         readonly Dictionary<string, Marker> _annotations = new Dictionary<string, Marker>();
         private Polyline _polyline;
+        private int _routeRequest;
 
         public ICommand SelectionChangedCommand { get; set; }
 
@@ -181,6 +182,8 @@ namespace ValnoRo.Droid.Helpers
                     break;
                 case NotifyCollectionChangedAction.Remove:
                     RemoveAnnotations(e.OldItems);
+                    _polyline?.Remove();
+                    MoveCameraToMarkers();
                     break;
                 case NotifyCollectionChangedAction.Replace:
                     RemoveAnnotations(e.OldItems);
@@ -189,10 +192,10 @@ namespace ValnoRo.Droid.Helpers
                 case NotifyCollectionChangedAction.Move:
                     // ignore
                     break;
-                // Reset only hides the markers. Nothing is re-added until the next Add or source
-                // change.
+                // Reset hides the markers and shows again those of the collection's current items.
                 case NotifyCollectionChangedAction.Reset:
                     ReloadAllAnnotations();
+                    AddAnnotations(_itemsSource);
                     break;
                 default:
                     // Any other action value throws.
@@ -335,8 +338,10 @@ namespace ValnoRo.Droid.Helpers
         {
             try
             {
+                var request = ++_routeRequest;
                 var operationResult = await Mvx.Resolve<IGoogleDirectionsService>().GetDirectionToWaypoint(locations);
-                if (!operationResult.OperationSucceeded)
+                // A reply to an earlier request, coming after a later one was sent, is dropped.
+                if (request != _routeRequest || !operationResult.OperationSucceeded)
                 {
                     return;
                 }

@@ -72,7 +72,7 @@ namespace ValnoRo.Droid.PushNotifications
                 {
                     notificationInfo = new ChatMessageNotificationInfo(++globalNotificationCounter, localNotification);
 
-                    if (localNotification.Type == LocalNotificationType.ChatMessage)
+                    if (localNotification.Type == LocalNotificationType.ChatMessage && localNotification.UniqueKey != null)
                         _notificationDictionary.Add(localNotification.UniqueKey, notificationInfo);
                 }
             }
@@ -138,7 +138,7 @@ namespace ValnoRo.Droid.PushNotifications
             intent.SetAction(Android.App.Application.Context.PackageName + ".Handle_Push");
             intent.PutExtra("type", (int)localNotification.Type);
 
-            var pendingIntent = Android.App.PendingIntent.GetBroadcast(Android.App.Application.Context, 0, intent, PendingIntentFlags.UpdateCurrent);
+            var pendingIntent = Android.App.PendingIntent.GetBroadcast(Android.App.Application.Context, notificationInfo.NotificationId, intent, PendingIntentFlags.UpdateCurrent);
 
             ShowLocalNotification(notificationInfo, pendingIntent);
         }

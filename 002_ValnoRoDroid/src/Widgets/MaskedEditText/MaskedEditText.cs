@@ -30,7 +30,7 @@ namespace ValnoRo.Droid.Widgets.MaskedEditText
         #region Members
 
         private string _mask;
-        private char charRepresentation;
+        private char charRepresentation = '#';
 
         private bool keepHint;
 
@@ -73,7 +73,7 @@ namespace ValnoRo.Droid.Widgets.MaskedEditText
         public string Mask
         {
             get { return _mask; }
-            set { _mask = value; }
+            set { _mask = value; CleanUp(); }
         }
 
         #endregion
@@ -96,7 +96,7 @@ namespace ValnoRo.Droid.Widgets.MaskedEditText
             maskToRaw = new int[0];
             Init();
             global::Android.Content.Res.TypedArray attributes = context.ObtainStyledAttributes(attrs, Resource.Styleable.MaskedEditText);
-            Mask = attributes.GetString(Resource.Styleable.MaskedEditText_mask);
+            _mask = attributes.GetString(Resource.Styleable.MaskedEditText_mask);
             allowedChars = attributes.GetString(Resource.Styleable.MaskedEditText_allowed_chars);
             deniedChars = attributes.GetString(Resource.Styleable.MaskedEditText_denied_chars);
             string charRepresentationString = attributes.GetString(Resource.Styleable.MaskedEditText_char_representation);
@@ -124,7 +124,7 @@ namespace ValnoRo.Droid.Widgets.MaskedEditText
             maskToRaw = new int[0];
             Init();
             global::Android.Content.Res.TypedArray attributes = context.ObtainStyledAttributes(attrs, Resource.Styleable.MaskedEditText);
-            Mask = attributes.GetString(Resource.Styleable.MaskedEditText_mask);
+            _mask = attributes.GetString(Resource.Styleable.MaskedEditText_mask);
             allowedChars = attributes.GetString(Resource.Styleable.MaskedEditText_allowed_chars);
             deniedChars = attributes.GetString(Resource.Styleable.MaskedEditText_denied_chars);
             string charRepresentationString = attributes.GetString(Resource.Styleable.MaskedEditText_char_representation);
