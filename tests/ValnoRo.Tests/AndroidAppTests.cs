@@ -26,6 +26,7 @@ using ValnoRo.Core.Unit.Activation.DTO;
 using ValnoRo.Core.Unit.Activation.Enums;
 using ValnoRo.Core.Unit.Authorization.DTO;
 using ValnoRo.Core.Unit.Callouts.DTO;
+using ValnoRo.Core.Unit.Database.Interfaces;
 using ValnoRo.Core.Unit.Network.Enums;
 using ValnoRo.Core.Unit.Network.Factories;
 using ValnoRo.Core.Unit.Network.Interfaces;
@@ -142,6 +143,14 @@ namespace ValnoRo.Tests
                 order["id"] = "order-1009";
                 state.Get("orders").Add(order);
                 ((JArray)state.Find("callouts", "callout-1")["order_ids"]).Add("order-1009");
+                // 51 copies more, two to a change time: the sync's first page of 50 ends inside a pair.
+                foreach (var (name, id) in new[] { ("services", "svc-visit"), ("discounts", "disc-senior"), ("callouts", "callout-4") })
+                {
+                    var items = state.Get(name);
+                    items.AddRange(Enumerable.Range(0, 51).Select(i => { var copy = (JObject)state.Find(name, id).DeepClone(); copy["id"] = id + "-" + i; return copy; }));
+                    for (var i = 0; i < items.Count; i++)
+                        items[i]["updated"] = 1 + (i + 1) / 2;
+                }
             });
             SignIn();
 
@@ -152,6 +161,8 @@ namespace ValnoRo.Tests
             Assert.Equal(ViewStates.Gone, View("tvEmptyList").Visibility);
             Assert.Equal(DateTime.Today.ToString("dddd, dd.MM.yyyy"), Text("tvDate"));
             Until(() => PanelColour() == "#FF1CC272", "the panel green (synced)");
+            var db = Mvx.Resolve<IDataContextService>();
+            Assert.Equal((60, 53, 55), Task.Run(async () => ((await db.ServicesRepository.GetAll()).Count, (await db.DiscountsRepository.GetAll()).Count, (await db.CalloutsRepository.GetAll()).Count)).Result);
 
             ProfileTab();
             Assert.Equal(1, ((Android.Support.V4.View.ViewPager)View("viewPager")).CurrentItem);

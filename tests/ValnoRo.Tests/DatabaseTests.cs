@@ -234,6 +234,21 @@ namespace ValnoRo.Tests
         }
 
         [Fact]
+        public async Task ServiceSearch_FindsTheTextInCodeOrNameAndPagesTheMatchesWithTheirMaterials()
+        {
+            await Context.ServiceCategoriesRepository.InsertAllAsync(new[] { new ServiceCategoryEntity { Id = "lab", Type = 0 } });
+            await Context.ServicesRepository.InsertAllAsync(new[] { ("s1", "B01", "Blood count"), ("s2", "G01", "Glucose, blood"), ("s3", "U01", "Urine"), ("s4", "BL2", "Lipids") }
+                .Select(x => new ServiceEntity { Id = x.Item1, Code = x.Item2, Name = x.Item3, CategoryId = "lab" }));
+            await Context.DepartmentServiceInfoRepository.InsertAllAsync(new[] { "s1", "s2", "s3", "s4" }.Select(id => new DepartmentServiceInfoEntity { Id = "i" + id, DepartmentId = "dep1", ServiceId = id }));
+            await Context.MaterialDepartmentServiceRepository.InsertAllAsync(new[] { new MaterialDepartmentServiceEntity { Id = "m", DepartmentId = "dep1", ServiceId = "s2", MaterialId = "tube" } });
+            var cache = new DepartmentServiceInfoCacheService(Context, Profile("dep1"));
+
+            Assert.Equal(new[] { "s1", "s4" }, (await cache.SearchAvaliableServicesForDepartmentOrder("bl", 2, 0)).Select(x => x.Service.ServiceId));
+            var next = Assert.Single(await cache.SearchAvaliableServicesForDepartmentOrder("bl", 2, 2));
+            Assert.Equal(("s2", "tube"), (next.Service.ServiceId, next.MaterialIds.Single()));
+        }
+
+        [Fact]
         public async Task PatientSync_UpdatesStoredRowsInPlaceInsertsNewOnesAndDeletesListedIds()
         {
             var sync = new PatientEntitySyncService(Context);
@@ -254,7 +269,7 @@ namespace ValnoRo.Tests
         }
 
         [Fact]
-        public async Task PatientSync_MergesMoreRowsThanOneSqliteBatch()
+        public async Task EntitySync_MergesMoreRowsThanOneSqliteBatch()
         {
             var sync = new PatientEntitySyncService(Context);
             await sync.InsertOrUpdate(Enumerable.Range(0, 1000).Select(i => new PatientEntity { Id = "p" + i, Name = "old" }).ToList());
@@ -265,6 +280,12 @@ namespace ValnoRo.Tests
             var rows = await Context.PatientRepository.GetAll();
             Assert.Equal(1001, rows.Count);
             Assert.All(rows, x => Assert.Equal("new", x.Name));
+
+            // More ids than this SQLite binds in one query (32766; 999 on older Android).
+            var links = new CalloutServiceEntitySyncService(Context);
+            await links.InsertOrUpdate(Enumerable.Range(0, 32767).Select(i => new CalloutServiceEntity { Id = "l" + i, CalloutId = "c1" }).ToList());
+            Assert.Equal(32767, (await links.InsertOrUpdate(Enumerable.Range(0, 32767).Select(i => new CalloutServiceEntity { Id = "l" + i, CalloutId = "c2" }).ToList())).Count);
+            Assert.All(await Context.CalloutServiceRepository.GetAll(), x => Assert.Equal("c2", x.CalloutId));
         }
 
         [Fact]

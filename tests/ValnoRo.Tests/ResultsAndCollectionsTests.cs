@@ -4,6 +4,9 @@ using System.Net;
 using ValnoRo.Core.Common.Collections;
 using ValnoRo.Core.Common.Models;
 using ValnoRo.Core.Common.Network.Rest.Enums;
+using ValnoRo.Core.Unit.Callouts.Comparers;
+using ValnoRo.Core.Unit.Callouts.DbViews;
+using ValnoRo.Core.Unit.Callouts.Models;
 using ValnoRo.Core.Unit.Orders.Comparers;
 using ValnoRo.Core.Unit.Orders.DbViews;
 using ValnoRo.Core.Unit.Orders.Models;
@@ -51,7 +54,8 @@ namespace ValnoRo.Tests
     }
 
     /// <summary>
-    /// RangedCollection with the orders' rows and comparer (by creation time, no time first).
+    /// RangedCollection with the orders' rows and comparer (by creation time, no time first), and
+    /// with the callouts' comparer (by scheduled time, no date first).
     /// </summary>
     public class RangedCollectionTests
     {
@@ -69,6 +73,9 @@ namespace ValnoRo.Tests
             var list = Collection(View("late", 12), View("early", 8), View("none", null), View("late2", 12));
 
             Assert.Equal(new[] { "none", "early", "late", "late2" }, list.Select(x => x.Id));
+
+            var callouts = new RangedCollection<CalloutPOCO, CalloutView>(new[] { new CalloutView { Id = "undated" }, new CalloutView { Id = "undated2" } }, CalloutComparer.Instance);
+            Assert.Equal(new[] { "undated", "undated2" }, callouts.Select(x => x.Id));
         }
 
         [Fact]

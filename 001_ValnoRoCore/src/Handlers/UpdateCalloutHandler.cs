@@ -93,11 +93,12 @@ namespace ValnoRo.Core.Handlers
                 await syncDataContextService.CalloutOrderEntitySyncService.Delete(new List<string>() { callout.Id });
 
                 // Only orders flagged as deleted lose their order row. Service rows are cleared
-                // for every order and rewritten below only for orders that are not deleted.
+                // for every order and rewritten below, like the callout's order links, only for
+                // orders that are not deleted.
                 await syncDataContextService.OrderEntitySyncService.Delete(orders.Where(x => x.IsDeleted).Select(x => x.Id).ToList());
                 await syncDataContextService.OrderServiceEntitySyncService.Delete(orders.Select(x => x.Id).ToList());
                 
-                await syncDataContextService.CalloutOrderEntitySyncService.InsertOrUpdate(CalloutOrderMapper.ToEntities(orders.Select(x => x.Id), callout.Id).ToList());
+                await syncDataContextService.CalloutOrderEntitySyncService.InsertOrUpdate(CalloutOrderMapper.ToEntities(orders.Where(x => !x.IsDeleted).Select(x => x.Id), callout.Id).ToList());
                 await syncDataContextService.CalloutServiceEntitySyncService.InsertOrUpdate(CalloutServiceMapper.ToEntities(callout.ServiceIds, callout.Id));
                 await syncDataContextService.OrderEntitySyncService.InsertOrUpdateWithoutTime(OrderMapper.ToEntities(orders.Where(x => !x.IsDeleted)));
                 await syncDataContextService.OrderServiceEntitySyncService.InsertOrUpdate(orders.Where(x => !x.IsDeleted).SelectMany(x => x.OrdersServices.ToEntities()).ToList());

@@ -15,10 +15,9 @@ namespace ValnoRo.Core.Unit.Callouts.Comparers
 
         public int Compare(CalloutPOCO x, CalloutPOCO y)
         {
-            // A visit without a date sorts first. If both dates are null the result is -1 either
-            // way, so such pairs have no stable order.
+            // A visit without a date sorts first; two visits without a date compare equal.
             if (x?.ScheduleDate == null)
-                return -1;
+                return y?.ScheduleDate == null ? 0 : -1;
             if (y?.ScheduleDate == null)
                 return 1;
             var xDate = x.ScheduleDate.Value;

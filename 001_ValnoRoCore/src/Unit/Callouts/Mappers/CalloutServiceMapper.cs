@@ -33,9 +33,8 @@ namespace ValnoRo.Core.Unit.Callouts.Mappers
             if (serviceIds == null || !serviceIds.Any())
                 return entities;
 
-            // Unlike the order mapper, there is no filter here, so an empty service id or
-            // calloutId puts a null entry in the list.
-            entities.AddRange(serviceIds.Select(x => CalloutServiceMapper.ToEntity(x, calloutId)));
+            // An empty service id or calloutId gives no entry, so no null reaches the list.
+            entities.AddRange(serviceIds.Select(x => CalloutServiceMapper.ToEntity(x, calloutId)).Where(x => x != null));
 
             return entities;
         }

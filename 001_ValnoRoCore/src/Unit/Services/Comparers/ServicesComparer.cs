@@ -16,13 +16,13 @@ namespace ValnoRo.Core.Unit.Services.Comparers
         }
         
         /// <summary>
-        /// When both are null this still gives -1, so the order is not symmetric.
+        /// Two null items compare equal.
         /// </summary>
         public int Compare(ServicePOCO x, ServicePOCO y)
         {
             if (x?.Price == null)
             {
-                return -1;
+                return y?.Price == null ? 0 : -1;
             }
             
             if (y?.Price == null)

@@ -30,8 +30,7 @@ namespace ValnoRo.Core.Unit.Services.Mappers
         }
 
         /// <summary>
-        /// Null or empty ids give an empty list. Null entries are not filtered, so blank ids yield
-        /// null items.
+        /// Null or empty ids give an empty list. Blank component ids are left out.
         /// </summary>
         public static List<ServiceComponentEntity> ToServiceComponentEntities(this IEnumerable<string> componentIds,
             string serviceId)
@@ -43,7 +42,7 @@ namespace ValnoRo.Core.Unit.Services.Mappers
                 return entities;
             }
             
-            entities.AddRange(componentIds.Select(x => x.ToServiceComponentEntity(serviceId)));
+            entities.AddRange(componentIds.Select(x => x.ToServiceComponentEntity(serviceId)).Where(x => x != null));
             
             return entities;
         }

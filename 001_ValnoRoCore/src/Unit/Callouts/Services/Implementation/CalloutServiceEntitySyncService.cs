@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using ValnoRo.Core.Unit.Callouts.Entities;
 using ValnoRo.Core.Unit.Callouts.Services.Abstractions;
+using ValnoRo.Core.Unit.Database.Extensions;
 using ValnoRo.Core.Unit.Database.Interfaces;
 
 namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
@@ -60,10 +61,10 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
                     return entities;
                 }
 
-                var ids = calloutServiceEntities.Select(x => x.Id);
-                // All ids go into one query with no batching, so a very large page can exceed the
-                // bound-parameter limit.
-                entities = await _dataContext.CalloutServiceRepository.GetAll(x => ids.Contains(x.Id)).ConfigureAwait(false);
+                // Ids are looked up in chunks of 999, within SQLite's default limit on bound
+                // parameters; 2500 ids make three queries of 999, 999 and 502.
+                var batches = await Task.WhenAll(calloutServiceEntities.Select(x => x.Id).Batch(999).Select(x => _dataContext.CalloutServiceRepository.GetAll(y => x.Contains(y.Id)))).ConfigureAwait(false);
+                entities = batches.SelectMany(d => d).ToList();
                 
                 if (entities.Any())
                 {

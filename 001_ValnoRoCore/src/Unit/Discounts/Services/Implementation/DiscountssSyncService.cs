@@ -102,15 +102,18 @@ namespace ValnoRo.Core.Unit.Discounts.Services.Implementation
             await _syncDataContextService.DiscountServiceEntitySyncService
                 .ReplaceDiscountServices(discountServicesEntities);
 
-            // A short page means the server has nothing more. A full page continues from the
-            // largest timestamp on it; a page of 50 with MAX 1200 requests changes from 1200
-            // onward.
+            // A short page means the server has nothing more. A full page continues after the
+            // largest timestamp on it below its MAX, so discounts sharing the MAX across the page
+            // boundary come again instead of being skipped; a page of 50 with 1100 and MAX 1200
+            // requests changes after 1100. A page all of one timestamp continues after it, past
+            // the rest of that timestamp's discounts.
             if (dicounts.Count() < AppSettings.DefaultPageSize)
             {
                 return true;
             }
 
-            return await SyncRecursiveDiscounts(dicounts.Max(x => x.LastUpdated));
+            var last = dicounts.Max(x => x.LastUpdated);
+            return await SyncRecursiveDiscounts(dicounts.Select(x => x.LastUpdated).Where(x => x < last).DefaultIfEmpty(last).Max());
         }
         #endregion
     }

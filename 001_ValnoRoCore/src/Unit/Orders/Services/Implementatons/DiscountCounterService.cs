@@ -46,10 +46,11 @@ namespace ValnoRo.Core.Unit.Orders.Services.Implementatons
 
         public async Task<OrderServicePOCO> CalculteOrderServiceDiscount(OrderComplexDiscount discount, OrderServicePOCO orderService)
         {
-            // When the department forbids discounts, only Amount is reset. DiscountAmount keeps
-            // whatever value it had before.
+            // When the department forbids discounts, the item goes back to full price with zero
+            // discount.
             if (!await CheckDepartmentDiscount(orderService.ServiceId))
             {
+                orderService.DiscountAmount = 0;
                 orderService.Amount = orderService.Price;
                 return orderService;
             }

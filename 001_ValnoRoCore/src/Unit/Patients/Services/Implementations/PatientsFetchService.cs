@@ -32,10 +32,8 @@ namespace ValnoRo.Core.Unit.Patients.Services.Implementations
         {
             var distinct = ids.Distinct().ToList();
             var patientDb = await _patientsCacheService.GetPatients(distinct);
-            // The count is compared with the original list, so when ids holds duplicates the early
-            // return is skipped and the API is still called, with only the ids missing from the
-            // cache.
-            if (patientDb.Count == ids.Count)
+            // Nothing is requested when every distinct id is already cached.
+            if (patientDb.Count == distinct.Count)
             {
                 return;
             }

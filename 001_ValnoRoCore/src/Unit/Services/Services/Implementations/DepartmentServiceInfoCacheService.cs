@@ -49,7 +49,7 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
 
         /// <summary>
         /// This query has no LIMIT or OFFSET and no text filter, so it returns every matching
-        /// service for the department.
+        /// service for the department; the search filters and pages its rows afterwards.
         /// </summary>
         private readonly string SearchDepartmentOrderServicesQuery =
           @"SELECT
@@ -119,8 +119,8 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
         }
 
         /// <summary>
-        /// The query text, limit and offset are accepted, but the SQL call only receives the
-        /// department id.
+        /// The SQL call only receives the department id; the rows whose code or name hold the
+        /// query text, ignoring case, are then paged by limit and offset.
         /// </summary>
         public async Task<List<DepartmentOrderServiceMaterialView>> SearchAvaliableServicesForDepartmentOrder(string query, int limit, int offset)
         {
@@ -134,14 +134,14 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
                         _profileService.Profile.DepartmentId
                 });
 
-            var servicesMaterials = await departmentOrderServicesTask;
+            var servicesMaterials = (await departmentOrderServicesTask)
+                .Where(x => x.Code.ToUpper().Contains(query.ToUpper()) || x.Name.ToUpper().Contains(query.ToUpper()))
+                .Skip(offset).Take(limit);
 
             var departmentOrderServiceViews =
                 servicesMaterials.Select(x => new DepartmentOrderServiceMaterialView() { Service = x }).ToList();
 
-            // Here the row Id is used, not ServiceId. It is compared with materials' ServiceId
-            // both in the SQL and in the matching below.
-            var serviceIds = departmentOrderServiceViews.Select(x => x.Service.Id).ToList();
+            var serviceIds = departmentOrderServiceViews.Select(x => x.Service.ServiceId).ToList();
             var test = string.Join(",", serviceIds.Select(x => "?"));
 
             var orderMaterialsTask = _dataContextService.QueryWrapper.QueryAsync<OrderMaterialView>(
@@ -155,7 +155,7 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
 
 
             foreach (var view in departmentOrderServiceViews)
-                view.MaterialIds = materials.Where(x => x.ServiceId == view.Service.Id).Select(x => x.MaterialId).ToList();
+                view.MaterialIds = materials.Where(x => x.ServiceId == view.Service.ServiceId).Select(x => x.MaterialId).ToList();
 
             return departmentOrderServiceViews;
         }
