@@ -5,7 +5,7 @@ namespace ValnoRo.Core.Unit.Orders.Comparers
 {
     /// <summary>
     /// Orders services by price ascending; Price is a value type, so only a null service gives the
-    /// -1 or 1 branches.
+    /// -1 or 1 branches, and two null services compare equal.
     /// </summary>
     public class OrderServicesComparer : IComparer<OrderServicePOCO>
     {
@@ -18,7 +18,7 @@ namespace ValnoRo.Core.Unit.Orders.Comparers
         {
             if (x?.Price is null)
             {
-                return -1;
+                return y?.Price is null ? 0 : -1;
             }
 
             if (y?.Price is null)

@@ -5,8 +5,7 @@ using ValnoRo.Core.Unit.Orders.Models;
 namespace ValnoRo.Core.Unit.Orders.Comparers
 {
     /// <summary>
-    /// Orders by creation time, ascending. A null order or time sorts first, but two nulls give -1
-    /// both ways, so the order is not symmetric.
+    /// Orders by creation time, ascending. A null order or time sorts first; two nulls compare equal.
     /// </summary>
     public class OrdersComparer : IComparer<OrderPOCO>
     {
@@ -19,7 +18,7 @@ namespace ValnoRo.Core.Unit.Orders.Comparers
         {
             if (x?.CreationTime is null)
             {
-                return -1;
+                return y?.CreationTime is null ? 0 : -1;
             }
 
             if (y?.CreationTime is null)

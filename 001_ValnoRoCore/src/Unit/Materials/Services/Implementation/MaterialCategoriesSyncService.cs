@@ -70,9 +70,11 @@ namespace ValnoRo.Core.Unit.Materials.Services.Implementation
             if (materialCategories.Count() < AppSettings.DefaultPageSize)
                 return true;
 
-            // The next request starts from the newest timestamp in this page. Max throws on an
+            // The next request starts after the newest timestamp in this page below its newest, so
+            // categories sharing the newest across the page boundary come again. Max throws on an
             // empty sequence, which is unreachable here unless the page size is zero or less.
-            return await SyncRecursiveMaterialCategories(materialCategories.Max(x => x.LastUpdated));
+            var last = materialCategories.Max(x => x.LastUpdated);
+            return await SyncRecursiveMaterialCategories(materialCategories.Select(x => x.LastUpdated).Where(x => x < last).DefaultIfEmpty(last).Max());
         }
     }
 }

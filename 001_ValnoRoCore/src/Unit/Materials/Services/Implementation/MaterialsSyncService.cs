@@ -64,11 +64,12 @@ namespace ValnoRo.Core.Unit.Materials.Services.Implementation
             var result = request.Result.Materials;
             await _syncDataContextService.MaterialsEntitySyncService.InsertOrUpdate(result.ToEntities()).ConfigureAwait(false);
             // A page shorter than DefaultPageSize is the last one. Otherwise the next request
-            // starts from this page's largest timestamp. Each full page adds one level of
+            // starts after this page's largest timestamp below its largest, so materials sharing
+            // the largest across the page boundary come again. Each full page adds one level of
             // recursion.
             return result.Count() < AppSettings.DefaultPageSize
                 ? true
-                : await SyncRecursiveMaterials(result.Max(x => x.LastUpdated));
+                : await SyncRecursiveMaterials(result.Select(x => x.LastUpdated).Where(x => x < result.Max(y => y.LastUpdated)).DefaultIfEmpty(result.Max(x => x.LastUpdated)).Max());
         }
     }
 }

@@ -150,8 +150,11 @@ namespace ValnoRo.Core.Unit.Orders.Services.Implementatons
                 return true;
             }
 
-            // Recursion depth grows by one per full page.
-            return await SyncRecursiveOrders(ordersResult.Result.Orders.Max(x => x.LastUpdated));
+            // Recursion depth grows by one per full page. The next page starts after the highest
+            // LastUpdated below this page's highest, so orders sharing the highest one across the
+            // page boundary come again instead of being skipped.
+            var last = orders.Max(x => x.LastUpdated);
+            return await SyncRecursiveOrders(orders.Select(x => x.LastUpdated).Where(x => x < last).DefaultIfEmpty(last).Max());
         }
         #endregion
     }

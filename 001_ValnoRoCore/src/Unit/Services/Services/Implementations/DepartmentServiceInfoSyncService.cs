@@ -73,9 +73,11 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
             {
                 return true;
             }
-            // The next page starts from the largest Updated in this page, counting deleted records
-            // too, so the cursor still advances on a page of deletions.
-            return await SyncRecursiveDepartmentServiceInfo(operationResult.Result.DepartmentServiceInfos.Max(x => x.Updated));
+            // The next page starts after the largest Updated in this page below its largest one,
+            // counting deleted records too, so the cursor still advances on a page of deletions and
+            // records sharing the largest one across the page boundary come again.
+            var last = operationResult.Result.DepartmentServiceInfos.Max(x => x.Updated);
+            return await SyncRecursiveDepartmentServiceInfo(operationResult.Result.DepartmentServiceInfos.Select(x => x.Updated).Where(x => x < last).DefaultIfEmpty(last).Max());
         }
     }
 }

@@ -68,10 +68,11 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
                 return true;
             }
 
-            // The next page starts at this page's highest LastUpdated. A full page with nothing
-            // newer would request the same range again, and an empty full page is impossible only
-            // if DefaultPageSize is positive.
-            return await SyncRecursiveServiceCategories(syncResult.Max(x => x.LastUpdated));
+            // The next page starts after the highest LastUpdated below this page's highest, so
+            // rows sharing the highest one across the page boundary come again instead of being
+            // skipped. An empty full page is impossible only if DefaultPageSize is positive.
+            var last = syncResult.Max(x => x.LastUpdated);
+            return await SyncRecursiveServiceCategories(syncResult.Select(x => x.LastUpdated).Where(x => x < last).DefaultIfEmpty(last).Max());
         }
     }
 }
