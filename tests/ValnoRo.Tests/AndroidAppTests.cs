@@ -33,6 +33,7 @@ using ValnoRo.Core.Unit.OfflineData.Abstractions;
 using ValnoRo.Core.Unit.Orders.DTO;
 using ValnoRo.Core.Unit.Orders.Models;
 using ValnoRo.Core.Unit.Orders.Services.Abstractions;
+using ValnoRo.Core.Unit.Services.Services.Abstractions;
 using ValnoRo.Droid;
 using ValnoRo.Droid.PushNotifications;
 using ValnoRo.Droid.Views;
@@ -309,6 +310,26 @@ namespace ValnoRo.Tests
             Until<CallOutInfoActivity>();
             Until(() => Rows("rvCalloutServices") == 2 && Text("tvServicesSum") == "80", "the urgent visit added");
             Assert.Equal(new[] { "svc-visit", "svc-visit-urgent" }, Held("callouts", "callout-1")["service_ids"].Select(x => (string)x).OrderBy(x => x));
+
+            // The department's callout services withdrawn, none is offered: Done saves the empty pick.
+            Arrange(state => state.Get("department_service_info").Where(x => ((string)x["service_id"]).StartsWith("svc-visit")).ToList()
+                .ForEach(x => { x["deleted"] = true; state.Touch(x); }));
+            Back();
+            Until<MainActivity>();
+            Tap("tvToday");
+            Until(() => Task.Run(() => Mvx.Resolve<IServiceCacheService>().GetServicesForCallout()).Result.Count == 0, "the services withdrawn");
+            TapItem("rvCalloutList", 0);
+            Until<CallOutInfoActivity>();
+            Tap("tvEditServices");
+            Until<AutocompleteCalloutServicesActivity>();
+            Until(() =>
+            {
+                // Done is passed over while the list loads.
+                if (AndroidHost.TopActivity is AutocompleteCalloutServicesActivity)
+                    AndroidHost.SelectMenuItem(AndroidHost.TopActivity, Resource.Id.menu_done);
+                return AndroidHost.TopActivity is CallOutInfoActivity;
+            }, "the empty pick saved");
+            Until(() => !Held("callouts", "callout-1")["service_ids"].Any(), "the callout's services cleared");
         });
 
         // 10. Payment and payment method
@@ -373,6 +394,8 @@ namespace ValnoRo.Tests
         [Fact]
         public void WorkSchedule_AddsAnIntervalAtAnAddressForTodayAndSavesIt() => Run(() =>
         {
+            // No seeded schedules: no other day of the month has any.
+            Arrange(state => state.Get("work_schedules").Clear());
             SignIn();
             ProfileTab();
             Tap("tvMyTimetable");
@@ -406,6 +429,14 @@ namespace ValnoRo.Tests
             Assert.Equal("ua-2", (string)held["address_id"]);
             var interval = Assert.Single(held["day_work_schedules"]);
             Assert.Equal((DateTime.Today.AddHours(9), DateTime.Today.AddHours(13.5)), (DateTime.Parse((string)interval["from"]), DateTime.Parse((string)interval["to"])));
+
+            // A step onto a day (of the month) without schedules shows neither today's address nor its interval.
+            Tap(Today());
+            Until<WorkingDaysActivity>();
+            Until(() => Rows("rvTimetableItem") == 1, "today's interval");
+            Tap(DateTime.Today.AddDays(1).Month == DateTime.Today.Month ? "ivNext" : "ivPrev");
+            Until(() => Rows("rvTimetableItem") == 0, "no interval");
+            Assert.Equal("", Text("tvAddress"));
         });
 
         // 13. Sync and the offline queue
@@ -440,9 +471,19 @@ namespace ValnoRo.Tests
         [Fact]
         public void Socket_ACalloutClosedElsewhereLeavesTheListAnOrderChangedElsewhereShowsInItsCallout() => Run(() =>
         {
-            SignIn();
+            // The day's callouts are another nurse's at first: the list starts empty, and they join it when given to her.
+            var callouts = new[] { "callout-1", "callout-2", "callout-3" };
+            Arrange(state => Array.ForEach(callouts, id => state.Find("callouts", id)["responsible_user_id"] = "u-nurse-2"));
+            SignIn(rows: 0);
+            Until(() => PanelColour() == "#FF1CC272", "the panel green (synced)");
             // Sent from a second session of the nurse, as from another device: the app learns it from the socket.
             var elsewhere = SecondSession();
+            foreach (var id in callouts)
+            {
+                Arrange(state => state.Find("callouts", id)["responsible_user_id"] = "u-nurse-1");
+                Post(elsewhere, "404", "edit_callout_services", new { id, service_ids = Held("callouts", id)["service_ids"] });
+            }
+            Until(() => Rows("rvCalloutList") == 3, "the callouts given to the nurse");
             Post(elsewhere, "404", "close_callout", new CloseCalloutData { Id = "callout-2", Type = PaymentType.Cash, DateTime = DateTime.Now });
             Until(() => Rows("rvCalloutList") == 2, "callout-2 gone from the list");
             Assert.Equal(new[] { TodaysCallouts[0].Address, TodaysCallouts[2].Address }, Column("rvCalloutList", "tvAddress"));

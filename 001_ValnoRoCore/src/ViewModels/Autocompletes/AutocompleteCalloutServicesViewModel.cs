@@ -57,8 +57,12 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
             {
                 var items = await _serviceCacheService.GetServicesForCallout();
 
+                // An empty list still counts as loaded, so saving sends the empty set.
                 if (items.Count == 0)
+                {
+                    _allItems = new MvxObservableCollection<CalloutServiceAutocompleteItem>();
                     return;
+                }
 
                 ItemsSource = new MvxObservableCollection<CalloutServiceAutocompleteItem>(
                     items.Select(x => new CalloutServiceAutocompleteItem(x)));

@@ -28,6 +28,7 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
         /// </summary>
         private int _currentLimit = 60;
         private bool _canLoadMore;
+        private string _searchedQuery;
 
         private PatientDoctorType _type;
 
@@ -125,7 +126,7 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
                 return;
 
             // This is set before waiting for the blocker, so a page load that is already queued
-            // may go on for the new query.
+            // may still go on before the new search.
             _canLoadMore = true;
 
             await _blocker.WaitAsync().ConfigureAwait(false);
@@ -137,6 +138,7 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
                 // Every new search starts from the first page. The counter moves on only after a
                 // page has been received.
                 _currentPage = 0;
+                _searchedQuery = query;
 
                 if (_type == PatientDoctorType.Doctor)
                 {
@@ -183,8 +185,7 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
         private MvxAsyncCommand _reloadCommand;
 
         /// <summary>
-        /// Loads the next page for the current query. Each page replaces the list rather than being
-        /// added to it.
+        /// Loads the next page of the query the list was searched with and adds it to the list.
         /// </summary>
         public IMvxAsyncCommand ReloadCommand =>
             _reloadCommand ??
@@ -205,31 +206,27 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
 
                     if (_type == PatientDoctorType.Doctor)
                     {
-                        var result = await _doctorsApiService.AutocompleteDoctors(SearchQuery, _currentLimit, _currentPage);
+                        var result = await _doctorsApiService.AutocompleteDoctors(_searchedQuery, _currentLimit, _currentPage);
 
                         if (!result.OperationSucceeded)
                             return;
 
                         _currentPage++;
 
-                        ItemsSource =
-                            new MvxObservableCollection<DoctorPatientAutocompleteItem>(
-                                result.Result.Doctors.Select(x => new DoctorPatientAutocompleteItem(x)));
+                        ItemsSource.AddRange(result.Result.Doctors.Select(x => new DoctorPatientAutocompleteItem(x)));
 
                         _canLoadMore = result.Result.Doctors.Count >= _currentLimit;
                     }
                     else
                     {
-                        var patientResult = await _patientsApiService.AutocompletePatients(SearchQuery, _currentLimit, _currentPage);
+                        var patientResult = await _patientsApiService.AutocompletePatients(_searchedQuery, _currentLimit, _currentPage);
 
                         if (!patientResult.OperationSucceeded)
                             return;
 
                         _currentPage++;
 
-                        ItemsSource =
-                            new MvxObservableCollection<DoctorPatientAutocompleteItem>(
-                                patientResult.Result.Patients.Select(x => new DoctorPatientAutocompleteItem(x)));
+                        ItemsSource.AddRange(patientResult.Result.Patients.Select(x => new DoctorPatientAutocompleteItem(x)));
 
                         _canLoadMore = patientResult.Result.Patients.Count >= _currentLimit;
                     }

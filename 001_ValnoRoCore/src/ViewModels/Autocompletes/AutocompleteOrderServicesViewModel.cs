@@ -34,6 +34,7 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
         private int _currentLimit = 60;
         private bool _canLoadMore = false;
         private bool _isSearch = false;
+        private string _searchedQuery;
 
         private readonly IDepartmentServiceInfoCacheService _departmentServiceInfoCacheService;
 
@@ -139,7 +140,10 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
             await ServerCommandWrapperService.ServerCommandWrapperParallel(async () =>
             {
                 _currentOffset = 0;
+                _searchedQuery = query;
                 var newItems = await _departmentServiceInfoCacheService.SearchAvaliableServicesForDepartmentOrder(query, _currentLimit, _currentOffset);
+                // A full page means more may follow, however many of it the filter below keeps.
+                _canLoadMore = newItems.Count >= _currentLimit;
                 // Narrows the results to a case-insensitive match on code or name, using the
                 // current SearchQuery, which may already differ from query.
                 newItems = newItems.Where(x => x.Service.Code.ToUpper().Contains(SearchQuery.ToUpper())
@@ -150,9 +154,6 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
                 // follows the server's paging.
                 _currentOffset += _currentLimit;
                 ItemsSource = new MvxObservableCollection<DepartmentOrderServiceMaterialView>(newItems);
-
-                // Judged on the filtered count.
-                _canLoadMore = newItems.Count >= _currentLimit;
             });
 
             IsLoading = false;
@@ -196,9 +197,11 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
                     }
                     else
                     {
-                        newItems = await _departmentServiceInfoCacheService.SearchAvaliableServicesForDepartmentOrder(SearchQuery, _currentLimit, _currentOffset);
-                        newItems = newItems.Where(x => x.Service.Code.ToUpper().Contains(SearchQuery.ToUpper())
-                                    || x.Service.Name.ToUpper().Contains(SearchQuery.ToUpper()))
+                        // The query of the list shown, which the search field may since have left.
+                        newItems = await _departmentServiceInfoCacheService.SearchAvaliableServicesForDepartmentOrder(_searchedQuery, _currentLimit, _currentOffset);
+                        _canLoadMore = newItems.Count >= _currentLimit;
+                        newItems = newItems.Where(x => x.Service.Code.ToUpper().Contains(_searchedQuery.ToUpper())
+                                    || x.Service.Name.ToUpper().Contains(_searchedQuery.ToUpper()))
                                     .ToList();
                     }
 
@@ -207,7 +210,8 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
                     // already exist.
                     ItemsSource.AddRange(newItems);
 
-                    _canLoadMore = newItems.Count >= _currentLimit;
+                    if (!_isSearch)
+                        _canLoadMore = newItems.Count >= _currentLimit;
                 });
 
                 IsMoreLoading = false;

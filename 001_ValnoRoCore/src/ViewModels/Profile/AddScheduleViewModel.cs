@@ -44,8 +44,13 @@ namespace ValnoRo.Core.ViewModels.Profile
                 return;
             }
 
-            // Only the time fields go into the result; Day is not part of it, and From is not
-            // checked to be before To.
+            if (FromDateTime >= ToDateTime)
+            {
+                await AsyncAlertFromResources("SelectedDateStartEqualsOrLessThenEndError", string.Empty);
+                return;
+            }
+
+            // Only the time fields go into the result; Day is not part of it.
             await NavigationService.Close(this, new ViewModelResult(new WorkSchedule
             {
                 From    = FromDateTime.Value,

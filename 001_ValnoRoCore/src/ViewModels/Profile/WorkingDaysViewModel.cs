@@ -90,10 +90,13 @@ namespace ValnoRo.Core.ViewModels.Profile
             
             var dayWorkSchedules = currentDaySchedule?.WorkSchedule?.DayWorkSchedules;
 
-            // A day missing from the cache keeps the previous Address and ItemsSource, so stepping
-            // to such a day still shows the last day's slots.
+            // A day missing from the cache has no address and no slots yet.
             if (dayWorkSchedules == null)
+            {
+                Address = null;
+                ItemsSource = new MvxObservableCollection<WorkSchedulePOCO>();
                 return;
+            }
 
             Address = _profileService.Profile?.Addresses?.FirstOrDefault(x => x.Id == currentDaySchedule?.WorkSchedule.AddressId);
 

@@ -131,15 +131,20 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
         {
             try
             {
-                var callouts = await _calloutCacheService.GetCallouts(SelectedDate, _showFinishedCallout);
-                // An empty day clears the list; if no collection was created yet, it stays null.
-                if (callouts.Count == 0)
+                var date = SelectedDate;
+                var callouts = await _calloutCacheService.GetCallouts(date, _showFinishedCallout);
+                // A load for a day the user has already left is dropped.
+                if (date != SelectedDate)
+                    return;
+                // An empty day clears the list; the first load creates the collection even when
+                // empty, so that hub events find a list to change.
+                if (callouts.Count == 0 && CalloutList.ItemsSource != null)
                 {
                     CalloutList.ItemsSource?.Clear();
                     return;
                 }
-                // The collection is created on the first non-empty load, with CalloutComparer
-                // fixing the order.
+                // The collection is created on the first load, with CalloutComparer fixing the
+                // order.
                 if (CalloutList.ItemsSource == null)
                 {
                     CalloutList.ItemsSource =

@@ -70,9 +70,12 @@ namespace ValnoRo.Core.Unit.WorkSchedules.Services.Implementations
         {
             return Task.Run(async () =>
             {
+                var date = SelectedDate;
                 await GetMonthSchedulesForUser();
-                // Runs on a thread-pool thread after the fetch, successful or not.
-                Calendar.InitItemsSource(SelectedDate, _userMonthSchedule);
+                // Runs on a thread-pool thread after the fetch, successful or not; a fetch for a
+                // month the user has already left is not shown.
+                if (date == SelectedDate)
+                    Calendar.InitItemsSource(SelectedDate, _userMonthSchedule);
             });
         }
     }
