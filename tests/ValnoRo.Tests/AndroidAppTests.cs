@@ -19,6 +19,7 @@ using MvvmCross.ViewModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ValnoRo.Core;
+using ValnoRo.Core.Common.Interfaces;
 using ValnoRo.Core.PlatformAbstractions;
 using ValnoRo.Core.Resources;
 using ValnoRo.Core.Settings;
@@ -415,7 +416,8 @@ namespace ValnoRo.Tests
         {
             SignIn();
             var server = SettingUriData.BaseUri;
-            SettingUriData.BaseUri = "http://127.0.0.1:9";
+            using var down = new LoopbackServer(_ => null);
+            SettingUriData.BaseUri = down.BaseUri;
 
             Pay(2, "tvCash");
             Type("etReceivedFromCustomer", "25");
@@ -428,9 +430,20 @@ namespace ValnoRo.Tests
             Assert.Equal(0, (int)Held("callouts", "callout-3")["status"]);
             Tap("tvToday");
             Until(() => PanelColour() == "#FF00A8FF", "the panel blue (syncing)");
+            // The failed push is tried again after a pause, not at once.
+            var tried = down.Requests.Count;
+            AndroidHost.RunUntilIdle(3000, 3000);
+            Assert.InRange(down.Requests.Count - tried, 0, 1);
 
+            // Meanwhile the socket drops and opens again (as its adapter reports it): only the new run reports.
+            var paused = Mvx.Resolve<ISynchronizeService>().SynchronizeDevice();
+            Mvx.Resolve<IInternalNotificationHubService>().SocketChanged(SocketStatus.Connecting);
             SettingUriData.BaseUri = server;
+            Mvx.Resolve<IInternalNotificationHubService>().SocketChanged(SocketStatus.Connected);
             Until(() => PanelColour() == "#FF1CC272", "the panel green (synced)");
+            Until(() => paused.IsCompleted, "the paused run ended");
+            Pump();
+            Assert.Equal("#FF1CC272", PanelColour());
             Assert.Equal(3, (int)Held("callouts", "callout-3")["status"]);
             Assert.Empty(Task.Run(() => Mvx.Resolve<IOfflineCommandsOperationService>().GetOfflineCommands()).Result);
         });
@@ -488,6 +501,21 @@ namespace ValnoRo.Tests
             Until<AuthorizationActivity>();
             Restart();
             Until<AuthorizationActivity>();
+
+            // Started while the server is unreachable (its silent sign-in fails), signed out and in again.
+            SignIn();
+            var server = SettingUriData.BaseUri;
+            SettingUriData.BaseUri = "http://127.0.0.1:9";
+            Restart();
+            Until<MainActivity>();
+            AndroidHost.RunUntilIdle(500, 2000);
+            ProfileTab();
+            Tap("tvExit");
+            Until<AuthorizationActivity>();
+            SettingUriData.BaseUri = server;
+            SignIn();
+            ProfileTab();
+            Until(() => Text("tvProfileName") == "Miller Anna J.", "the profile of the new session");
         });
 
         [Fact]

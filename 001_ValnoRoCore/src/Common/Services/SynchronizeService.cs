@@ -5,6 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using ValnoRo.Core.Common.Enums;
 using ValnoRo.Core.Common.Interfaces;
+using ValnoRo.Core.Settings;
 using ValnoRo.Core.Unit.Callouts.Services.Abstractions;
 using ValnoRo.Core.Unit.Discounts.Services.Adstractions;
 using ValnoRo.Core.Unit.Doctors.Services.Abstractions;
@@ -41,6 +42,8 @@ namespace ValnoRo.Core.Common.Services
         private readonly IDepartmentServiceInfoSyncService _departmentServiceInfoSyncService;
         private CancellationTokenSource _cancellationTokenSource;
         private SyncStatus _syncStatus;
+        // Pause before a failed round is tried again, as long as the socket's between reconnects.
+        private readonly TimeSpan _retryTimeout = TimeSpan.FromSeconds(AppSettings.DefaultReconnectTimeoutInSeconds);
 
         public SynchronizeService(INotificationHubService notificationHub,
             IProfileService profileService,
@@ -130,8 +133,11 @@ namespace ValnoRo.Core.Common.Services
                 var isSynced = await SyncData((DataItem[]) Enum.GetValues(typeof(DataItem)), cancellationToken);
 
                 // False means the run was cancelled or connectivity was lost, and both are
-                // reported as Error.
-                SyncStatus = isSynced ? SyncStatus.Synced : SyncStatus.Error;
+                // reported as Error. A run that a newer one has replaced leaves the status to it.
+                if (cancellationToken == _cancellationTokenSource.Token)
+                {
+                    SyncStatus = isSynced ? SyncStatus.Synced : SyncStatus.Error;
+                }
             }
             catch (Exception e)
             {
@@ -144,8 +150,8 @@ namespace ValnoRo.Core.Common.Services
 
         /// <summary>
         /// Retries only the failed items, round after round, until all succeed, cancellation is
-        /// requested or connectivity drops. The token is checked only between rounds and is not
-        /// passed to the item tasks.
+        /// requested or connectivity drops; rounds are a pause apart. The token is checked only
+        /// between rounds and is not passed to the item tasks.
         /// </summary>
         private async Task<bool> SyncData(IEnumerable<DataItem> items, CancellationToken cancellationToken)
         {
@@ -160,9 +166,10 @@ namespace ValnoRo.Core.Common.Services
             }
 
             // Offline changes are pushed before anything is pulled. If that push fails, the whole
-            // call is retried with the same items.
+            // call is retried with the same items after a pause.
             if (!await _offlineSyncService.SyncOfflineData())
             {
+                await Task.Delay(_retryTimeout);
                 return await SyncData(items, cancellationToken);
             }
 
@@ -194,6 +201,7 @@ namespace ValnoRo.Core.Common.Services
                 return true;
             }
             
+            await Task.Delay(_retryTimeout);
             return await SyncData(unfulfilledItems, cancellationToken);
         }
 

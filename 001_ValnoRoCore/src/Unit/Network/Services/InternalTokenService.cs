@@ -37,11 +37,11 @@ namespace ValnoRo.Core.Unit.Network.Services
 
         public Task<TryResult<JWToken>> RefreshToken()
         {
-            // While a valid token exists the last refresh task is returned, which has already
-            // completed with success.
+            // While a valid token exists it is returned as a success, whatever the last refresh
+            // task gave.
             if (JWToken != null && JWToken.IsValid)
             {
-                return _tokenRefreshTask ?? Task.FromResult(TryResult.Create(true, JWToken));
+                return Task.FromResult(TryResult.Create(true, JWToken));
             }
 
             // A new login starts only when none is running; a failed task is completed too, so the

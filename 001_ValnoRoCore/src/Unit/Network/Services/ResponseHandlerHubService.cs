@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Threading;
 using System.Threading.Tasks;
 using ValnoRo.Core.Common.Interfaces;
 using ValnoRo.Core.Unit.Network.Extensions;
@@ -17,6 +18,7 @@ namespace ValnoRo.Core.Unit.Network.Services
         readonly ILoggerService _loggerService;
         readonly IHandlerLocatorService _handlerLocatorService;
         readonly BlockingCollection<ServerResponseData> _messageQueue = new BlockingCollection<ServerResponseData>();
+        CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
 
         /// <summary>
         /// Starts as true because the constructor already launches the loop.
@@ -35,6 +37,7 @@ namespace ValnoRo.Core.Unit.Network.Services
             if (IsProccessing)
             {
                 IsProccessing = !IsProccessing;
+                _cancellationTokenSource.Cancel();
             }
         }
 
@@ -43,7 +46,9 @@ namespace ValnoRo.Core.Unit.Network.Services
             if (!IsProccessing)
             {
                 IsProccessing = !IsProccessing;
-                // Starting again launches another loop over the same queue.
+                // Starting again launches a new loop over the same queue; the stopped one has ended
+                // or ends at its next Take.
+                _cancellationTokenSource = new CancellationTokenSource();
                 Run();
             }
         }
@@ -63,26 +68,27 @@ namespace ValnoRo.Core.Unit.Network.Services
 
         public Task Run()
         {
-            return Task.Run(() =>
+            var cancellationToken = _cancellationTokenSource.Token;
+            return Task.Run(async () =>
             {
                 // Take blocks until a message arrives, so this loop holds a pool thread for its
-                // lifetime. The flag is not read here, so Stop does not end it.
+                // lifetime. Stop cancels the token, which ends the loop at Take.
                 while (!_messageQueue.IsCompleted)
                 {
-                    var serverResponse = _messageQueue.Take();
+                    var serverResponse = _messageQueue.Take(cancellationToken);
 
                     try
                     {
-                        // Not awaited: handler exceptions thrown after the first await are not
-                        // caught here, and handlers may run concurrently.
-                        HandleMessageResponse(serverResponse);
+                        // Awaited, so handler exceptions are caught here and messages are handled
+                        // one at a time.
+                        await HandleMessageResponse(serverResponse);
                     }
                     catch (Exception e)
                     {
                         _loggerService.LogException(e);
                     }
                 }
-            });
+            }, cancellationToken);
         }
 
         private async Task HandleMessageResponse(ServerResponseData messageResponse)

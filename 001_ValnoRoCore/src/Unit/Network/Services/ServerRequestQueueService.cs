@@ -12,7 +12,8 @@ namespace ValnoRo.Core.Unit.Network.Services
 {
     /// <summary>
     /// Matches socket replies to pending requests by request Uuid and caps in-flight requests with
-    /// a semaphore; each pending entry is removed exactly once, by reply, timeout or sweep.
+    /// a semaphore; each pending entry is removed exactly once, by reply, timeout, failed send or
+    /// sweep.
     /// </summary>
     public class ServerRequestQueueService : ISynchronizationWorkerService, IServerRequestQueueService,
         INotificationObserver
@@ -59,9 +60,11 @@ namespace ValnoRo.Core.Unit.Network.Services
             _serverRequestQueue.TryAdd(serverRequest.Uuid, scheduledTask);
             var json = JsonConvert.SerializeObject(serverRequest,
                 new JsonSerializerSettings {NullValueHandling = NullValueHandling.Ignore});
-            // Not awaited, and its result is ignored, so a failed send shows up only as the
-            // timeout.
-            _socketAdapterService.SendMessageAsync(json);
+            // A failed send completes the request at once with the unsuccessful response.
+            if (!await _socketAdapterService.SendMessageAsync(json))
+            {
+                RemoveMessgeOrderByTimeoutAsync(serverRequest.Uuid);
+            }
             // Completes with either the matching reply or the unsuccessful response, never with an
             // exception from the timeout.
             return await tcs.Task;
