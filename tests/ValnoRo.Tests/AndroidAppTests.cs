@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -26,6 +27,7 @@ using ValnoRo.Core.Unit.Activation.DTO;
 using ValnoRo.Core.Unit.Activation.Enums;
 using ValnoRo.Core.Unit.Authorization.DTO;
 using ValnoRo.Core.Unit.Callouts.DTO;
+using ValnoRo.Core.Unit.Callouts.Services.Abstractions;
 using ValnoRo.Core.Unit.Network.Enums;
 using ValnoRo.Core.Unit.Network.Factories;
 using ValnoRo.Core.Unit.Network.Interfaces;
@@ -209,6 +211,29 @@ namespace ValnoRo.Tests
             var added = (string)Assert.Single(Held("callouts", "callout-1")["order_ids"]);
             Assert.NotEqual("order-1001", added);
             Assert.NotNull(Held("orders", added));
+
+            // A services edit the server refuses (the callout deleted there meanwhile) is shown and the picker stays.
+            Arrange(state => state.Find("callouts", "callout-1")["deleted"] = true);
+            Tap("tvEditServices");
+            Until<AutocompleteCalloutServicesActivity>();
+            TapItem("rvServices", "cbCheckBoxService", "Urgent home visit (within 2 hours)");
+            Menu(Resource.Id.menu_done);
+            Assert.Equal(Translator.GetText("callout_not_found"), Answer());
+            Pump();
+            Assert.IsType<AutocompleteCalloutServicesActivity>(AndroidHost.TopActivity);
+
+            // A callout given to another nurse meanwhile is gone from the device while still listed: its
+            // screen opens empty and paying leads on to the payment methods.
+            Back();
+            Back();
+            Until<MainActivity>();
+            Arrange(state => state.Find("callouts", "callout-3")["responsible_user_id"] = "u-nurse-2");
+            Post(SecondSession(), "404", "edit_callout_services", new EditCalloutData("callout-3", new List<string>()));
+            Until(() => Task.Run(() => Mvx.Resolve<ICalloutCacheService>().GetCallout("callout-3")).Result == null, "callout-3 gone from the device");
+            TapItem("rvCalloutList", 2);
+            Until<CallOutInfoActivity>();
+            Tap("tvPay");
+            Until<PaymentsMethodActivity>();
         });
 
         // 7. Order info
@@ -251,6 +276,70 @@ namespace ValnoRo.Tests
             var saved = Held("orders", "order-1001");
             Assert.Equal(("disc-senior", "SN-7", 87654321L, 24.3), ((string)saved["discount_id"], (string)saved["discount_number"], (long)saved["barcode"], (double)saved["amount"]));
             Assert.Equal(new[] { "svc-cbc", "svc-tsh" }, saved["orders_services"].Select(x => (string)x["service_id"]).OrderBy(x => x));
+
+            // A second service removed as the first removal's preanalytics arrive (the server held until
+            // the second is asked, their answer then handled after the second removal): the tubes shown
+            // are those of the one service left.
+            TapItem("rvCalloutOrders", 0);
+            Until<OrderInfoActivity>();
+            Tap("tvServiceButton");
+            Until<AutocompleteOrderServicesActivity>();
+            TapItem("rvServices", "tvName", "Urinalysis");
+            Until(() => Rows("rvServices") == 3 && Text("tvLoadingState") == "Loaded", "the urinalysis added");
+            AlertDialog confirm;
+            lock (State.Lock)
+            {
+                Tap(Cell("rvServices", 0, "tvDeleteService"));
+                Answer();
+                Tap(Cell("rvServices", 0, "tvDeleteService"));
+                confirm = (AlertDialog)Dialog();
+            }
+            Thread.Sleep(1000);
+            Assert.True(confirm.GetButton((int)DialogButtonType.Positive).PerformClick());
+            Until(() => Text("tvLoadingState") == "Loaded", "the preanalytics");
+            Assert.Single(Column("rvTubesFromPreanalytics", "tvTubes"));
+
+            // Proceeding an order whose callout has left the device meanwhile (given to another nurse)
+            // still stores the proceeded order.
+            Arrange(state => state.Find("callouts", "callout-1")["responsible_user_id"] = "u-nurse-2");
+            Post(SecondSession(), "404", "edit_callout_services", new EditCalloutData("callout-1", new List<string>()));
+            Until(() => Task.Run(() => Mvx.Resolve<ICalloutCacheService>().GetCallout("callout-1")).Result == null, "callout-1 gone from the device");
+            Tap("tvProceed");
+            Answer();
+            Answer();
+            Until(() => Task.Run(() => Mvx.Resolve<IOrderCacheService>().GetOrderView("order-1001")).Result?.Status == OrderStatus.ProceededOrder, "the proceeded order stored");
+
+            // A proceeded order's services are not cleared, as they are not removed one by one.
+            Until<CallOutInfoActivity>();
+            Back();
+            OpenCallout(1);
+            TapItem("rvCalloutOrders", 0);
+            Until<OrderInfoActivity>();
+            Until(() => Text("tvStatus") == Translator.GetText("ProceededOrderStatusString") && Rows("rvServices") == 1, "the proceeded order");
+            Tap("tvClearButton");
+            Assert.Equal(Translator.GetText("CannotRemoveServicesFromProceededOrder"), Answer());
+            Assert.Equal(1, Rows("rvServices"));
+
+            // A new order whose proceeding the server refuses (its callout deleted there meanwhile) stays on screen.
+            Back();
+            Tap("tvAddOrder");
+            Until<OrderInfoActivity>();
+            Tap("clPatient");
+            Until<AutocompleteDoctorPatientActivity>();
+            Search("Lopez");
+            TapItem("rvPatients", "tvName", "Lopez Maria");
+            Until<OrderInfoActivity>();
+            Tap("tvServiceButton");
+            Until<AutocompleteOrderServicesActivity>();
+            TapItem("rvServices", "tvName", "Complete blood count");
+            Until<OrderInfoActivity>();
+            Type("etBarcode", "11223344");
+            Arrange(state => state.Find("callouts", "callout-2")["deleted"] = true);
+            Tap("tvProceed");
+            Answer();
+            Assert.Equal(Translator.GetText("callout_not_found"), Answer());
+            Pump();
+            Assert.IsType<OrderInfoActivity>(AndroidHost.TopActivity);
         });
 
         // 8. Edit patient
@@ -276,6 +365,26 @@ namespace ValnoRo.Tests
             var patient = Held("patients", "pat-1");
             Assert.Equal(("robert.hughes@example.com", "Hughes"), ((string)patient["email"], (string)patient["last_name"]));
             Assert.StartsWith("1948-03-15", (string)patient["birthday"]);
+
+            // A save the server refuses (a new order's patient, none chosen yet, has no id) is shown and the input stays.
+            Back();
+            Until<CallOutInfoActivity>();
+            Tap("tvAddOrder");
+            Until<OrderInfoActivity>();
+            Tap("tvEditPatient");
+            Until<EditPatientActivity>();
+            Type("etLastName", "Novak");
+            Type("etFirstName", "Petra");
+            Tap("clGender");
+            Assert.True(((AlertDialog)Dialog()).ListView.PerformItemClick(null, 1, 1));
+            Tap("clDate");
+            Assert.IsType<DatePickerDialog>(Dialog()).UpdateDate(1980, 4, 2);
+            Answer();
+            Menu(Resource.Id.action_save);
+            Assert.Equal(Translator.GetText("invalid_data"), Answer());
+            Pump();
+            Assert.IsType<EditPatientActivity>(AndroidHost.TopActivity);
+            Assert.Equal("Novak", Text("etLastName"));
         });
 
         // 9. Pickers (the order's services and discounts are picked in 7)
@@ -314,7 +423,7 @@ namespace ValnoRo.Tests
         // 10. Payment and payment method
 
         [Fact]
-        public void Payment_IsRefusedWithAnOrderNotProceededClosesTheCalloutInCashAndIsRefusedByCard() => Run(() =>
+        public void Payment_IsRefusedWithAnOrderNotProceededClosesTheCalloutInCashAndShowsACloseRefusedByTheServer() => Run(() =>
         {
             SignIn();
             OpenCallout(0);
@@ -338,11 +447,15 @@ namespace ValnoRo.Tests
             Until<MainActivity>();
             Until(() => Rows("rvCalloutList") == 2, "the paid callout gone from the list");
 
-            // By card no money is entered (LiqPay is reached from no screen): the payment is refused.
+            // By card no money is entered (LiqPay is reached from no screen), so paying goes on to the close;
+            // a close the server refuses (the callout deleted there meanwhile) is shown and the screen stays.
             Pay(1, "tvCard");
             Assert.False(AndroidHost.IsShown(View("clCash")));
+            Arrange(state => state.Find("callouts", "callout-2")["deleted"] = true);
             Tap("tvPay");
-            Assert.Equal(Translator.GetText("NotEnoughMoney"), Answer());
+            Assert.Equal(Translator.GetText("callout_not_found"), Answer());
+            Pump();
+            Assert.IsType<PaymentActivity>(AndroidHost.TopActivity);
             Assert.Equal(1, (int)Held("callouts", "callout-2")["status"]);
         });
 

@@ -283,11 +283,11 @@ namespace ValnoRo.Core.ViewModels
 
                 var saveResult = await _patientOperationService.SavePatient(patient);
 
-                // The screen closes and returns the patient even when saving fails, after the
-                // error alert has been shown.
+                // When saving fails the error alert is shown and the screen stays with the input.
                 if (!saveResult.OperationSucceeded)
                 {
                     await AsyncAlertFromResources(saveResult.Result, string.Empty);
+                    return;
                 }
                 
                 await NavigationService.Close(this, new ViewModelResult(patient));

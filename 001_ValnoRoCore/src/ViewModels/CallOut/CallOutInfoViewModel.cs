@@ -98,10 +98,11 @@ namespace ValnoRo.Core.ViewModels.CallOut
         }
 
         /// <summary>
-        /// Every order pushed by the hub is merged in, without checking which visit it belongs to.
+        /// An order pushed by the hub is merged in only when it belongs to this visit.
         /// </summary>
-        private void OrderUpdated(object sender, OrderView orderView)
+        private async void OrderUpdated(object sender, OrderView orderView)
         {
+            if (!(await _orderCacheService.GetOrderViews(_calloutId)).Any(x => x.Id == orderView?.Id)) return;
             // An order can arrive before Initialize has built the list; it then becomes the first
             // item, and Initialize later replaces the whole collection with the cached orders.
             if(OrdersItemsSource == null)
@@ -364,13 +365,13 @@ namespace ValnoRo.Core.ViewModels.CallOut
         }
 
         /// <summary>
-        /// Payment is blocked while any order is below DeliveredToLab in the enum order. It throws
-        /// if the orders list was never built.
+        /// Payment is blocked while any order is below DeliveredToLab in the enum order. A list
+        /// never built blocks nothing.
         /// </summary>
         public IMvxAsyncCommand PlacementCommand => _placementCommand ?? (_placementCommand =
                                                         new MvxAsyncCommand(async () =>
                                                         {
-                                                            if(OrdersItemsSource.FirstOrDefault(x=>x.Status < OrderStatus.DeliveredToLab) != null)
+                                                            if(OrdersItemsSource?.FirstOrDefault(x=>x.Status < OrderStatus.DeliveredToLab) != null)
                                                             {
                                                                 await AsyncAlertFromResources("NotAllOrdersProceeded");
                                                                 return;

@@ -268,20 +268,25 @@ namespace ValnoRo.Core.ViewModels.CallOut
                 return;
             }
             PreanalyticsLoadingState = PreanalyticsLoadingState.Loading;
+            var resets = _preanalyticsResets;
             await ServerCommandWrapperService.ServerCommandWrapperParallel(async () =>
             {
                 // A saved order keeps its own department; a new order uses the department of the
                 // signed-in profile.
                 var result = await _ordersApiService.GetPreanalytics(FullOrder?.DepartmentId ?? _profileService.Profile.DepartmentId, ServicesItemsSource.Select(x => x.Code).ToList());
+                // The user may have edited services while this request was in flight;
+                // ResetPreanalytics counts each reset, so a stale response is dropped here (even
+                // when a newer request has set Loading again) instead of overwriting tubes and
+                // questions for an older service list.
+                if (resets != _preanalyticsResets)
+                {
+                    return;
+                }
                 if (!result.OperationSucceeded)
                 {
                     PreanalyticsLoadingState = PreanalyticsLoadingState.Error;
                     return;
                 }
-                // The user may have edited services while this request was in flight;
-                // ResetPreanalytics sets the state back to NotLoaded, so a stale response is
-                // dropped here instead of overwriting tubes and questions for an older service
-                // list.
                 if (PreanalyticsLoadingState != PreanalyticsLoadingState.Loading)
                 {
                     return;
@@ -303,7 +308,7 @@ namespace ValnoRo.Core.ViewModels.CallOut
             // If the wrapper swallowed an exception or the call never reached the Loaded
             // assignment, the state would stay Loading forever and block every later call through
             // the guard above, so it is turned into Error here.
-            if (PreanalyticsLoadingState == PreanalyticsLoadingState.Loading)
+            if (resets == _preanalyticsResets && PreanalyticsLoadingState == PreanalyticsLoadingState.Loading)
             {
                 PreanalyticsLoadingState = PreanalyticsLoadingState.Error;
             }
@@ -316,6 +321,7 @@ namespace ValnoRo.Core.ViewModels.CallOut
         /// </summary>
         void ResetPreanalytics()
         {
+            _preanalyticsResets++;
             PreanalyticsLoadingState = PreanalyticsLoadingState.NotLoaded;
             PreanalyticsTubesItemsSource = null;
             PreanalyticsInfoItemsSource = null;
@@ -566,6 +572,7 @@ namespace ValnoRo.Core.ViewModels.CallOut
         private double _totalAmount;
         private SubstanceType _selectedSubstanceType;
         private PreanalyticsLoadingState _preanalyticsLoadingState;
+        private int _preanalyticsResets;
         private List<PreanalyticTube> _preanalyticsTubesItemsSource;
         private List<PreanalyticQuestion> _preanalyticsInfoItemsSource;
         private List<PreanalyticQuestion> _preanalyticsQuestionsItemsSource;
@@ -781,6 +788,7 @@ namespace ValnoRo.Core.ViewModels.CallOut
                         if (!result.OperationSucceeded)
                         {
                             await AsyncAlertFromResources(result.Result);
+                            return;
                         }
                     }
                     else
@@ -977,6 +985,11 @@ namespace ValnoRo.Core.ViewModels.CallOut
             {
                 if (FullOrder != null && FullOrder.OrderType == OrderTypes.Repeat)
                 {
+                    return;
+                }
+                if (Status >= OrderStatus.ProceededOrder)
+                {
+                    await AsyncAlertFromResources("CannotRemoveServicesFromProceededOrder");
                     return;
                 }
                 var answer = await UserInteractionService.ConfirmAsync(GetText("SureToClearServicesQuestion"), "", "OK", "Cancel");

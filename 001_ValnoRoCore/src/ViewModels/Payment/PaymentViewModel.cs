@@ -27,8 +27,9 @@ namespace ValnoRo.Core.ViewModels.Payment
                                                 (_payCommand = new MvxAsyncCommand(async () =>
                                                 {
                                                     // Change below zero means the entered money does not
-                                                    // cover the price, e.g. 80 paid on 100 gives -20.
-                                                    if (OddMoney < 0d)
+                                                    // cover the price, e.g. 80 paid on 100 gives -20. Only
+                                                    // cash is entered; other types take no money here.
+                                                    if (IsCashTypePayment && OddMoney < 0d)
                                                     {
                                                         await AsyncAlertFromResources("NotEnoughMoney");
 
@@ -37,11 +38,16 @@ namespace ValnoRo.Core.ViewModels.Payment
 
                                                     await ServerCommandWrapperService.ServerCommandWrapperWithBusy(async () =>
                                                     {
-                                                        // Set before the server call, so it is already true
-                                                        // even if closing the visit then fails.
-                                                        ClosedWithResult = true;
+                                                        // Set only once the visit is closed; a refused close
+                                                        // is shown and the screen stays.
+                                                        var result = await _calloutOperationService.CloseCallout(_calloutId, _type);
+                                                        if (!result.OperationSucceeded)
+                                                        {
+                                                            await AsyncAlertFromResources(result.Result);
+                                                            return;
+                                                        }
 
-                                                        await _calloutOperationService.CloseCallout(_calloutId, _type);
+                                                        ClosedWithResult = true;
 
                                                         await NavigationService.Close(this);
                                                     });
@@ -64,8 +70,8 @@ namespace ValnoRo.Core.ViewModels.Payment
 
             OrderPrice = viewModelParameterObj.Amount;
 
-            // Starts as the full price owed, negative, so paying without entering an amount is
-            // refused.
+            // Starts as the full price owed, negative, so paying cash without entering an amount
+            // is refused.
             OddMoney = -viewModelParameterObj.Amount;
 
             _type = viewModelParameterObj.Type;

@@ -78,8 +78,13 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
         {
             var calloutServiceIds = calloutServices.Select(x => x.Id).ToList();
             // The server is called before the local lookup, so a visit missing from the cache is
-            // still edited remotely.
-            await _calloutsApiService.EditCalloutServices(new EditCalloutData(calloutId, calloutServiceIds));
+            // still edited remotely. Only a server error stops here; a queued (offline) edit is
+            // applied locally.
+            var calloutResult = await _calloutsApiService.EditCalloutServices(new EditCalloutData(calloutId, calloutServiceIds));
+            if (!calloutResult.OperationSucceeded && calloutResult.ApiResult == ApiResult.ServerError)
+            {
+                return TryResult.Create(false, calloutResult.ErrorKey);
+            }
 
 
             // Example: services priced 12.5 and 7.5 give 20; with orders at 80 the total becomes
@@ -134,6 +139,8 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
 
             await _syncDataContextService.OrderEntitySyncService.Delete(new List<string> {orderId});
             await _syncDataContextService.OrderServiceEntitySyncService.Delete(new List<string> {orderId});
+            await _syncDataContextService.OrderTubeEntitySyncService.Delete(new List<string> {orderId});
+            await _syncDataContextService.OrderQuestionEntitySyncService.Delete(new List<string> {orderId});
 
             var callout = await _calloutCacheService.GetCalloutEntity(calloutId);
             if (callout != null)
@@ -171,7 +178,13 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
                 DateTime = executionDateTime
             });
 
-            // The server result is not checked; the visit is marked finished locally either way.
+            // Only a server error stops here; a queued (offline) close still marks the visit
+            // finished locally.
+            if (!calloutResult.OperationSucceeded && calloutResult.ApiResult == ApiResult.ServerError)
+            {
+                return TryResult.Create(false, calloutResult.ErrorKey);
+            }
+
             await _dataContextService.CalloutsRepository.ExecuteAsync(SetFinishedCalloutQuery,
                 new object[] {executionDateTime, calloutId});
             

@@ -131,28 +131,30 @@ namespace ValnoRo.Core.Unit.Orders.Services.Implementatons
             if (order.OrderType != OrderTypes.Repeat)
             {
 	            CalloutEntity callout = await _calloutCacheService.GetCalloutByOrderId(order.Id);
-	            // With no linked callout this returns early and the OrderUpdated notice below is
-	            // not raised.
-	            if (callout == null) return;
-	            // prevPrice is the order amount already included in the total, swapped for the new
-	            // amount; e.g. total 500, prevPrice 120, new amount 150 gives 530.
-	            callout.OrdersTotalAmount = callout.OrdersTotalAmount - prevPrice + order.Amount;
-	            callout.TotalAmount = callout.OrdersTotalAmount + callout.ServicesTotalAmount;
-	            
-	            await _syncDataContextService.CalloutEntitySyncService.InsertOrUpdateWithoutTime(new List<CalloutEntity>
+	            // With no linked callout the totals are left alone and the OrderUpdated notice below
+	            // is still raised.
+	            if (callout != null)
 	            {
-		            callout
-	            });
+		            // prevPrice is the order amount already included in the total, swapped for the new
+		            // amount; e.g. total 500, prevPrice 120, new amount 150 gives 530.
+		            callout.OrdersTotalAmount = callout.OrdersTotalAmount - prevPrice + order.Amount;
+		            callout.TotalAmount = callout.OrdersTotalAmount + callout.ServicesTotalAmount;
 	            
-	            _internalNotificationHubService.CalloutChanged(await _calloutCacheService.GetCalloutView(callout.Id));
+		            await _syncDataContextService.CalloutEntitySyncService.InsertOrUpdateWithoutTime(new List<CalloutEntity>
+		            {
+			            callout
+		            });
 	            
-	            _internalNotificationHubService.CalloutSumUpdated(new CalloutSum()
-	            {
-		            CalloutId = callout.Id,
-		            CalloutServicesAmount = callout.ServicesTotalAmount,
-		            OrdersTotalAmount = callout.OrdersTotalAmount,
-		            TotalAmount = callout.TotalAmount
-	            });
+		            _internalNotificationHubService.CalloutChanged(await _calloutCacheService.GetCalloutView(callout.Id));
+	            
+		            _internalNotificationHubService.CalloutSumUpdated(new CalloutSum()
+		            {
+			            CalloutId = callout.Id,
+			            CalloutServicesAmount = callout.ServicesTotalAmount,
+			            OrdersTotalAmount = callout.OrdersTotalAmount,
+			            TotalAmount = callout.TotalAmount
+		            });
+	            }
             }
             _internalNotificationHubService.OrderUpdated(await _orderCacheService.GetOrderView(order.Id));
 
@@ -212,24 +214,26 @@ namespace ValnoRo.Core.Unit.Orders.Services.Implementatons
 			{
 					
 				CalloutEntity callout = await _calloutCacheService.GetCalloutByOrderId(order.Id);
-				// Returning here skips the local save of services and order below, so local rows
-				// stay as they were when no callout is linked.
-				if (callout == null) return;
-				callout.OrdersTotalAmount = callout.OrdersTotalAmount - prevPrice + order.Amount;
-				callout.TotalAmount = callout.OrdersTotalAmount + callout.ServicesTotalAmount;
-				
-				await _syncDataContextService.CalloutEntitySyncService.InsertOrUpdateWithoutTime(new List<CalloutEntity>
+				// With no linked callout the totals are left alone; services and order are still
+				// saved below.
+				if (callout != null)
 				{
-					callout
-				});	
+					callout.OrdersTotalAmount = callout.OrdersTotalAmount - prevPrice + order.Amount;
+					callout.TotalAmount = callout.OrdersTotalAmount + callout.ServicesTotalAmount;
 				
-				_internalNotificationHubService.CalloutSumUpdated(new CalloutSum()
-				{
-					CalloutId = callout.Id,
-					CalloutServicesAmount = callout.ServicesTotalAmount,
-					OrdersTotalAmount = callout.OrdersTotalAmount,
-					TotalAmount = callout.TotalAmount
-				});
+					await _syncDataContextService.CalloutEntitySyncService.InsertOrUpdateWithoutTime(new List<CalloutEntity>
+					{
+						callout
+					});	
+				
+					_internalNotificationHubService.CalloutSumUpdated(new CalloutSum()
+					{
+						CalloutId = callout.Id,
+						CalloutServicesAmount = callout.ServicesTotalAmount,
+						OrdersTotalAmount = callout.OrdersTotalAmount,
+						TotalAmount = callout.TotalAmount
+					});
+				}
 			}
 			
 			// Tubes and questions are not rewritten here, unlike SaveOrderToDb.
@@ -277,6 +281,7 @@ namespace ValnoRo.Core.Unit.Orders.Services.Implementatons
 				Status = orderEntity.Status,
 				WebCode = orderEntity.WebCode,
 				WorkingDays = orderEntity.WorkingDays,
+				OrdersServices = OrderServiceMapper.PocosToDtos(orderServices),
 			};
 			
 			// Only the invalid-barcode error changes the status; otherwise the entity keeps the
@@ -296,7 +301,7 @@ namespace ValnoRo.Core.Unit.Orders.Services.Implementatons
 
 		/// <summary>
 		/// Server delete runs before the local one, so a throwing API call leaves the local rows in
-		/// place. Tubes and questions of the order are not deleted here.
+		/// place.
 		/// </summary>
 		public async Task DeleteOrder(String orderId)
 		{
@@ -304,6 +309,8 @@ namespace ValnoRo.Core.Unit.Orders.Services.Implementatons
 
 			await _syncDataContextService.OrderServiceEntitySyncService.Delete(new List<string> { orderId });
 			await _syncDataContextService.OrderEntitySyncService.Delete(new List<string> { orderId });
+			await _syncDataContextService.OrderTubeEntitySyncService.Delete(new List<string> { orderId });
+			await _syncDataContextService.OrderQuestionEntitySyncService.Delete(new List<string> { orderId });
 		}
 
 		public async Task FixOrderBarcode(Order order)
