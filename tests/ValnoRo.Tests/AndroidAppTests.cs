@@ -152,7 +152,8 @@ namespace ValnoRo.Tests
                 state.Get("orders").Add(order);
                 ((JArray)state.Find("callouts", "callout-1")["order_ids"]).Add("order-1009");
                 // 51 copies more, two to a change time: the sync's first page of 50 ends inside a pair.
-                foreach (var (name, id) in new[] { ("services", "svc-visit"), ("discounts", "disc-senior"), ("callouts", "callout-4") })
+                foreach (var (name, id) in new[] { ("services", "svc-visit"), ("discounts", "disc-senior"), ("callouts", "callout-4"), ("orders", "order-1001"),
+                    ("materials", "mat-edta"), ("material_categories", "mcat-1"), ("service_categories", "cat-callout"), ("department_service_info", "dsi-visit") })
                 {
                     var items = state.Get(name);
                     items.AddRange(Enumerable.Range(0, 51).Select(i => { var copy = (JObject)state.Find(name, id).DeepClone(); copy["id"] = id + "-" + i; return copy; }));
@@ -171,6 +172,8 @@ namespace ValnoRo.Tests
             Until(() => PanelColour() == "#FF1CC272", "the panel green (synced)");
             var db = Mvx.Resolve<IDataContextService>();
             Assert.Equal((60, 53, 55), Task.Run(async () => ((await db.ServicesRepository.GetAll()).Count, (await db.DiscountsRepository.GetAll()).Count, (await db.CalloutsRepository.GetAll()).Count)).Result);
+            Assert.Equal((54, 55, 52, 53, 60), Task.Run(async () => ((await db.OrdersRepository.GetAll()).Count, (await db.MaterialsRepository.GetAll()).Count,
+                (await db.MaterialCategoriesRepository.GetAll()).Count, (await db.ServiceCategoriesRepository.GetAll()).Count, (await db.DepartmentServiceInfoRepository.GetAll()).Count)).Result);
 
             ProfileTab();
             Assert.Equal(1, ((Android.Support.V4.View.ViewPager)View("viewPager")).CurrentItem);

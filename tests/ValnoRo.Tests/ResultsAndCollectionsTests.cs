@@ -70,9 +70,9 @@ namespace ValnoRo.Tests
         [Fact]
         public void Build_SortsByComparerAndPutsEqualKeysAfterEarlierOnes()
         {
-            var list = Collection(View("late", 12), View("early", 8), View("none", null), View("late2", 12));
+            var list = Collection(View("late", 12), View("early", 8), View("none", null), View("late2", 12), View("none2", null));
 
-            Assert.Equal(new[] { "none", "early", "late", "late2" }, list.Select(x => x.Id));
+            Assert.Equal(new[] { "none", "none2", "early", "late", "late2" }, list.Select(x => x.Id));
 
             var callouts = new RangedCollection<CalloutPOCO, CalloutView>(new[] { new CalloutView { Id = "undated" }, new CalloutView { Id = "undated2" } }, CalloutComparer.Instance);
             Assert.Equal(new[] { "undated", "undated2" }, callouts.Select(x => x.Id));
