@@ -15,6 +15,18 @@ namespace ValnoRo.Core.Common.Extensions
         }
 
         /// <summary>
+        /// Where the sync goes on after a full page of change times: the highest below the page's
+        /// highest, so items sharing the highest across the page boundary come again (the server
+        /// sends what changed after the given time). A page all of one time gives that time, past
+        /// the rest of that time's items.
+        /// </summary>
+        public static long NextPageCursor(this IEnumerable<long> changeTimes)
+        {
+            var last = changeTimes.Max();
+            return changeTimes.Where(x => x < last).DefaultIfEmpty(last).Max();
+        }
+
+        /// <summary>
         /// True when both hold the same items the same number of times, in any order. Null on
         /// either side gives false.
         /// </summary>

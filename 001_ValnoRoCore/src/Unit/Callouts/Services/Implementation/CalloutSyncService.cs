@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using ValnoRo.Core.Common.Extensions;
 using ValnoRo.Core.Common.Interfaces;
 using ValnoRo.Core.Settings;
 using ValnoRo.Core.Unit.Addresses.Mappers;
@@ -123,13 +124,8 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
                 return true;
             }
             
-            // The next page starts at the highest Updated in this page below its last one, so
-            // callouts sharing the last Updated across the page boundary come again instead of
-            // being skipped; with 1400 before a last Updated of 1500, the next request asks for
-            // changes after 1400. A page all of one Updated goes on after it, past the rest of
-            // that Updated's callouts.
-            var last = callouts.Max(x => x.Updated);
-            return await SyncRecursiveCallouts(callouts.Select(x => x.Updated).Where(x => x < last).DefaultIfEmpty(last).Max());
+            // With 1400 before a last Updated of 1500, the next request asks for changes after 1400.
+            return await SyncRecursiveCallouts(callouts.Select(x => x.Updated).NextPageCursor());
         }
     }
 }

@@ -112,8 +112,7 @@ namespace ValnoRo.Core.Unit.Discounts.Services.Implementation
                 return true;
             }
 
-            var last = dicounts.Max(x => x.LastUpdated);
-            return await SyncRecursiveDiscounts(dicounts.Select(x => x.LastUpdated).Where(x => x < last).DefaultIfEmpty(last).Max());
+            return await SyncRecursiveDiscounts(dicounts.Select(x => x.LastUpdated).NextPageCursor());
         }
         #endregion
     }

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
+using ValnoRo.Core.Common.Extensions;
 using ValnoRo.Core.Common.Interfaces;
 using ValnoRo.Core.Settings;
 using ValnoRo.Core.Unit.Database.Interfaces;
@@ -70,11 +71,9 @@ namespace ValnoRo.Core.Unit.Materials.Services.Implementation
             if (materialCategories.Count() < AppSettings.DefaultPageSize)
                 return true;
 
-            // The next request starts after the newest timestamp in this page below its newest, so
-            // categories sharing the newest across the page boundary come again. Max throws on an
-            // empty sequence, which is unreachable here unless the page size is zero or less.
-            var last = materialCategories.Max(x => x.LastUpdated);
-            return await SyncRecursiveMaterialCategories(materialCategories.Select(x => x.LastUpdated).Where(x => x < last).DefaultIfEmpty(last).Max());
+            // Max throws on an empty sequence, which is unreachable here unless the page size is
+            // zero or less.
+            return await SyncRecursiveMaterialCategories(materialCategories.Select(x => x.LastUpdated).NextPageCursor());
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 
+using ValnoRo.Core.Common.Extensions;
 using ValnoRo.Core.Common.Interfaces;
 using ValnoRo.Core.Settings;
 using ValnoRo.Core.Unit.Database.Interfaces;
@@ -63,13 +64,11 @@ namespace ValnoRo.Core.Unit.Materials.Services.Implementation
 
             var result = request.Result.Materials;
             await _syncDataContextService.MaterialsEntitySyncService.InsertOrUpdate(result.ToEntities()).ConfigureAwait(false);
-            // A page shorter than DefaultPageSize is the last one. Otherwise the next request
-            // starts after this page's largest timestamp below its largest, so materials sharing
-            // the largest across the page boundary come again. Each full page adds one level of
+            // A page shorter than DefaultPageSize is the last one. Each full page adds one level of
             // recursion.
             return result.Count() < AppSettings.DefaultPageSize
                 ? true
-                : await SyncRecursiveMaterials(result.Select(x => x.LastUpdated).Where(x => x < result.Max(y => y.LastUpdated)).DefaultIfEmpty(result.Max(x => x.LastUpdated)).Max());
+                : await SyncRecursiveMaterials(result.Select(x => x.LastUpdated).NextPageCursor());
         }
     }
 }

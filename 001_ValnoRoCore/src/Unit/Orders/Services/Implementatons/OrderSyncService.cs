@@ -1,3 +1,4 @@
+using ValnoRo.Core.Common.Extensions;
 using ValnoRo.Core.Common.Interfaces;
 using ValnoRo.Core.Common.Models;
 using ValnoRo.Core.Settings;
@@ -150,11 +151,8 @@ namespace ValnoRo.Core.Unit.Orders.Services.Implementatons
                 return true;
             }
 
-            // Recursion depth grows by one per full page. The next page starts after the highest
-            // LastUpdated below this page's highest, so orders sharing the highest one across the
-            // page boundary come again instead of being skipped.
-            var last = orders.Max(x => x.LastUpdated);
-            return await SyncRecursiveOrders(orders.Select(x => x.LastUpdated).Where(x => x < last).DefaultIfEmpty(last).Max());
+            // Recursion depth grows by one per full page.
+            return await SyncRecursiveOrders(orders.Select(x => x.LastUpdated).NextPageCursor());
         }
         #endregion
     }

@@ -1,3 +1,4 @@
+using ValnoRo.Core.Common.Extensions;
 using ValnoRo.Core.Common.Interfaces;
 using ValnoRo.Core.Settings;
 using ValnoRo.Core.Unit.Database.Interfaces;
@@ -73,11 +74,9 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
             {
                 return true;
             }
-            // The next page starts after the largest Updated in this page below its largest one,
-            // counting deleted records too, so the cursor still advances on a page of deletions and
-            // records sharing the largest one across the page boundary come again.
-            var last = operationResult.Result.DepartmentServiceInfos.Max(x => x.Updated);
-            return await SyncRecursiveDepartmentServiceInfo(operationResult.Result.DepartmentServiceInfos.Select(x => x.Updated).Where(x => x < last).DefaultIfEmpty(last).Max());
+            // The next page's cursor counts deleted records too, so it still advances on a page of
+            // deletions.
+            return await SyncRecursiveDepartmentServiceInfo(operationResult.Result.DepartmentServiceInfos.Select(x => x.Updated).NextPageCursor());
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using ValnoRo.Core.Common.Extensions;
 using ValnoRo.Core.Common.Interfaces;
 using ValnoRo.Core.Unit.Database.Interfaces;
 using ValnoRo.Core.Unit.Services.API.Abstractions;
@@ -68,11 +69,8 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
                 return true;
             }
 
-            // The next page starts after the highest LastUpdated below this page's highest, so
-            // rows sharing the highest one across the page boundary come again instead of being
-            // skipped. An empty full page is impossible only if DefaultPageSize is positive.
-            var last = syncResult.Max(x => x.LastUpdated);
-            return await SyncRecursiveServiceCategories(syncResult.Select(x => x.LastUpdated).Where(x => x < last).DefaultIfEmpty(last).Max());
+            // An empty full page is impossible only if DefaultPageSize is positive.
+            return await SyncRecursiveServiceCategories(syncResult.Select(x => x.LastUpdated).NextPageCursor());
         }
     }
 }

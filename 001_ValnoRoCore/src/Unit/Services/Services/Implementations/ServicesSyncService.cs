@@ -1,3 +1,4 @@
+using ValnoRo.Core.Common.Extensions;
 using ValnoRo.Core.Common.Interfaces;
 using ValnoRo.Core.Settings;
 using ValnoRo.Core.Unit.Database.Interfaces;
@@ -77,12 +78,7 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
                 return true;
             }
 
-            // The server sends what changed after the given time, so the next page starts at the
-            // highest LastUpdated below this page's highest: rows sharing the highest one across
-            // the page boundary come again instead of being skipped. A page all of one time has
-            // none below and goes on after that time, past the rest of that time's rows.
-            var last = shortServices.Max(x => x.LastUpdated);
-            return await SyncRecursiveServices(shortServices.Select(x => x.LastUpdated).Where(x => x < last).DefaultIfEmpty(last).Max());
+            return await SyncRecursiveServices(shortServices.Select(x => x.LastUpdated).NextPageCursor());
         }
     }
 }
