@@ -27,7 +27,7 @@ namespace Android.Runtime
     /// application on its own thread (which becomes the main thread), starts an activity, then pumps the
     /// main loop after every action:
     /// <code>
-    /// AndroidHost.Register(typeof(ValnoRo.Droid.Resource), "002_ValnoRoDroid/Resources", dataDir);
+    /// AndroidHost.Register(typeof(ValnoRo.Droid.Resource), "ValnoRo.Droid/Resources", dataDir);
     /// AndroidHost.StartApplication(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
     /// AndroidHost.StartActivity(AndroidHost.FindLauncherActivity(appAssembly));
     /// AndroidHost.RunUntilIdle();

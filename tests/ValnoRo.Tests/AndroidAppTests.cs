@@ -56,7 +56,7 @@ namespace ValnoRo.Tests
     /// <summary>
     /// Each job of the design run as a user runs it: the Android app as it is joined (MainApplication,
     /// Setup, launcher, layouts, bindings) on the Android stand-in, against stubs/Server in-process,
-    /// driven by the layouts' view ids as 002_ValnoRoDroid/host does. The nurse is the seed's Anna
+    /// driven by the layouts' view ids as ValnoRo.Droid/host does. The nurse is the seed's Anna
     /// Miller: today callout-1 (order-1001, saved), callout-2 (order-1002, proceeded), callout-3 (no orders).
     /// </summary>
     [Collection("App")]
@@ -744,7 +744,7 @@ namespace ValnoRo.Tests
 
         static void StartApp()
         {
-            AndroidHost.Register(typeof(Resource), Path.Combine(FindRepo(), "002_ValnoRoDroid", "Resources"), _data);
+            AndroidHost.Register(typeof(Resource), Path.Combine(FindRepo(), "ValnoRo.Droid", "Resources"), _data);
             AndroidHost.StartApplication(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
             AndroidHost.StartActivity(AndroidHost.FindLauncherActivity(typeof(Resource).Assembly));
         }
@@ -1003,8 +1003,8 @@ namespace ValnoRo.Tests
         static string FindRepo()
         {
             var directory = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(directory.FullName, "002_ValnoRoDroid", "ValnoRo.Droid.csproj")))
-                directory = directory.Parent ?? throw new DirectoryNotFoundException("002_ValnoRoDroid");
+            while (!File.Exists(Path.Combine(directory.FullName, "ValnoRo.Droid", "ValnoRo.Droid.csproj")))
+                directory = directory.Parent ?? throw new DirectoryNotFoundException("ValnoRo.Droid");
             return directory.FullName;
         }
     }

@@ -33,10 +33,10 @@ namespace ValnoRo.Host
         {
             var repo = FindRepo(AppContext.BaseDirectory) ?? FindRepo(Directory.GetCurrentDirectory());
             if (repo == null)
-                throw new DirectoryNotFoundException("002_ValnoRoDroid not found above " + AppContext.BaseDirectory);
+                throw new DirectoryNotFoundException("ValnoRo.Droid not found above " + AppContext.BaseDirectory);
             SettingUriData.BaseUri = Option(args, "--server") ?? Environment.GetEnvironmentVariable("VALNORO_SERVER") ?? "http://127.0.0.1:5080";
-            var dataDirectory = Path.GetFullPath(Option(args, "--data") ?? Path.Combine(repo, "002_ValnoRoDroid", "host", "data"));
-            AndroidHost.Register(typeof(Resource), Path.Combine(repo, "002_ValnoRoDroid", "Resources"), dataDirectory);
+            var dataDirectory = Path.GetFullPath(Option(args, "--data") ?? Path.Combine(repo, "ValnoRo.Droid", "host", "data"));
+            AndroidHost.Register(typeof(Resource), Path.Combine(repo, "ValnoRo.Droid", "Resources"), dataDirectory);
             Console.WriteLine("server " + SettingUriData.BaseUri + ", data " + dataDirectory);
             Console.WriteLine(Usage);
 
@@ -229,7 +229,7 @@ namespace ValnoRo.Host
         {
             for (var directory = new DirectoryInfo(start); directory != null; directory = directory.Parent)
             {
-                if (File.Exists(Path.Combine(directory.FullName, "002_ValnoRoDroid", "ValnoRo.Droid.csproj")))
+                if (File.Exists(Path.Combine(directory.FullName, "ValnoRo.Droid", "ValnoRo.Droid.csproj")))
                     return directory.FullName;
             }
             return null;
