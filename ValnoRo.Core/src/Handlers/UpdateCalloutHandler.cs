@@ -16,7 +16,6 @@ using ValnoRo.Core.Unit.Orders.Services.Abstractions;
 using ValnoRo.Core.Unit.Patients.Services.Abstractions;
 using ValnoRo.Core.Unit.User.Interfaces;
 using MvvmCross;
-using Newtonsoft.Json.Linq;
 
 namespace ValnoRo.Core.Handlers
 {
@@ -28,7 +27,7 @@ namespace ValnoRo.Core.Handlers
     {
         public override async Task HandleMessageAsync(ServerResponseData messageData)
         {
-            var callout = ((JToken) messageData.Data).ToObject<SetCallout>();
+            var callout = messageData.Data.ToObject<SetCallout>();
 
             // A message with no callout or no id is dropped, and nothing is written or notified.
             if (callout?.Id == null)

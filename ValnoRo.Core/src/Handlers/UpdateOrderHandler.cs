@@ -11,7 +11,6 @@ using ValnoRo.Core.Unit.Orders.Models;
 using ValnoRo.Core.Unit.Orders.Services.Abstractions;
 using ValnoRo.Core.Unit.Patients.Services.Abstractions;
 using MvvmCross;
-using Newtonsoft.Json.Linq;
 
 namespace ValnoRo.Core.Handlers
 {
@@ -23,7 +22,7 @@ namespace ValnoRo.Core.Handlers
     {
         public override async Task HandleMessageAsync(ServerResponseData messageData)
         {
-            var order = ((JToken) messageData.Data).ToObject<Order>();
+            var order = messageData.Data.ToObject<Order>();
 
             // An order with no id is dropped without any write or notification.
             if (order?.Id == null)
@@ -67,12 +66,10 @@ namespace ValnoRo.Core.Handlers
                 await syncDataContextService.OrderServiceEntitySyncService.InsertOrUpdate(order.OrdersServices.ToEntities()).ConfigureAwait(false);
 
                 await syncDataContextService.OrderTubeEntitySyncService.Delete(new List<string>() { order.Id });
-                var tubeEntities = order.Tubes.ToEntities(order.Id);
-                await syncDataContextService.OrderTubeEntitySyncService.InsertOrUpdate(tubeEntities);
+                await syncDataContextService.OrderTubeEntitySyncService.InsertOrUpdate(order.Tubes.ToEntities(order.Id));
 
                 await syncDataContextService.OrderQuestionEntitySyncService.Delete(new List<string>() { order.Id });
-                var questionEntities = order.Questions.ToEntities(order.Id);
-                await syncDataContextService.OrderQuestionEntitySyncService.InsertOrUpdate(questionEntities);
+                await syncDataContextService.OrderQuestionEntitySyncService.InsertOrUpdate(order.Questions.ToEntities(order.Id));
             }
 
             var internalNotificationsService = Mvx.Resolve<IInternalNotificationHubService>();

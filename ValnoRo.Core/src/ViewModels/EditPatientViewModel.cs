@@ -28,7 +28,7 @@ namespace ValnoRo.Core.ViewModels
 
         private string _patientId;
 
-        private string _incomingData;
+        private string _searchQuery;
         
         public override string Title => GetText("PatientTitle");
         
@@ -44,11 +44,11 @@ namespace ValnoRo.Core.ViewModels
 
             // The parameter carries the operation, the patient id and, for adding, the search text
             // used to fill in the name fields.
-            var serializedParameters    = parameter.Deserialize<PatientViewModelParameter>();
+            var patientParameter    = parameter.Deserialize<PatientViewModelParameter>();
             
-            _operation          = serializedParameters.Operation;
-            _patientId          = serializedParameters.Id;
-            _incomingData       = serializedParameters.SearchQuery;
+            _operation          = patientParameter.Operation;
+            _patientId          = patientParameter.Id;
+            _searchQuery        = patientParameter.SearchQuery;
         }
 
         public override async Task Initialize()
@@ -56,7 +56,7 @@ namespace ValnoRo.Core.ViewModels
             // A new patient has no cached record, so the fields come only from the search text.
             if (_operation == Operation.Add)
             {
-                ParseIncomingData();
+                ParseSearchQuery();
                 return;
             }
 
@@ -89,28 +89,28 @@ namespace ValnoRo.Core.ViewModels
         /// capitalising each; extra words are dropped. Example: "ivanova anna petrovna" gives
         /// "Ivanova", "Anna", "Petrovna". Double spaces yield empty entries that still take a slot.
         /// </summary>
-        private void ParseIncomingData()
+        private void ParseSearchQuery()
         {
-            if (string.IsNullOrEmpty(_incomingData))
+            if (string.IsNullOrEmpty(_searchQuery))
                 return;
 
-            var incomingArray = _incomingData.Split(' ');
+            var nameParts = _searchQuery.Split(' ');
             
-            if (!incomingArray.Any())
+            if (!nameParts.Any())
                 return;
             
-            for (var i = 0; i < incomingArray.Length; i++)
+            for (var i = 0; i < nameParts.Length; i++)
             {
                 switch (i)
                 {
                     case 0:
-                        LastName = incomingArray[i].GetFirstUpperCase();
+                        LastName = nameParts[i].GetFirstUpperCase();
                         continue;
                     case 1:
-                        Name = incomingArray[i].GetFirstUpperCase();
+                        Name = nameParts[i].GetFirstUpperCase();
                         continue;
                     case 2:
-                        PaternalName = incomingArray[i].GetFirstUpperCase();
+                        PaternalName = nameParts[i].GetFirstUpperCase();
                         continue;
                     default:
                         continue;

@@ -19,7 +19,7 @@ namespace ValnoRo.Core.ViewModels.Abstract
         /// Valid only at exactly 12 characters: '+' plus 11 digits.
         /// </summary>
         public bool PhoneIsValid
-            => RawPhoneNumber.Length == countNums;
+            => RawPhoneNumber.Length == _phoneNumberLength;
 
         public string PhoneCode = "+1";
         private string _prevPhoneNumber;
@@ -35,7 +35,7 @@ namespace ValnoRo.Core.ViewModels.Abstract
 
         private string _phoneNumber;
 
-        private int countNums = 12;
+        private int _phoneNumberLength = 12;
         public string PhoneNumber {
             get {
                 if (string.IsNullOrEmpty(_phoneNumber))
@@ -45,7 +45,7 @@ namespace ValnoRo.Core.ViewModels.Abstract
             set {
                 // A value of exactly 12 characters is taken whole, even if pasted or containing
                 // non-digits.
-                if (value.Length == countNums)
+                if (value.Length == _phoneNumberLength)
                 {
                     SetProperty(ref _phoneNumber, value);
                     return;
@@ -64,7 +64,7 @@ namespace ValnoRo.Core.ViewModels.Abstract
                     RaisePropertyChanged(nameof(PhoneNumber));
                     return;
                 }
-                if (value.Length > countNums)
+                if (value.Length > _phoneNumberLength)
                 {
                     RaisePropertyChanged(nameof(PhoneNumber));
                     return;

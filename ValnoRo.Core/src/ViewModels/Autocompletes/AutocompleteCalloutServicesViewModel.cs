@@ -124,12 +124,12 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
                 // Id keeps the full list right even if it is not.
                 item.IsChecked = !item.IsChecked;
 
-                var newItem = _allItems.FirstOrDefault(x => x.Id == item.Id);
+                var fullListItem = _allItems.FirstOrDefault(x => x.Id == item.Id);
 
-                if (newItem == null)
+                if (fullListItem == null)
                     return;
 
-                newItem.IsChecked = item.IsChecked;
+                fullListItem.IsChecked = item.IsChecked;
             }));
 
         private MvxCommand _saveServicesCommand;

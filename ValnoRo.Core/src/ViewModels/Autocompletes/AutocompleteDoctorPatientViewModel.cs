@@ -26,7 +26,7 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
         /// Page size for each request. A page that comes back with fewer items than this ends the
         /// paging.
         /// </summary>
-        private int _currentLimit = 60;
+        private int _pageSize = 60;
         private bool _canLoadMore;
         private string _searchedQuery;
 
@@ -142,7 +142,7 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
 
                 if (_type == PatientDoctorType.Doctor)
                 {
-                    var result = await _doctorsApiService.AutocompleteDoctors(query, _currentLimit, _currentPage);
+                    var result = await _doctorsApiService.AutocompleteDoctors(query, _pageSize, _currentPage);
 
                     if (!result.OperationSucceeded)
                         return;
@@ -155,12 +155,12 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
 
                     // With a limit of 60, a page of 60 means more may follow, and 59 ends the
                     // paging.
-                    _canLoadMore = result.Result.Doctors.Count >= _currentLimit;
+                    _canLoadMore = result.Result.Doctors.Count >= _pageSize;
 
                     return;
                 }
 
-                var patientResult = await _patientsApiService.AutocompletePatients(query, _currentLimit, _currentPage);
+                var patientResult = await _patientsApiService.AutocompletePatients(query, _pageSize, _currentPage);
 
                 if (!patientResult.OperationSucceeded)
                     return;
@@ -171,7 +171,7 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
                     new MvxObservableCollection<DoctorPatientAutocompleteItem>(
                         patientResult.Result.Patients.Select(x => new DoctorPatientAutocompleteItem(x)));
 
-                _canLoadMore = patientResult.Result.Patients.Count >= _currentLimit;
+                _canLoadMore = patientResult.Result.Patients.Count >= _pageSize;
 
             });
 
@@ -206,7 +206,7 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
 
                     if (_type == PatientDoctorType.Doctor)
                     {
-                        var result = await _doctorsApiService.AutocompleteDoctors(_searchedQuery, _currentLimit, _currentPage);
+                        var result = await _doctorsApiService.AutocompleteDoctors(_searchedQuery, _pageSize, _currentPage);
 
                         if (!result.OperationSucceeded)
                             return;
@@ -215,11 +215,11 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
 
                         ItemsSource.AddRange(result.Result.Doctors.Select(x => new DoctorPatientAutocompleteItem(x)));
 
-                        _canLoadMore = result.Result.Doctors.Count >= _currentLimit;
+                        _canLoadMore = result.Result.Doctors.Count >= _pageSize;
                     }
                     else
                     {
-                        var patientResult = await _patientsApiService.AutocompletePatients(_searchedQuery, _currentLimit, _currentPage);
+                        var patientResult = await _patientsApiService.AutocompletePatients(_searchedQuery, _pageSize, _currentPage);
 
                         if (!patientResult.OperationSucceeded)
                             return;
@@ -228,7 +228,7 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
 
                         ItemsSource.AddRange(patientResult.Result.Patients.Select(x => new DoctorPatientAutocompleteItem(x)));
 
-                        _canLoadMore = patientResult.Result.Patients.Count >= _currentLimit;
+                        _canLoadMore = patientResult.Result.Patients.Count >= _pageSize;
                     }
                 });
 

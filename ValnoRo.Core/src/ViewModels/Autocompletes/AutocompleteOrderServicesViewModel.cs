@@ -31,7 +31,7 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
         /// <summary>
         /// Page size. A page with at least this many items is taken to mean more may follow.
         /// </summary>
-        private int _currentLimit = 60;
+        private int _pageSize = 60;
         private bool _canLoadMore = false;
         private bool _isSearch = false;
         private string _searchedQuery;
@@ -68,13 +68,13 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
 
                     // Start from the first page. After this load the offset is 60.
                     _currentOffset = 0;
-                    var newItems = await _departmentServiceInfoCacheService.GetAvaliableServicesForDepartmentOrder(_currentLimit, _currentOffset);
+                    var newItems = await _departmentServiceInfoCacheService.GetAvaliableServicesForDepartmentOrder(_pageSize, _currentOffset);
 
-                    _currentOffset += _currentLimit;
+                    _currentOffset += _pageSize;
                     ItemsSource = new MvxObservableCollection<DepartmentOrderServiceMaterialView>(newItems);
 
                     // 60 items returned allows load-more; 59 ends it.
-                    _canLoadMore = newItems.Count >= _currentLimit;
+                    _canLoadMore = newItems.Count >= _pageSize;
                 });
 
                 IsLoading = false;
@@ -141,9 +141,9 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
             {
                 _currentOffset = 0;
                 _searchedQuery = query;
-                var newItems = await _departmentServiceInfoCacheService.SearchAvaliableServicesForDepartmentOrder(query, _currentLimit, _currentOffset);
+                var newItems = await _departmentServiceInfoCacheService.SearchAvaliableServicesForDepartmentOrder(query, _pageSize, _currentOffset);
                 // A full page means more may follow, however many of it the filter below keeps.
-                _canLoadMore = newItems.Count >= _currentLimit;
+                _canLoadMore = newItems.Count >= _pageSize;
                 // Narrows the results to a case-insensitive match on code or name, using the
                 // current SearchQuery, which may already differ from query.
                 newItems = newItems.Where(x => x.Service.Code.ToUpper().Contains(SearchQuery.ToUpper())
@@ -152,7 +152,7 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
 
                 // The offset moves by the full limit, not the filtered count, so the next request
                 // follows the server's paging.
-                _currentOffset += _currentLimit;
+                _currentOffset += _pageSize;
                 ItemsSource = new MvxObservableCollection<DepartmentOrderServiceMaterialView>(newItems);
             });
 
@@ -192,26 +192,26 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
 
                     if (!_isSearch)
                     {
-                        newItems = await _departmentServiceInfoCacheService.GetAvaliableServicesForDepartmentOrder(_currentLimit, _currentOffset);
+                        newItems = await _departmentServiceInfoCacheService.GetAvaliableServicesForDepartmentOrder(_pageSize, _currentOffset);
                             
                     }
                     else
                     {
                         // The query of the list shown, which the search field may since have left.
-                        newItems = await _departmentServiceInfoCacheService.SearchAvaliableServicesForDepartmentOrder(_searchedQuery, _currentLimit, _currentOffset);
-                        _canLoadMore = newItems.Count >= _currentLimit;
+                        newItems = await _departmentServiceInfoCacheService.SearchAvaliableServicesForDepartmentOrder(_searchedQuery, _pageSize, _currentOffset);
+                        _canLoadMore = newItems.Count >= _pageSize;
                         newItems = newItems.Where(x => x.Service.Code.ToUpper().Contains(_searchedQuery.ToUpper())
                                     || x.Service.Name.ToUpper().Contains(_searchedQuery.ToUpper()))
                                     .ToList();
                     }
 
-                    _currentOffset += _currentLimit;
+                    _currentOffset += _pageSize;
                     // Appends to the list set by the first load or search, so ItemsSource must
                     // already exist.
                     ItemsSource.AddRange(newItems);
 
                     if (!_isSearch)
-                        _canLoadMore = newItems.Count >= _currentLimit;
+                        _canLoadMore = newItems.Count >= _pageSize;
                 });
 
                 IsMoreLoading = false;

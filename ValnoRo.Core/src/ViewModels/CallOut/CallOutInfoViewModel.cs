@@ -390,14 +390,14 @@ namespace ValnoRo.Core.ViewModels.CallOut
         public IMvxAsyncCommand<OrderPOCO> DeletePatientCommand => _deletePatientCommand ?? (_deletePatientCommand =
                                                                        new MvxAsyncCommand<OrderPOCO>(async item =>
                                                                        {
-                                                                           var action =
+                                                                           var confirmed =
                                                                                await UserInteractionService
                                                                                    .ConfirmAsync(
                                                                                        GetText("RemoveOrderString"), "",
                                                                                        GetText("YesString"),
                                                                                        GetText("NotString"), true);
 
-                                                                           if (!action) return;
+                                                                           if (!confirmed) return;
 
                                                                            // Checked after the dialog, so a null item still
                                                                            // asks the user before doing nothing.

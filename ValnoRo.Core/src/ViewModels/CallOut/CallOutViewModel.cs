@@ -45,7 +45,7 @@ namespace ValnoRo.Core.ViewModels.CallOut
 			// Takes the service's list instance once; a later replacement of that instance in the
 			// service is not picked up here.
 			CalloutList = _calloutListService.CalloutList;
-			// Never unsubscribed in the shown code, so the hub keeps this view model referenced.
+			// Never unsubscribed, so the hub keeps this view model referenced.
 			_notificationHubService.OnSyncChanged += SyncChanged;
 		}
 

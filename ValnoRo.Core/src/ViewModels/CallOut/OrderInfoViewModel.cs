@@ -476,8 +476,8 @@ namespace ValnoRo.Core.ViewModels.CallOut
             var existInComponents = _serviceComponents.FirstOrDefault(x => x.ComponentIds.Contains(service.ServiceId));
             if (existInComponents != null)
             {
-                var serviceName = ServicesItemsSource.FirstOrDefault(x => x.ServiceId == existInComponents.ServiceId);
-                await AsyncAlertFromResources(string.Format(Translator.GetText("ServiceExistInComponent"), service.Name, serviceName?.Name));
+                var containingService = ServicesItemsSource.FirstOrDefault(x => x.ServiceId == existInComponents.ServiceId);
+                await AsyncAlertFromResources(string.Format(Translator.GetText("ServiceExistInComponent"), service.Name, containingService?.Name));
                 return false;
             }
 
@@ -496,8 +496,8 @@ namespace ValnoRo.Core.ViewModels.CallOut
             var sameComponentExist = _serviceComponents.FirstOrDefault(x => x.ComponentIds.Any(y => incomingServiceComponentsView.ComponentIds.Contains(y)));
             if (sameComponentExist != null)
             {
-                var servName = ServicesItemsSource.FirstOrDefault(x => x.ServiceId == sameComponentExist.ServiceId);
-                await AsyncAlertFromResources(string.Format(Translator.GetText("ComponentContainsServicesString"), servName?.Name, service.Name));
+                var sharingService = ServicesItemsSource.FirstOrDefault(x => x.ServiceId == sameComponentExist.ServiceId);
+                await AsyncAlertFromResources(string.Format(Translator.GetText("ComponentContainsServicesString"), sharingService?.Name, service.Name));
                 return false;
             }
 
@@ -583,7 +583,7 @@ namespace ValnoRo.Core.ViewModels.CallOut
         private MvxAsyncCommand _clearServiceCommand;
         private MvxAsyncCommand _editPatientCommand;
         private MvxAsyncCommand _selectDoctorCommand;
-        private MvxAsyncCommand _selectPatientCCommand;
+        private MvxAsyncCommand _selectPatientCommand;
         private MvxAsyncCommand _addServiceCommand;
         private MvxAsyncCommand _selectDiscountCommand;
 
@@ -595,10 +595,10 @@ namespace ValnoRo.Core.ViewModels.CallOut
         {
             base.Prepare(parameter);
 
-            var op = parameter.Deserialize<CalloutOrderParameter>();
-            _operation = op.Operation;
-            _orderId = op.Id;
-            _calloutId = op.CalloutId;
+            var orderParameter = parameter.Deserialize<CalloutOrderParameter>();
+            _operation = orderParameter.Operation;
+            _orderId = orderParameter.Id;
+            _calloutId = orderParameter.CalloutId;
         }
 
         public override async Task Initialize()
@@ -705,7 +705,7 @@ namespace ValnoRo.Core.ViewModels.CallOut
                 {
                     new SelectorItem {Text = GetText("DeoxygenatedBloodString"), Id = 0, Command = DeoxygenatedBloodCommand},
                     new SelectorItem {Text = GetText("CapillaryBloodString"), Id = 1, Command = CapillaryBloodCommand},
-                    new SelectorItem {Text = GetText("MaterialString"), Id = 2, Command = MaterialBloodCommand},
+                    new SelectorItem {Text = GetText("MaterialString"), Id = 2, Command = MaterialCommand},
                     new SelectorItem {Text = GetText("FreeString"), Id = 2, Command = FreeCommand}
                 };
                 UserInteractionService.Selector(items, selector => MakeChoose(selector, null), GetText("ChooseActionString"), GetText("CancelString"));
@@ -723,7 +723,7 @@ namespace ValnoRo.Core.ViewModels.CallOut
                 SelectedSubstanceType = SubstanceItemsSource.FirstOrDefault(x => x.Type == SubstanceTypeEnum.CapillaryBlood);
             }));
 
-        private ICommand MaterialBloodCommand => _materialCommand ?? 
+        private ICommand MaterialCommand => _materialCommand ?? 
             (_materialCommand = new MvxCommand(() =>
             {
                 SelectedSubstanceType = SubstanceItemsSource.FirstOrDefault(x => x.Type == SubstanceTypeEnum.Material);
@@ -746,8 +746,7 @@ namespace ValnoRo.Core.ViewModels.CallOut
                     {
                         return;
                     }
-                    var check = await CheckOrderBeforeProceed();
-                    if (!check)
+                    if (!await CheckOrderBeforeProceed())
                     {
                         return;
                     }
@@ -781,10 +780,10 @@ namespace ValnoRo.Core.ViewModels.CallOut
                     // Tubes are only sent when they were loaded for the current service list;
                     // otherwise null is passed.
                     var tubes = PreanalyticsLoadingState == PreanalyticsLoadingState.Loaded ? PreanalyticsTubesItemsSource : null;
-                    var calcQuestions = GetQuestions();
+                    var questions = GetQuestions();
                     if (_operation == Operation.Create)
                     {
-                        var result = await _calloutOperationService.ProceedAddOrderToCallout(order, ServicesItemsSource.ToList(), tubes, calcQuestions, FullOrder?.Price ?? 0, _calloutId);
+                        var result = await _calloutOperationService.ProceedAddOrderToCallout(order, ServicesItemsSource.ToList(), tubes, questions, FullOrder?.Price ?? 0, _calloutId);
                         if (!result.OperationSucceeded)
                         {
                             await AsyncAlertFromResources(result.Result);
@@ -793,7 +792,7 @@ namespace ValnoRo.Core.ViewModels.CallOut
                     }
                     else
                     {
-                        await _orderOperationService.ProceedOrder(order, ServicesItemsSource.ToList(), tubes, calcQuestions, FullOrder?.Amount ?? 0);
+                        await _orderOperationService.ProceedOrder(order, ServicesItemsSource.ToList(), tubes, questions, FullOrder?.Amount ?? 0);
                     }
                     await NavigationService.Close(this);
                 });
@@ -875,8 +874,7 @@ namespace ValnoRo.Core.ViewModels.CallOut
                     return false;
                 }
             }
-            var check = !string.IsNullOrEmpty(PatientEmail) && !PatientEmail.IsValidEmail();
-            if (check)
+            if (!string.IsNullOrEmpty(PatientEmail) && !PatientEmail.IsValidEmail())
             {
                 await AsyncAlertFromResources("Order.InvalidEmail.Error");
                 return false;
@@ -945,7 +943,7 @@ namespace ValnoRo.Core.ViewModels.CallOut
         /// </summary>
         private Order GetOrder(long barcode)
         {
-            var order = new Order
+            return new Order
             {
                 Id = _orderId,
                 Barcode = barcode,
@@ -971,8 +969,6 @@ namespace ValnoRo.Core.ViewModels.CallOut
                 RefundType = OrderRefundType.Default,
                 SubstanceType = SelectedSubstanceType.Type
             };
-
-            return order;
         }
 
         /// <summary>
@@ -1044,20 +1040,20 @@ namespace ValnoRo.Core.ViewModels.CallOut
                     return;
                 }
                 var result = await NavigationService.Navigate<AutocompleteDoctorPatientViewModel, ViewModelParameter, ViewModelResult>(new ViewModelParameter(PatientDoctorType.Doctor));
-                var doc = result?.Deserialize<Doctor>();
-                if (doc == null)
+                var doctor = result?.Deserialize<Doctor>();
+                if (doctor == null)
                 {
                     return;
                 }
-                DoctorId = doc.Id;
-                DoctorName = doc.LastName + " " + doc.Name + " " + doc.PaternalName;
+                DoctorId = doctor.Id;
+                DoctorName = doctor.LastName + " " + doctor.Name + " " + doctor.PaternalName;
                 // The chosen doctor is stored locally so the order can refer to it.
                 var syncService = Mvx.Resolve<IDoctorsEntitySyncService>();
-                await syncService.InsertOrUpdate(new List<DoctorEntity> { doc.ToEntity() });
+                await syncService.InsertOrUpdate(new List<DoctorEntity> { doctor.ToEntity() });
             }));
 
-        public IMvxAsyncCommand SelectPatientCommand => _selectPatientCCommand ?? 
-            (_selectPatientCCommand = new MvxAsyncCommand(async () =>
+        public IMvxAsyncCommand SelectPatientCommand => _selectPatientCommand ?? 
+            (_selectPatientCommand = new MvxAsyncCommand(async () =>
             {
                 if (FullOrder != null && FullOrder.OrderType == OrderTypes.Repeat)
                 {

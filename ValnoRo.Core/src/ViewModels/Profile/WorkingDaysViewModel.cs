@@ -151,7 +151,7 @@ namespace ValnoRo.Core.ViewModels.Profile
                 {
                     // The whole day is sent at once, so the server receives every remaining slot
                     // and removed ones are simply absent.
-                    var dayWorkSheduleData = new DayWorkSheduleData
+                    var dayWorkScheduleData = new DayWorkSheduleData
                     {
                         UserId = _profileService.Profile.Id,
                         AddressId = Address.Id,
@@ -159,7 +159,7 @@ namespace ValnoRo.Core.ViewModels.Profile
                         WorkSchedules = ItemsSource.Select(x => x.Schedule).ToList()
                     };
 
-                    var result = await _workSchedulesApiService.SaveWorkShedules(dayWorkSheduleData);
+                    var result = await _workSchedulesApiService.SaveWorkShedules(dayWorkScheduleData);
 
                     if (!result.OperationSucceeded)
                     {
@@ -196,9 +196,9 @@ namespace ValnoRo.Core.ViewModels.Profile
         /// </summary>
         private bool IsDateIntersect()
         {
-            foreach (var sheduleUnit in ItemsSource)
+            foreach (var scheduleUnit in ItemsSource)
             {
-                var filteredSource = ItemsSource.Where(x => x != sheduleUnit).ToList();
+                var filteredSource = ItemsSource.Where(x => x != scheduleUnit).ToList();
 
                 // With a single slot there is nothing to compare against; an empty list skips the
                 // loop and also returns false.
@@ -207,12 +207,12 @@ namespace ValnoRo.Core.ViewModels.Profile
 
                 // A slot lying wholly inside another is caught when the outer slot is the one
                 // being checked.
-                if (filteredSource.Any(x => x.Schedule.From >= sheduleUnit.Schedule.From
-                                        && x.Schedule.From <= sheduleUnit.Schedule.To))
+                if (filteredSource.Any(x => x.Schedule.From >= scheduleUnit.Schedule.From
+                                        && x.Schedule.From <= scheduleUnit.Schedule.To))
                     return true;
 
-                if (filteredSource.Any(x => x.Schedule.To >= sheduleUnit.Schedule.From
-                                     && x.Schedule.To <= sheduleUnit.Schedule.To))
+                if (filteredSource.Any(x => x.Schedule.To >= scheduleUnit.Schedule.From
+                                     && x.Schedule.To <= scheduleUnit.Schedule.To))
                     return true;
             }
 
@@ -226,14 +226,14 @@ namespace ValnoRo.Core.ViewModels.Profile
                                                                 var result = await NavigationService
                                                                     .Navigate<SelectAddressViewModel, ViewModelResult>();
 
-                                                                var res = result?.Deserialize<UserAddress>();
+                                                                var address = result?.Deserialize<UserAddress>();
 
                                                                 // A cancelled picker returns nothing and leaves the
                                                                 // current address and dirty flag alone.
-                                                                if (res == null)
+                                                                if (address == null)
                                                                     return;
 
-                                                                Address = res;
+                                                                Address = address;
 
                                                                 _hasChanges = true;
                                                             }));
@@ -288,20 +288,20 @@ namespace ValnoRo.Core.ViewModels.Profile
                                                                   .Navigate<AddScheduleViewModel, ViewModelParameter,
                                                                       ViewModelResult>(new ViewModelParameter(SelectedDate));
 
-                                                              var res = result?.Deserialize<WorkSchedule>();
+                                                              var schedule = result?.Deserialize<WorkSchedule>();
 
-                                                              if (res == null)
+                                                              if (schedule == null)
                                                                   return;
 
                                                               // Kept for the case where ItemsSource was bound to
                                                               // null.
                                                               if (ItemsSource == null)
                                                               {
-                                                                  ItemsSource = new MvxObservableCollection<WorkSchedulePOCO>(new[] { new WorkSchedulePOCO(res) });
+                                                                  ItemsSource = new MvxObservableCollection<WorkSchedulePOCO>(new[] { new WorkSchedulePOCO(schedule) });
                                                               }
                                                               else
                                                               {
-                                                                  ItemsSource.Add(new WorkSchedulePOCO(res));
+                                                                  ItemsSource.Add(new WorkSchedulePOCO(schedule));
                                                               }
 
                                                               _hasChanges = true;
