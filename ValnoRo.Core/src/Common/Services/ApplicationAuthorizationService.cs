@@ -22,12 +22,12 @@ namespace ValnoRo.Core.Common.Services
 
         public AuthStatus Status { get; private set; } = AuthStatus.Unauthorized;
 
-        public ApplicationAuthorizationService(ILoggerService iLoggerService,
-           ISocketAdapterService iSocketAdapterService
+        public ApplicationAuthorizationService(ILoggerService loggerService,
+           ISocketAdapterService socketAdapterService
         )
         {
-            _loggerService = iLoggerService;
-            _socketAdapterService = iSocketAdapterService;
+            _loggerService = loggerService;
+            _socketAdapterService = socketAdapterService;
         }
 
         public async Task<bool> Initialize()

@@ -23,13 +23,13 @@ namespace ValnoRo.Core.Common.Services
         public ApplicationLifecycleManagerService(
             IBackgroundTaskService backgroundService,
             ISocketAdapterService socketAdapterService,
-            IApplicationAuthorizationStatusService iApplicationAuthStatusService,
-            IConnectivityService iConnectivityService)
+            IApplicationAuthorizationStatusService applicationAuthStatusService,
+            IConnectivityService connectivityService)
         {
             _backgroundService = backgroundService;
             _socketAdapterService = socketAdapterService;
-            _applicationAuthStatusService = iApplicationAuthStatusService;
-            iConnectivityService.Connected += Conntected;
+            _applicationAuthStatusService = applicationAuthStatusService;
+            connectivityService.Connected += OnConnectivityChanged;
 
         }
 
@@ -55,7 +55,7 @@ namespace ValnoRo.Core.Common.Services
         /// As an async void event handler, exceptions here cannot be observed by the event source.
         /// Losing the network closes the socket and regaining it reopens it.
         /// </summary>
-        private async void Conntected(object sender, ConnectivityChangedEventArgs e)
+        private async void OnConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
         {
             if (_applicationAuthStatusService.Status == AuthStatus.Unauthorized || _applicationAuthStatusService.Status == AuthStatus.DeviceExpired)
             {

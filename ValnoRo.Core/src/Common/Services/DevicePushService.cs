@@ -10,9 +10,9 @@ namespace ValnoRo.Core.Common.Services
     {
         private readonly IDevicePushApiService _devicePushApiService;
 
-        public DevicePushService(IDevicePushApiService registerDeviceApiService)
+        public DevicePushService(IDevicePushApiService devicePushApiService)
         {
-            _devicePushApiService = registerDeviceApiService;
+            _devicePushApiService = devicePushApiService;
         }
 
         /// <summary>

@@ -14,10 +14,10 @@ namespace ValnoRo.Core.Common.Services
 
         private bool _isSubscribed = false;
 
-        public NotifyService(ILocalNotificationService localNotification,
+        public NotifyService(ILocalNotificationService localNotificationService,
             INotificationHubService notificationHubService)
         {
-            _localNotificationService = localNotification;
+            _localNotificationService = localNotificationService;
             _notificationHubService = notificationHubService;
         }
 

@@ -30,7 +30,7 @@ namespace ValnoRo.Core.Common.Services
         private readonly IProfileService _profileService;
         private readonly IPatientsSyncService _patientsSyncService;
         private readonly IDoctorsSyncService _doctorsSyncService;
-        private readonly IDiscountssSyncService _discountssSyncService;
+        private readonly IDiscountssSyncService _discountsSyncService;
         private readonly IServicesSyncService _servicesSyncService;
         private readonly IServiceCategoriesSyncService _serviceCategoriesSyncService;
         private readonly IMaterialsSyncService _materialsSyncService;
@@ -49,7 +49,7 @@ namespace ValnoRo.Core.Common.Services
             IProfileService profileService,
             IPatientsSyncService patientsSyncService,
             IDoctorsSyncService doctorsSyncService,
-            IDiscountssSyncService discountssSyncService,
+            IDiscountssSyncService discountsSyncService,
             IServicesSyncService servicesSyncService,
             IServiceCategoriesSyncService serviceCategoriesSyncService,
             IMaterialsSyncService materialsSyncService,
@@ -65,7 +65,7 @@ namespace ValnoRo.Core.Common.Services
             _profileService = profileService;
             _patientsSyncService = patientsSyncService;
             _doctorsSyncService = doctorsSyncService;
-            _discountssSyncService = discountssSyncService;
+            _discountsSyncService = discountsSyncService;
             _servicesSyncService = servicesSyncService;
             _serviceCategoriesSyncService = serviceCategoriesSyncService;
             _materialsSyncService = materialsSyncService;
@@ -216,7 +216,7 @@ namespace ValnoRo.Core.Common.Services
                 case DataItem.Doctors:
                     return _doctorsSyncService.ActualizeDoctors();
                 case DataItem.Discounts:
-                    return _discountssSyncService.SyncDiscounts();
+                    return _discountsSyncService.SyncDiscounts();
                 case DataItem.Services:
                     return _servicesSyncService.SyncServices();
                 case DataItem.DepartmentServiceInfo:

@@ -9,13 +9,13 @@ namespace ValnoRo.Core.Unit.Network.Services
 {
     internal class HttpAuthRestService : IHttpAuthRestService
     {
-        readonly IHttpClientConnectivityService _httpClientConnectivityServiceService;
+        readonly IHttpClientConnectivityService _httpClientConnectivityService;
         readonly ITokenService _tokenService;
 
-        public HttpAuthRestService(ITokenService tokenService, IHttpClientConnectivityService httpClientConnectivityServiceService)
+        public HttpAuthRestService(ITokenService tokenService, IHttpClientConnectivityService httpClientConnectivityService)
         {
             _tokenService = tokenService;
-            _httpClientConnectivityServiceService = httpClientConnectivityServiceService;
+            _httpClientConnectivityService = httpClientConnectivityService;
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace ValnoRo.Core.Unit.Network.Services
 
             // Headers are built from the token read after the refresh, so they carry the new one
             // if it was just replaced.
-            var postResult = await _httpClientConnectivityServiceService.PostAsync<TRequest, TResponse>(data, url, _tokenService.JWToken.GetServerHeaders(), progress, token).ConfigureAwait(false);
+            var postResult = await _httpClientConnectivityService.PostAsync<TRequest, TResponse>(data, url, _tokenService.JWToken.GetServerHeaders(), progress, token).ConfigureAwait(false);
 
             if (!postResult.OperationSucceeded)
             {

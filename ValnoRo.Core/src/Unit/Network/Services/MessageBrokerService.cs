@@ -15,11 +15,11 @@ namespace ValnoRo.Core.Unit.Network.Services
         /// A set, so registering the same observer twice still delivers each message once.
         /// </summary>
         readonly HashSet<INotificationObserver> _observers;
-        readonly ILoggerService _loggerSerivce;
+        readonly ILoggerService _loggerService;
 
-        public MessageBrokerService(ILoggerService loggerSerivce)
+        public MessageBrokerService(ILoggerService loggerService)
         {
-            _loggerSerivce = loggerSerivce;
+            _loggerService = loggerService;
             _observers = new HashSet<INotificationObserver>();
         }
 
@@ -49,7 +49,7 @@ namespace ValnoRo.Core.Unit.Network.Services
             }
             catch (System.Exception exception)
             {
-                _loggerSerivce.LogException(exception);
+                _loggerService.LogException(exception);
                 return null;
             }
         }

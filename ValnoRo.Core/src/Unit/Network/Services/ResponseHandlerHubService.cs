@@ -25,10 +25,10 @@ namespace ValnoRo.Core.Unit.Network.Services
         /// </summary>
         public bool IsProccessing { get; private set; } = true;
 
-        public ResponseHandlerHubService(ILoggerService iLoggerService, IHandlerLocatorService iHandlerLocatorService)
+        public ResponseHandlerHubService(ILoggerService loggerService, IHandlerLocatorService handlerLocatorService)
         {
-            _loggerService = iLoggerService;
-            _handlerLocatorService = iHandlerLocatorService;
+            _loggerService = loggerService;
+            _handlerLocatorService = handlerLocatorService;
             Run();
         }
 

@@ -21,11 +21,11 @@ namespace ValnoRo.Core.Unit.Network.Services
         readonly IRestExceptionHandlerService _restExceptionHandlerService;
         readonly int BufferSize = 1024;
 
-        public RestClientService(IRestExceptionHandlerService iRestExceptionHandlerService)
+        public RestClientService(IRestExceptionHandlerService restExceptionHandlerService)
         {
             _client = new HttpClient();
             _client.Timeout = DefaultTimeout;
-            _restExceptionHandlerService = iRestExceptionHandlerService;
+            _restExceptionHandlerService = restExceptionHandlerService;
         }
 
         public HttpClient Client => _client;
@@ -116,9 +116,9 @@ namespace ValnoRo.Core.Unit.Network.Services
                                     // bytes are not appended.
                                     if (read != buffer.Length)
                                     {
-                                        var data2 = new byte[read];
-                                        Array.Copy(buffer, data2, read);
-                                        byteData.AddRange(data2);
+                                        var chunk = new byte[read];
+                                        Array.Copy(buffer, chunk, read);
+                                        byteData.AddRange(chunk);
                                     }
                                     else
                                     {

@@ -25,7 +25,7 @@ namespace ValnoRo.Core.Unit.Network.Services
         /// Used when the caller passes no timeout, so a request left unanswered still completes
         /// with an unsuccessful response after five days.
         /// </summary>
-        readonly TimeSpan defaultRequesTimeout = TimeSpan.FromDays(5);
+        readonly TimeSpan defaultRequestTimeout = TimeSpan.FromDays(5);
 
         public ServerRequestQueueService(ISocketAdapterService socketAdapterService)
         {
@@ -33,10 +33,10 @@ namespace ValnoRo.Core.Unit.Network.Services
             // At most 12 requests wait for replies at once; a thirteenth caller waits here until
             // one completes.
             _semaphore = new SemaphoreSlim(initialSemaphoreSize, initialSemaphoreSize);
-            var rawCount = Environment.ProcessorCount * 2;
+            var concurrencyLevel = Environment.ProcessorCount * 2;
             // Concurrency level is twice the processor count, and the initial capacity matches the
             // request limit.
-            _serverRequestQueue = new ConcurrentDictionary<string, TaskHolder>(rawCount, initialSemaphoreSize);
+            _serverRequestQueue = new ConcurrentDictionary<string, TaskHolder>(concurrencyLevel, initialSemaphoreSize);
             _socketAdapterService = socketAdapterService;
         }
 
@@ -49,11 +49,11 @@ namespace ValnoRo.Core.Unit.Network.Services
             await _semaphore.WaitAsync();
             var tcs = new TaskCompletionSource<ServerResponseData>();
             CancellationTokenSource cts = new CancellationTokenSource(timeOut == default(TimeSpan)
-                ? defaultRequesTimeout
+                ? defaultRequestTimeout
                 : timeOut);
             // When the timeout fires, the entry is removed and the caller receives
             // UnsuccedResponse.Instance instead of an exception.
-            var ctr = cts.Token.Register(() => { RemoveMessgeOrderByTimeoutAsync(serverRequest.Uuid); });
+            var ctr = cts.Token.Register(() => { RemoveMessageOrderByTimeout(serverRequest.Uuid); });
             var scheduledTask = new TaskHolder(tcs, cts, ctr);
             // If another pending request already uses this Uuid, TryAdd returns false and this
             // request can then complete only through its own timeout.
@@ -63,7 +63,7 @@ namespace ValnoRo.Core.Unit.Network.Services
             // A failed send completes the request at once with the unsuccessful response.
             if (!await _socketAdapterService.SendMessageAsync(json))
             {
-                RemoveMessgeOrderByTimeoutAsync(serverRequest.Uuid);
+                RemoveMessageOrderByTimeout(serverRequest.Uuid);
             }
             // Completes with either the matching reply or the unsuccessful response, never with an
             // exception from the timeout.
@@ -73,10 +73,10 @@ namespace ValnoRo.Core.Unit.Network.Services
 
         public void MessageReceived(ServerResponseData response)
         {
-            RemoveMessgeOrderAsync(response);
+            RemoveMessageOrder(response);
         }
 
-        private void RemoveMessgeOrderByTimeoutAsync(string requestId)
+        private void RemoveMessageOrderByTimeout(string requestId)
         {
             if (string.IsNullOrEmpty(requestId))
             {
@@ -97,7 +97,7 @@ namespace ValnoRo.Core.Unit.Network.Services
             _semaphore.Release();
         }
 
-        private void RemoveMessgeOrderAsync(ServerResponseData response)
+        private void RemoveMessageOrder(ServerResponseData response)
         {
             if (response == null)
             {
@@ -119,19 +119,19 @@ namespace ValnoRo.Core.Unit.Network.Services
 
         private void RemoveCanceledTasks()
         {
-            var list = new List<string>();
+            var canceledRequestIds = new List<string>();
             foreach (var item in _serverRequestQueue)
             {
                 // Collected first and removed afterwards, so nothing is removed while the
                 // dictionary is being enumerated.
                 if (item.Value.CTS.Token.IsCancellationRequested)
                 {
-                    list.Add(item.Key);
+                    canceledRequestIds.Add(item.Key);
                 }
             }
 
             TaskHolder taskHolder;
-            foreach (var key in list)
+            foreach (var key in canceledRequestIds)
             {
                 if (!_serverRequestQueue.TryRemove(key, out taskHolder))
                 {
@@ -151,13 +151,13 @@ namespace ValnoRo.Core.Unit.Network.Services
             public CancellationTokenSource CTS { get; private set; }
             public CancellationTokenRegistration CTR { get; private set; }
 
-            public TaskHolder(TaskCompletionSource<ServerResponseData> tCS,
-                CancellationTokenSource cTS,
-                CancellationTokenRegistration cTR)
+            public TaskHolder(TaskCompletionSource<ServerResponseData> tcs,
+                CancellationTokenSource cts,
+                CancellationTokenRegistration ctr)
             {
-                TCS = tCS;
-                CTS = cTS;
-                CTR = cTR;
+                TCS = tcs;
+                CTS = cts;
+                CTR = ctr;
             }
         }
     }

@@ -38,14 +38,14 @@ namespace ValnoRo.Core.Unit.Network.Services
 
         public SocketAdapterService(
             ITokenService tokenService,
-            IConnectivityService iConnectivityService,
-            ILoggerService iLoggerService,
+            IConnectivityService connectivityService,
+            ILoggerService loggerService,
             IMessageBrokerService messageBroker,
             IInternalNotificationHubService internalNotificationHubService)
         {
             _tokenService = tokenService;
-            _connectivityService = iConnectivityService;
-            _loggerService = iLoggerService;
+            _connectivityService = connectivityService;
+            _loggerService = loggerService;
             _messageBroker = messageBroker;
             _internalNotificationHubService = internalNotificationHubService;
             _webSocket = new AsyncWebSocket(SettingUriData.WebSocketUri);
@@ -189,8 +189,8 @@ namespace ValnoRo.Core.Unit.Network.Services
                     // fails, the socket stays Disconnected.
                     if (_tokenService.JWToken == null || !_tokenService.JWToken.IsValid)
                     {
-                        var refreshSucceed = await _tokenService.RefreshToken().ConfigureAwait(false);
-                        if (!refreshSucceed.OperationSucceeded)
+                        var refreshResult = await _tokenService.RefreshToken().ConfigureAwait(false);
+                        if (!refreshResult.OperationSucceeded)
                         {
                             SocketStatus = SocketStatus.Disconnected;
                             return false;

@@ -9,7 +9,6 @@ using ValnoRo.Core.Unit.Network.Factories;
 using ValnoRo.Core.Unit.Network.Enums;
 using ValnoRo.Core.Unit.Network.Models;
 using ValnoRo.Core.Settings;
-using Newtonsoft.Json.Linq;
 
 namespace ValnoRo.Core.Unit.Network.Rest.Services
 {
@@ -102,7 +101,7 @@ namespace ValnoRo.Core.Unit.Network.Rest.Services
 
             return TryApiResult.Create<TResponse>(
                 true,
-                ((JToken)httpResult.Result.Data).ToObject<TResponse>(),
+                httpResult.Result.Data.ToObject<TResponse>(),
                 resultMessage);
         }
     }

@@ -41,13 +41,13 @@ namespace ValnoRo.Core.Unit.Network.Rest.Services
         public async Task<TryApiResult<ResponseStatus>> TryPostAsync<TRequest>(TRequest request, string type, string command, string apiVersion = "")
         {
             // A null or empty apiVersion falls back to ApiVersion, so the header carries "1".
-            var rest = ServerRequestsFactory.CreateServerRestRequest(
+            var serverRequest = ServerRequestsFactory.CreateServerRestRequest(
                 type,
                 string.IsNullOrEmpty(apiVersion) ? ApiVersion : apiVersion,
                 command,
                 request);
 
-            var result = await _restClientService.TryPostAsync<ServerRequest, ServerResponse>(rest, SettingUriData.PrivateRestUri).ConfigureAwait(false);
+            var result = await _restClientService.TryPostAsync<ServerRequest, ServerResponse>(serverRequest, SettingUriData.PrivateRestUri).ConfigureAwait(false);
 
             // Transport failure, meaning no usable reply. It returns a fixed message key and
             // neither logs out nor queues.
@@ -56,13 +56,13 @@ namespace ValnoRo.Core.Unit.Network.Rest.Services
 
             // Status is read before CheckResponse, so both branches can use the code and the
             // message.
-            var sucessOperation = result.Result.Status.GetStatusCodeErrorPart;
+            var responseStatus = result.Result.Status.GetStatusCodeErrorPart;
             var messageOperation = result.Result.Status.Message;
             if (!_responseHandler.CheckResponse(result.Result))
             {
                 // Only Unauthorized triggers a logout. Any other rejected status just returns the
                 // server message.
-                if(sucessOperation == ResponseStatus.Unauthorized)
+                if(responseStatus == ResponseStatus.Unauthorized)
                 {
                     // The logout type is derived from the full status, so the hub can tell which
                     // kind of logout to perform.
@@ -80,22 +80,22 @@ namespace ValnoRo.Core.Unit.Network.Rest.Services
         public async Task<TryApiResult<TResponse>> TryPostAsync<TRequest, TResponse>(TRequest request, string type, string command, string apiVersion = "") 
             where TResponse : class
         {
-            var rest = ServerRequestsFactory.CreateServerRestRequest(
+            var serverRequest = ServerRequestsFactory.CreateServerRestRequest(
                 type,
                 string.IsNullOrEmpty(apiVersion) ? ApiVersion : apiVersion,
                 command,
                 request);
 
-            var result = await _restClientService.TryPostAsync<ServerRequest, ServerResponseData>(rest, SettingUriData.PrivateRestUri).ConfigureAwait(false);
+            var result = await _restClientService.TryPostAsync<ServerRequest, ServerResponseData>(serverRequest, SettingUriData.PrivateRestUri).ConfigureAwait(false);
 
             if (!result.OperationSucceeded)
                 return TryApiResult.Unsucceed<TResponse>("internet_or_server_error");
 
-            var sucessOperation = result.Result.Status.GetStatusCodeErrorPart;
+            var responseStatus = result.Result.Status.GetStatusCodeErrorPart;
             var messageOperation = result.Result.Status.Message;
             if (!_responseHandler.CheckResponse(result.Result))
             {
-                if(sucessOperation == ResponseStatus.Unauthorized)
+                if(responseStatus == ResponseStatus.Unauthorized)
                 {
                     LogoutType logoutType = _responseHandler.CheckUnauthorizedResponse(result.Result.Status);
                     _notificationHubService.AutoLogout(logoutType);
@@ -113,20 +113,20 @@ namespace ValnoRo.Core.Unit.Network.Rest.Services
         {
             // Passing request.Id makes the message id equal the offline object's Id instead of a
             // fresh Guid. Any queued copy keeps that id.
-            var rest = ServerRequestsFactory.CreateServerRestRequest(
+            var serverRequest = ServerRequestsFactory.CreateServerRestRequest(
                 type,
                 string.IsNullOrEmpty(apiVersion) ? ApiVersion : apiVersion,
                 command,
                 request,
                 request.Id);
 
-            var result = await _restClientService.TryPostAsync<ServerRequest, ServerResponse>(rest, SettingUriData.PrivateRestUri).ConfigureAwait(false);
+            var result = await _restClientService.TryPostAsync<ServerRequest, ServerResponse>(serverRequest, SettingUriData.PrivateRestUri).ConfigureAwait(false);
 
             if (!result.OperationSucceeded)
             {
                 // Only transport failures are queued, and the queued item is the request already
                 // built. A server rejection, including Unauthorized, is returned and never queued.
-                await _offlineCommandsOperationService.AddOfflineCommand(rest);
+                await _offlineCommandsOperationService.AddOfflineCommand(serverRequest);
                 // Exception with an empty message marks the queued case. ServerError marks a reply
                 // the server rejected.
                 return TryOfflineApiResult.Unsucceed<ResponseStatus>(ApiResult.Exception, "");
@@ -154,28 +154,28 @@ namespace ValnoRo.Core.Unit.Network.Rest.Services
             where TRequest : IOfflineObject 
             where TResponse : class
         {
-            var rest = ServerRequestsFactory.CreateServerRestRequest(
+            var serverRequest = ServerRequestsFactory.CreateServerRestRequest(
                 type,
                 string.IsNullOrEmpty(apiVersion) ? ApiVersion : apiVersion,
                 command,
                 request,
                 request.Id);
 
-            var result = await _restClientService.TryPostAsync<ServerRequest, ServerResponseData>(rest, SettingUriData.PrivateRestUri).ConfigureAwait(false);
+            var result = await _restClientService.TryPostAsync<ServerRequest, ServerResponseData>(serverRequest, SettingUriData.PrivateRestUri).ConfigureAwait(false);
 
             if (!result.OperationSucceeded)
             {
                 // The queue write is awaited, so the request is stored before the caller sees the
                 // failure.
-                await _offlineCommandsOperationService.AddOfflineCommand(rest);
+                await _offlineCommandsOperationService.AddOfflineCommand(serverRequest);
                 return TryOfflineApiResult.Unsucceed<TResponse>(ApiResult.Exception, "");
             }
 
-            var successOperation = result.Result.Status.GetStatusCodeErrorPart;
+            var responseStatus = result.Result.Status.GetStatusCodeErrorPart;
             var messageOperation = result.Result.Status.Message;
             if (!_responseHandler.CheckResponse(result.Result))
             {
-                if(successOperation == ResponseStatus.Unauthorized)
+                if(responseStatus == ResponseStatus.Unauthorized)
                 {
                     LogoutType logoutType = _responseHandler.CheckUnauthorizedResponse(result.Result.Status);
                     _notificationHubService.AutoLogout(logoutType);

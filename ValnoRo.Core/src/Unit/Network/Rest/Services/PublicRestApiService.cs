@@ -32,35 +32,33 @@ namespace ValnoRo.Core.Unit.Network.Rest.Services
         public async Task<TryApiResult<ResponseStatus>> TryPostAsync<TRequest>(TRequest request, string type, string command, string apiVersion = "")
         {
             // A null or empty apiVersion falls back to ApiVersion, "1".
-            var rest = ServerRequestsFactory.CreateServerRestRequest(
+            var serverRequest = ServerRequestsFactory.CreateServerRestRequest(
                 type,
                 string.IsNullOrEmpty(apiVersion) ? ApiVersion : apiVersion,
                 command,request);
-            // The cast throws InvalidCastException if the injected client does not also implement
-            // IRestPostClientService.
-            var result = await ((IRestPostClientService)_restClientService).PostAsync<ServerRequest, ServerResponse>(rest, SettingUriData.PublicRestUri).ConfigureAwait(false);
+            var result = await _restClientService.PostAsync<ServerRequest, ServerResponse>(serverRequest, SettingUriData.PublicRestUri).ConfigureAwait(false);
             // A transport failure yields an empty message here, not the private service's error
             // key.
             if(!result.OperationSucceeded) return TryApiResult.Unsucceed<ResponseStatus>("");
 
-            var messsageOperation = result.Result.Status.Message;
+            var messageOperation = result.Result.Status.Message;
             // Any rejected status, Unauthorized included, is only reported back as a failure with
             // the server message.
-            if(!_responseHandler.CheckResponse(result.Result)) return TryApiResult.Unsucceed<ResponseStatus>(messsageOperation);
+            if(!_responseHandler.CheckResponse(result.Result)) return TryApiResult.Unsucceed<ResponseStatus>(messageOperation);
 
-            return TryApiResult.Create<ResponseStatus>(true,result.Result.Status.GetStatusCodeErrorPart,messsageOperation);
+            return TryApiResult.Create<ResponseStatus>(true,result.Result.Status.GetStatusCodeErrorPart,messageOperation);
         }
 
         public async Task<TryApiResult<TResponse>> TryPostAsync<TRequest, TResponse>(TRequest request, string type, string command, string apiVersion = "")
             where TResponse : class
         {
-            var rest = ServerRequestsFactory.CreateServerRestRequest(
+            var serverRequest = ServerRequestsFactory.CreateServerRestRequest(
                 type,
                 string.IsNullOrEmpty(apiVersion) ? ApiVersion : apiVersion,
                 command,
                 request);
 
-            var result = await ((IRestPostClientService)_restClientService).PostAsync<ServerRequest, ServerResponseData>(rest, SettingUriData.PublicRestUri).ConfigureAwait(false);
+            var result = await _restClientService.PostAsync<ServerRequest, ServerResponseData>(serverRequest, SettingUriData.PublicRestUri).ConfigureAwait(false);
             if(!result.OperationSucceeded) return TryApiResult.Unsucceed<TResponse>("");
 
             var messageOperation = result.Result.Status.Message;
