@@ -22,15 +22,15 @@ namespace ValnoRo.Core.Unit.Calendar.Extensions
         public static DateTime GetPageLastDay(this DateTime selectedDate)
         {
             var firstDate = new DateTime(selectedDate.Year, selectedDate.Month, 1);
-            var lastDateLoc = firstDate.AddMonths(1).AddDays(-1);
-            var lastDateDayOfWeek = lastDateLoc.GetDayOfWeek();
+            var lastDate = firstDate.AddMonths(1).AddDays(-1);
+            var lastDateDayOfWeek = lastDate.GetDayOfWeek();
         
             var diff = (7 - lastDateDayOfWeek) % 7+6;
 
-            if ((lastDateLoc - firstDate).Days + diff >= 7 * 6 - 1)
+            if ((lastDate - firstDate).Days + diff >= 7 * 6 - 1)
                 diff = diff % 7;
          
-            return lastDateLoc.AddDays(diff);
+            return lastDate.AddDays(diff);
         }
         
         private static int GetDayOfWeek(this DateTime dateTime, DayOfWeek dayOfWeek = DayOfWeek.Monday)

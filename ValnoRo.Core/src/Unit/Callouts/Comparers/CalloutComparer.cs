@@ -20,8 +20,7 @@ namespace ValnoRo.Core.Unit.Callouts.Comparers
                 return y?.ScheduleDate == null ? 0 : -1;
             if (y?.ScheduleDate == null)
                 return 1;
-            var xDate = x.ScheduleDate.Value;
-            return xDate.CompareTo(y.ScheduleDate.Value);
+            return x.ScheduleDate.Value.CompareTo(y.ScheduleDate.Value);
         }
     }
 }

@@ -11,16 +11,16 @@ namespace ValnoRo.Core.Unit.Callouts.Mappers
     /// </summary>
     public static class CalloutOrderMapper
     {
-        public static CalloutOrderEntity ToEntity(this string id, string calloutId)
+        public static CalloutOrderEntity ToEntity(this string orderId, string calloutId)
         {
-            if (string.IsNullOrEmpty(id))
+            if (string.IsNullOrEmpty(orderId))
                 return null;
 
             return new CalloutOrderEntity
                    {
                        Id = Guid.NewGuid().ToString(),
                        CalloutId = calloutId,
-                       OrderId = id
+                       OrderId = orderId
                    };
         }
 
@@ -28,15 +28,15 @@ namespace ValnoRo.Core.Unit.Callouts.Mappers
         /// Empty ids are filtered out before mapping, so no null entries reach the list. calloutId
         /// itself is not checked.
         /// </summary>
-        public static List<CalloutOrderEntity> ToEntities(IEnumerable<string> ids,
+        public static List<CalloutOrderEntity> ToEntities(IEnumerable<string> orderIds,
             string calloutId)
         {
             var entities = new List<CalloutOrderEntity>();
 
-            if (ids == null || !ids.Any())
+            if (orderIds == null || !orderIds.Any())
                 return entities;
 
-            entities.AddRange(ids
+            entities.AddRange(orderIds
                 .Where(x => !string.IsNullOrEmpty(x))
                 .Select(x => CalloutOrderMapper.ToEntity(x, calloutId)));
 

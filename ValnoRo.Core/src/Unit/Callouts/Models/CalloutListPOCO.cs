@@ -126,9 +126,9 @@ namespace ValnoRo.Core.Unit.Callouts.Models
         /// If no item in ItemsSource has this id, or ItemsSource is null, SelectedCallout becomes
         /// null while CalloutSelected is still set true.
         /// </summary>
-        public IMvxAsyncCommand<string> ShowCalloutPreviewCommand => _showCalloutPreviewCommand ?? (_showCalloutPreviewCommand = new MvxAsyncCommand<string>(async item =>
+        public IMvxAsyncCommand<string> ShowCalloutPreviewCommand => _showCalloutPreviewCommand ?? (_showCalloutPreviewCommand = new MvxAsyncCommand<string>(async calloutId =>
         {
-            SelectedCallout = ItemsSource?.FirstOrDefault(x => x.Id == item);
+            SelectedCallout = ItemsSource?.FirstOrDefault(x => x.Id == calloutId);
             CalloutSelected = true;
         }));
 

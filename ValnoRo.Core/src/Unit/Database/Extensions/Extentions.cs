@@ -12,10 +12,10 @@ namespace ValnoRo.Core.Unit.Database.Extensions
         /// <summary>
         /// Falls back to the CLR type name when no Table attribute is present.
         /// </summary>
-        public static string GetTableNameAttribute(this Type obj)
+        public static string GetTableNameAttribute(this Type type)
         {
-            string name = obj.Name;
-            var attributes = obj.GetTypeInfo().GetCustomAttributes();
+            string name = type.Name;
+            var attributes = type.GetTypeInfo().GetCustomAttributes();
             var tableAttribute = attributes.OfType<TableAttribute>().FirstOrDefault();
             if (tableAttribute != null)
             {

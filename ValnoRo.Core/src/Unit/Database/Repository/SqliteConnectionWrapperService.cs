@@ -78,7 +78,7 @@ namespace ValnoRo.Core.Unit.Database.Repository
         {
             // The delete runs on the synchronous connection inside a transaction, so it ends as
             // one unit.
-            return RunInTransactionAsync(obj => obj.Table<T>().Delete(expression));
+            return RunInTransactionAsync(connection => connection.Table<T>().Delete(expression));
         }
 
         public Task<int> DeleteAllAsync(string tableName, IEnumerable<int> pkIds)

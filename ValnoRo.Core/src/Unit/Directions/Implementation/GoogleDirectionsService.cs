@@ -42,7 +42,7 @@ namespace ValnoRo.Core.Unit.Directions.Implementation
                 url += $"&waypoints={Uri.EscapeDataString(waypoints)}";
             }
 
-            var result = await ((IRestGetClientService)_restClientService).GetAsync<DirectionsResponse>(url).ConfigureAwait(false);
+            var result = await _restClientService.GetAsync<DirectionsResponse>(url).ConfigureAwait(false);
 
             if (!result.OperationSucceeded)
             {

@@ -19,14 +19,12 @@ namespace ValnoRo.Core.Unit.Discounts.Mappers
                 return null;
             }
 
-            var entity = new DiscountDepartmentEntity
+            return new DiscountDepartmentEntity
             {
                 Id = Guid.NewGuid().ToString(),
                 DiscountId = discountId,
                 DepartmentId = departmentId
             };
-
-            return entity;
         }
 
         /// <summary>

@@ -2,9 +2,7 @@ using ValnoRo.Core.Common.Enums;
 using ValnoRo.Core.Common.Interfaces;
 using ValnoRo.Core.Unit.Database.Interfaces;
 using ValnoRo.Core.Unit.Network.Models;
-using System;
 using System.Collections.Generic;
-using System.Linq.Expressions;
 using System.Threading.Tasks;
 using ValnoRo.Core.Unit.OfflineData.Abstractions;
 using ValnoRo.Core.Unit.OfflineData.Entities;
@@ -24,7 +22,7 @@ namespace ValnoRo.Core.Unit.OfflineData.Services
         /// Replay order: lower Priority first, then oldest Timestamp, so dependent commands keep
         /// their sequence.
         /// </summary>
-        private string _getOfflineComandsQuery = @"Select * From OfflineRequests
+        private string _getOfflineCommandsQuery = @"Select * From OfflineRequests
                                                 ORDER BY OfflineRequests.Priority, OfflineRequests.Timestamp";
 
         public OfflineCommandsOperationService(IDataContextService dataContextService,
@@ -55,13 +53,12 @@ namespace ValnoRo.Core.Unit.OfflineData.Services
 
         public Task<List<OfflineRequestEntity>> GetOfflineCommands()
         {
-            return _dataContextService.QueryWrapper.QueryAsync<OfflineRequestEntity>(_getOfflineComandsQuery);
+            return _dataContextService.QueryWrapper.QueryAsync<OfflineRequestEntity>(_getOfflineCommandsQuery);
         }
 
         public Task RemoveCommand(string commandId)
         {
-            Expression<Func<OfflineRequestEntity, bool>> query = x => x.Id == commandId;
-            return _dataContextService.OfflineRequestsRepository.DeleteAsync(query);
+            return _dataContextService.OfflineRequestsRepository.DeleteAsync(x => x.Id == commandId);
         }
     }
 }

@@ -26,9 +26,7 @@ namespace ValnoRo.Core.Unit.Orders.Comparers
                 return 1;
             }
 
-            DateTime xTime = x.CreationTime.Value;
-
-            return xTime.CompareTo(y.CreationTime.Value);
+            return x.CreationTime.Value.CompareTo(y.CreationTime.Value);
         }
     }
 }

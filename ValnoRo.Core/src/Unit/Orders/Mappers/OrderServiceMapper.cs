@@ -41,16 +41,16 @@ namespace ValnoRo.Core.Unit.Orders.Mappers
         /// </summary>
         public static List<OrderServiceEntity> ToEntities(this IEnumerable<OrderService> orderServices)
         {
-            var enities = new List<OrderServiceEntity>();
+            var entities = new List<OrderServiceEntity>();
 
             if (orderServices == null || !orderServices.Any())
             {
-                return enities;
+                return entities;
             }
 
-            enities.AddRange(orderServices.Select(x => x.ToEntity()).Where(x => x != null));
+            entities.AddRange(orderServices.Select(x => x.ToEntity()).Where(x => x != null));
 
-            return enities;
+            return entities;
         }
 
         /// <summary>
@@ -81,16 +81,16 @@ namespace ValnoRo.Core.Unit.Orders.Mappers
 
         public static List<OrderServiceEntity> ToEntities(this IEnumerable<OrderServicePOCO> orderServices)
         {
-            var enities = new List<OrderServiceEntity>();
+            var entities = new List<OrderServiceEntity>();
 
             if (orderServices == null || !orderServices.Any())
             {
-                return enities;
+                return entities;
             }
 
-            enities.AddRange(orderServices.Select(x => x.ToEntity()).Where(x => x != null));
+            entities.AddRange(orderServices.Select(x => x.ToEntity()).Where(x => x != null));
 
-            return enities;
+            return entities;
         }
 
         /// <summary>

@@ -32,11 +32,11 @@ namespace ValnoRo.Core.Unit.Orders.Models
         /// <summary>
         /// Always false, so a row whose Id is already present is never refreshed from a newer view.
         /// </summary>
-        public override bool NeedUpdate(OrderServiceView t)
+        public override bool NeedUpdate(OrderServiceView orderService)
             => false;
 
-        public override bool Equals(OrderServiceView t)
-            => t.Id == Id;
+        public override bool Equals(OrderServiceView orderService)
+            => orderService.Id == Id;
         
         public override string Id { get; set; }
 

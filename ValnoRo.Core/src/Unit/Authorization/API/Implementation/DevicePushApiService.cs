@@ -10,21 +10,21 @@ namespace ValnoRo.Core.Unit.Authorization.API.Implementation
 {
     class DevicePushApiService : IDevicePushApiService
     {
-        private readonly IPrivateRestApiService _restAttempService;
-        private readonly IPlatformService _platformSerive;
+        private readonly IPrivateRestApiService _privateRestApiService;
+        private readonly IPlatformService _platformService;
 
         public DevicePushApiService(
-            IPrivateRestApiService restAttemptService,
+            IPrivateRestApiService privateRestApiService,
             IPlatformService platformService)
         {
-            _restAttempService = restAttemptService;
-            _platformSerive = platformService;
+            _privateRestApiService = privateRestApiService;
+            _platformService = platformService;
         }
 
         public Task<TryApiResult<ResponseStatus>> RegisterDeviceForPushNotification(string pushToken)
         {
-            return _restAttempService.TryPostAsync(
-                new RegisterDeviceData(_platformSerive.Platform.ToString().ToLower(), pushToken),
+            return _privateRestApiService.TryPostAsync(
+                new RegisterDeviceData(_platformService.Platform.ToString().ToLower(), pushToken),
                 "300",
                 DevicePushApiCommand.RegisterDevice.Name);
         }

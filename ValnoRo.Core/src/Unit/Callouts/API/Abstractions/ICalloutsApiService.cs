@@ -20,6 +20,6 @@ namespace ValnoRo.Core.Unit.Callouts.API.Abstractions
         Task<TryOfflineApiResult<CalloutResponse>> AddOrderToCallout(AddOrderToCalloutData addOrderToCalloutData);
         Task<TryOfflineApiResult<CalloutResponse>> DeleteOrderFromCallout(DeleteOrderFromCalloutData deleteOrderFromCalloutData);
      
-        Task<TryOfflineApiResult<CalloutResponse>> CloseCallout(CloseCalloutData сloseCalloutData);
+        Task<TryOfflineApiResult<CalloutResponse>> CloseCallout(CloseCalloutData closeCalloutData);
     }
 }

@@ -42,9 +42,9 @@ namespace ValnoRo.Core.Unit.Callouts.API.Services
                 "404", CalloutsApiCommand.AddOrderToCallout.Name);
         }
 
-        public Task<TryOfflineApiResult<CalloutResponse>> CloseCallout(CloseCalloutData сloseCalloutData)
+        public Task<TryOfflineApiResult<CalloutResponse>> CloseCallout(CloseCalloutData closeCalloutData)
         {
-            return _privateRestApiService.TryPostAsyncWithOffline<CloseCalloutData, CalloutResponse>(сloseCalloutData,
+            return _privateRestApiService.TryPostAsyncWithOffline<CloseCalloutData, CalloutResponse>(closeCalloutData,
                 "404", CalloutsApiCommand.CloseCallout.Name);
         }
     }

@@ -12,6 +12,6 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Abstractions
     {
         Task Delete(List<string> calloutIds);
 
-        Task<List<CalloutOrderEntity>> InsertOrUpdate(List<CalloutOrderEntity> calloutEntities);
+        Task<List<CalloutOrderEntity>> InsertOrUpdate(List<CalloutOrderEntity> calloutOrderEntities);
     }
 }

@@ -77,11 +77,10 @@ where callout.Id = ?";
         {
             // With finished callouts excluded, only status values below 3 remain.
             var statusQuery = withFinished ? string.Empty : " AND callout.Status < 3";
-            var result = await _dataContextService.QueryWrapper.QueryAsync<CalloutView>(
+            return await _dataContextService.QueryWrapper.QueryAsync<CalloutView>(
                     string.Format(GetCalloutsQuery, statusQuery),
                     selectedDate.Ticks,
                     selectedDate.AddDays(1).Ticks);
-            return result;
         }
 
         public async Task<OpenCalloutView> GetCallout(string calloutId)

@@ -51,7 +51,7 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
             _notificationHubService.OnShowFinishedCalloutsChanged += ShowFinishedCalloutChanged;
             _notificationHubService.OnCalloutChanged += CalloutChanged;
             _notificationHubService.OnCalloutDeleted += CalloutDeleted;
-            _notificationHubService.OnCalloutSynced += CalloutSycned;
+            _notificationHubService.OnCalloutSynced += CalloutSynced;
 
 
             SelectedDate = DateTime.Today;
@@ -62,16 +62,16 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
             Task.Run(() => InitCallouts());
         }
 
-        private void CalloutSycned(object sender, EventArgs e)
+        private void CalloutSynced(object sender, EventArgs e)
         {
             InitCallouts();
         }
 
-        private void CalloutDeleted(object sender, string e)
+        private void CalloutDeleted(object sender, string calloutId)
         {
             // Removal goes by id; an id that is not in the list is passed through to the
             // collection as is.
-            CalloutList.ItemsSource.Remove(new List<string>{e});
+            CalloutList.ItemsSource.Remove(new List<string>{calloutId});
         }
 
         private void CalloutChanged(object sender, CalloutView callout)

@@ -47,7 +47,7 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
             WHERE Id = ?
             ";
 
-        private const string DeleteCalloutOrderEntity =
+        private const string DeleteCalloutOrderQuery =
             @"DELETE
                 FROM CalloutOrders
                 WHERE CalloutId = ? AND OrderId = ?
@@ -134,7 +134,7 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
             // orders total.
             var order = await _orderCacheService.GetFullOrderView(orderId);
 
-            await _dataContextService.CalloutOrdersRepository.ExecuteAsync(DeleteCalloutOrderEntity,
+            await _dataContextService.CalloutOrdersRepository.ExecuteAsync(DeleteCalloutOrderQuery,
                 new object[] {calloutId, orderId});
 
             await _syncDataContextService.OrderEntitySyncService.Delete(new List<string> {orderId});
@@ -199,14 +199,14 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
         {
             // Each order service gets an id if it has none and is tied to this order before being
             // mapped into the DTO.
-            foreach (var os in orderServices)
+            foreach (var orderService in orderServices)
             {
-                if (string.IsNullOrEmpty(os.Id))
+                if (string.IsNullOrEmpty(orderService.Id))
                 {
-                    os.Id = Guid.NewGuid().ToString();
+                    orderService.Id = Guid.NewGuid().ToString();
                 }
 
-                os.OrderId = order.Id;
+                orderService.OrderId = order.Id;
             }
 
 
@@ -263,14 +263,14 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
             List<PreanalyticTube> preanalyticsTubes, List<PreanalyticQuestion> preanalyticsQuestions, double prevPrice,
             string calloutId)
         {
-            foreach (var os in orderServices)
+            foreach (var orderService in orderServices)
             {
-                if (string.IsNullOrEmpty(os.Id))
+                if (string.IsNullOrEmpty(orderService.Id))
                 {
-                    os.Id = Guid.NewGuid().ToString();
+                    orderService.Id = Guid.NewGuid().ToString();
                 }
 
-                os.OrderId = order.Id;
+                orderService.OrderId = order.Id;
             }
 
 

@@ -49,7 +49,7 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
         /// Updates rows whose Id already exists, inserts the rest, and returns both; the input list
         /// is changed, as matched items are removed from it.
         /// </summary>
-        public async Task<List<CalloutOrderEntity>> InsertOrUpdate(List<CalloutOrderEntity> calloutEntities)
+        public async Task<List<CalloutOrderEntity>> InsertOrUpdate(List<CalloutOrderEntity> calloutOrderEntities)
         {
             await _blocker.WaitAsync();
 
@@ -57,14 +57,14 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
             {
                 var entities = new List<CalloutOrderEntity>();
 
-                if (calloutEntities == null || !calloutEntities.Any())
+                if (calloutOrderEntities == null || !calloutOrderEntities.Any())
                 {
                     return entities;
                 }
 
                 // Ids are looked up in chunks of 999, within SQLite's default limit on bound
                 // parameters; 2500 ids make three queries of 999, 999 and 502.
-                var batches = await Task.WhenAll(calloutEntities.Select(x => x.Id).Batch(999).Select(x => _context.CalloutOrdersRepository.GetAll(y => x.Contains(y.Id))));
+                var batches = await Task.WhenAll(calloutOrderEntities.Select(x => x.Id).Batch(999).Select(x => _context.CalloutOrdersRepository.GetAll(y => x.Contains(y.Id))));
                
                 entities = batches.SelectMany(d => d).ToList();
 
@@ -72,17 +72,17 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
                 {
                     foreach (var entity in entities)
                     {
-                        Update(entity, calloutEntities.FirstOrDefault(x => x.Id == entity.Id));
+                        Update(entity, calloutOrderEntities.FirstOrDefault(x => x.Id == entity.Id));
                     }
 
                     await _context.CalloutOrdersRepository.UpdateAll(entities);
                     // Only ids not found locally remain for the insert below.
-                    calloutEntities.RemoveAll(x => entities.Any(y => y.Id == x.Id));
+                    calloutOrderEntities.RemoveAll(x => entities.Any(y => y.Id == x.Id));
                 }
 
-                await _context.CalloutOrdersRepository.InsertAllAsync(calloutEntities).ConfigureAwait(false);
+                await _context.CalloutOrdersRepository.InsertAllAsync(calloutOrderEntities).ConfigureAwait(false);
 
-                entities.AddRange(calloutEntities);
+                entities.AddRange(calloutOrderEntities);
 
                 return entities;
             }

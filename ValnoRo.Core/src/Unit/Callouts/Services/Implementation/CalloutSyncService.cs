@@ -60,10 +60,10 @@ namespace ValnoRo.Core.Unit.Callouts.Services.Implementation
         {
             try
             {
-                var from = await _dataContextService.CalloutsRepository
+                var lastUpdated = await _dataContextService.CalloutsRepository
                     .ExecuteScalarAsync(GetCalloutsMaxUpdatedString);
 
-                var result = await SyncRecursiveCallouts(@from);
+                var result = await SyncRecursiveCallouts(lastUpdated);
 
                 // The synced notice is sent only when every page succeeded.
                 if (result)

@@ -19,7 +19,7 @@ namespace ValnoRo.Core.Unit.Discounts.Services.Implementation
         private readonly IDataContextService _dataContextService;
         private readonly IProfileService _profileService;
 
-        private readonly string OrderDiscountView =
+        private readonly string OrderDiscountQuery =
                 @"SELECT
                 discount.Id as Id,
                 discount.Name as Name,
@@ -74,7 +74,7 @@ namespace ValnoRo.Core.Unit.Discounts.Services.Implementation
         public async Task<OrderDiscountView> GetOrderDiscount(string discountId)
         {
             var task = _dataContextService
-                .QueryWrapper.QueryAsync<OrderDiscountView>(OrderDiscountView, discountId);
+                .QueryWrapper.QueryAsync<OrderDiscountView>(OrderDiscountQuery, discountId);
             await Task.WhenAll(new Task[] { task });
 
             // Returns null when no discount has that id.

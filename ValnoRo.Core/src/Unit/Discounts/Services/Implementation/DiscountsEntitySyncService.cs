@@ -79,13 +79,13 @@ namespace ValnoRo.Core.Unit.Discounts.Services.Implementation
 
                 // Ids are looked up in chunks of 999, matching SQLite's default limit on bound
                 // parameters per statement; 2500 ids become three queries of 999, 999 and 502.
-                var existedEntities = await Task.WhenAll(discountEntities
+                var existingEntities = await Task.WhenAll(discountEntities
                     .Select(x => x.Id)
                     .Batch(999)
                     .Select(x => _context.DiscountsRepository.GetAll(y => x.Contains(y.Id)))
                     .ToList());
 
-                entities = existedEntities.SelectMany(d => d).ToList();
+                entities = existingEntities.SelectMany(d => d).ToList();
 
                 if (entities.Any())
                 {
@@ -132,13 +132,13 @@ namespace ValnoRo.Core.Unit.Discounts.Services.Implementation
                     return entities;
                 }
 
-                var existedEntities = await Task.WhenAll(discountEntities
+                var existingEntities = await Task.WhenAll(discountEntities
                     .Select(x => x.Id)
                     .Batch(999)
                     .Select(x => _context.DiscountsRepository.GetAll(y => x.Contains(y.Id)))
                     .ToList());
 
-                entities = existedEntities.SelectMany(d => d).ToList();
+                entities = existingEntities.SelectMany(d => d).ToList();
 
                 if (entities.Any())
                 {

@@ -70,49 +70,49 @@ namespace ValnoRo.Core.Unit.Discounts.Services.Implementation
 
         private async Task<bool> SyncRecursiveDiscounts(long from)
         {
-            var discounts = await _discountsApiService.GetUpdatedDiscounts(from).ConfigureAwait(false);
+            var result = await _discountsApiService.GetUpdatedDiscounts(from).ConfigureAwait(false);
 
-            if (!discounts.OperationSucceeded)
+            if (!result.OperationSucceeded)
             {
                 return false;
             }
 
-            var dicounts = discounts.Result.Discounts;
+            var discounts = result.Result.Discounts;
 
             // Discount rows are written before their links.
-            await _syncDataContextService.DiscountsEntitySyncService.InsertOrUpdate(dicounts.ToEntities()).ConfigureAwait(false);
+            await _syncDataContextService.DiscountsEntitySyncService.InsertOrUpdate(discounts.ToEntities()).ConfigureAwait(false);
 
             // Links are cleared for every discount on the page, so a discount whose department
             // list is now empty ends up with no departments.
             await _syncDataContextService.DiscountDepartmentEntitySyncService
-                .Delete(dicounts.Select(x => x.Id).ToList());
+                .Delete(discounts.Select(x => x.Id).ToList());
 
-            var discountDepartmenEntities = dicounts.SelectMany(x => x.DepartmentIds.ToDiscountDepartmentEntities(x.Id)).ToList();
+            var discountDepartmentEntities = discounts.SelectMany(x => x.DepartmentIds.ToDiscountDepartmentEntities(x.Id)).ToList();
 
             await _syncDataContextService.DiscountDepartmentEntitySyncService
-                .ReplaceDiscountDepartments(discountDepartmenEntities);
+                .ReplaceDiscountDepartments(discountDepartmentEntities);
 
             // Same clearing for service links, because ReplaceDiscountServices only touches
             // discounts that still have at least one link.
             await _syncDataContextService.DiscountServiceEntitySyncService
-                .Delete(dicounts.Select(x => x.Id).ToList());
+                .Delete(discounts.Select(x => x.Id).ToList());
 
-            var discountServicesEntities = dicounts.SelectMany(x => x.DiscountServicesIds.ToEntities(x.Id)).ToList();
+            var discountServiceEntities = discounts.SelectMany(x => x.DiscountServicesIds.ToEntities(x.Id)).ToList();
 
             await _syncDataContextService.DiscountServiceEntitySyncService
-                .ReplaceDiscountServices(discountServicesEntities);
+                .ReplaceDiscountServices(discountServiceEntities);
 
             // A short page means the server has nothing more. A full page continues after the
             // largest timestamp on it below its MAX, so discounts sharing the MAX across the page
             // boundary come again instead of being skipped; a page of 50 with 1100 and MAX 1200
             // requests changes after 1100. A page all of one timestamp continues after it, past
             // the rest of that timestamp's discounts.
-            if (dicounts.Count() < AppSettings.DefaultPageSize)
+            if (discounts.Count() < AppSettings.DefaultPageSize)
             {
                 return true;
             }
 
-            return await SyncRecursiveDiscounts(dicounts.Select(x => x.LastUpdated).NextPageCursor());
+            return await SyncRecursiveDiscounts(discounts.Select(x => x.LastUpdated).NextPageCursor());
         }
         #endregion
     }

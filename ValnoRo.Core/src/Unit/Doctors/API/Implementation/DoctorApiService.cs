@@ -14,11 +14,11 @@ namespace ValnoRo.Core.Unit.Doctors.API.Implementation
     /// </summary>
     internal class DoctorApiService : IDoctorsApiService
     {
-        private readonly IPrivateRestApiService _restAttempService;
+        private readonly IPrivateRestApiService _privateRestApiService;
 
-        public DoctorApiService(IPrivateRestApiService restAttemptService)
+        public DoctorApiService(IPrivateRestApiService privateRestApiService)
         {
-            _restAttempService = restAttemptService;
+            _privateRestApiService = privateRestApiService;
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace ValnoRo.Core.Unit.Doctors.API.Implementation
         /// </summary>
         public Task<TryApiResult<DoctorResponse>> AutocompleteDoctors(string query, int count, int page)
         {
-            return _restAttempService
+            return _privateRestApiService
                 .TryPostAsync<DoctorData, DoctorResponse>(new DoctorData(query, count, page),
                     302.ToString(),
                     DoctorApiCommand.AutocompleteDoctors.Name);
@@ -34,7 +34,7 @@ namespace ValnoRo.Core.Unit.Doctors.API.Implementation
 
         public Task<TryApiResult<DoctorResponse>> ActualizeDoctors(List<DoctorInfoView> doctorInfoViews)
         {
-            return _restAttempService
+            return _privateRestApiService
                 .TryPostAsync<ActualizeDoctorData, DoctorResponse>(new ActualizeDoctorData(doctorInfoViews),
                     302.ToString(),
                     DoctorApiCommand.ActualizeDoctors.Name);
@@ -42,7 +42,7 @@ namespace ValnoRo.Core.Unit.Doctors.API.Implementation
 
         public Task<TryApiResult<DoctorResponse>> GetDoctorsInfo(List<string> doctorIds)
         {
-            return _restAttempService
+            return _privateRestApiService
                 .TryPostAsync<DoctorInfoData, DoctorResponse>(new DoctorInfoData(doctorIds),
                     302.ToString(),
                     DoctorApiCommand.GetDoctorsInfo.Name);

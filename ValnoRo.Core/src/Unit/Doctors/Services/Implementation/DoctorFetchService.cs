@@ -31,14 +31,14 @@ namespace ValnoRo.Core.Unit.Doctors.Services.Implementation
         /// </summary>
         public async Task FetchDoctors(List<string> ids)
         {
-            var disctinct = ids.Distinct().ToList();
-            List<DoctorEntity> dbDoctors = await _doctorCacheService.GetDoctors(disctinct);
+            var distinctIds = ids.Distinct().ToList();
+            List<DoctorEntity> dbDoctors = await _doctorCacheService.GetDoctors(distinctIds);
 
-            if (dbDoctors.Count == disctinct.Count)
+            if (dbDoctors.Count == distinctIds.Count)
                 return;
 
             // Only ids missing from the local cache are requested from the server.
-            List<string> requested = disctinct.Where(x => !dbDoctors.Select(y => y.Id).Contains(x)).ToList();
+            List<string> requested = distinctIds.Where(x => !dbDoctors.Select(y => y.Id).Contains(x)).ToList();
             var data = await _doctorApiService.GetDoctorsInfo(requested);
             // On a failed request nothing is stored, and the missing doctors stay absent until the
             // next fetch.

@@ -52,10 +52,10 @@ namespace ValnoRo.Core.Unit.Doctors.Services.Implementation
 
                 // Ids are looked up in batches of 999, so one query never binds more than 999
                 // parameters.
-                var task = await Task.WhenAll(doctorEntities.Select(x => x.Id).Batch(999)
+                var batchEntities = await Task.WhenAll(doctorEntities.Select(x => x.Id).Batch(999)
                     .Select(x => _context.DoctorRepository.GetAll(y => x.Contains(y.Id))));
 
-                entities = task.SelectMany(d => d).ToList();
+                entities = batchEntities.SelectMany(d => d).ToList();
                 if (entities.Any())
                 {
                     // Existing rows are updated in place with the incoming values and written

@@ -40,12 +40,12 @@ namespace ValnoRo.Core.Unit.Doctors.Services.Implementation
                 if (doctorInfoViews.Count == 0)
                     return true;
 
-                var doctors = await _doctorsApiService.ActualizeDoctors(doctorInfoViews).ConfigureAwait(false);
-                if (!doctors.OperationSucceeded)
+                var apiResponse = await _doctorsApiService.ActualizeDoctors(doctorInfoViews).ConfigureAwait(false);
+                if (!apiResponse.OperationSucceeded)
                     return false;
 
-                var entities = doctors.Result.Doctors.ToList();                
-                await _syncDataContextService.DoctorsEntitySyncService.InsertOrUpdate(entities.ToEntities()).ConfigureAwait(false);
+                var doctors = apiResponse.Result.Doctors.ToList();                
+                await _syncDataContextService.DoctorsEntitySyncService.InsertOrUpdate(doctors.ToEntities()).ConfigureAwait(false);
                 return true;
             }
             catch (System.Exception e)

@@ -35,16 +35,14 @@ namespace ValnoRo.Core.Unit.Materials.Services.Implementation
             {
                 // The largest stored LastUpdated is the watermark; IFNULL gives 0 for an empty
                 // table so the first sync fetches everything.
-                var count = await _dataContextService.MaterialCategoriesRepository
+                var lastUpdated = await _dataContextService.MaterialCategoriesRepository
                     .ExecuteScalarAsync<long>("SELECT IFNULL(MAX(LastUpdated), 0) FROM MaterialCategories");
 
-                var result = await SyncRecursiveMaterialCategories(count);
-                return result;
+                return await SyncRecursiveMaterialCategories(lastUpdated);
             }
             catch (System.Exception e)
             {
-                var exceptionHandlerService = Mvx.Resolve<IExceptionHandlerService>();
-                exceptionHandlerService.HandleException(e);
+                Mvx.Resolve<IExceptionHandlerService>().HandleException(e);
                 return false;
             }
         }

@@ -125,11 +125,11 @@ namespace ValnoRo.Core.Unit.Materials.Services.Implementation
         {
             // One placeholder per id, e.g. three ids give "?,?,?". An empty list yields IN (),
             // which SQLite accepts and which matches nothing.
-            string searchTerm = string.Join(",", serviceIds.Select(x => "?"));
+            string placeholders = string.Join(",", serviceIds.Select(x => "?"));
             var args = serviceIds.Cast<object>().ToArray();
 
             return _dataContextService.QueryWrapper.QueryAsync<ServiceMaterialView>(
-                string.Format(MaterialsForSavedOrderQuery, searchTerm), args);
+                string.Format(MaterialsForSavedOrderQuery, placeholders), args);
         }
 
         public Task<List<MaterialView>> SearchMaterials(string query, int count, int offset,

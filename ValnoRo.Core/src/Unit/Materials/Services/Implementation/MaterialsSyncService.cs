@@ -56,19 +56,19 @@ namespace ValnoRo.Core.Unit.Materials.Services.Implementation
 
         private async Task<bool> SyncRecursiveMaterials(long from)
         {
-            var request = await _materialsApiService.GetUpdatedMaterials(from).ConfigureAwait(false);
-            if (!request.OperationSucceeded)
+            var response = await _materialsApiService.GetUpdatedMaterials(from).ConfigureAwait(false);
+            if (!response.OperationSucceeded)
             {
                 return false;
             }
 
-            var result = request.Result.Materials;
-            await _syncDataContextService.MaterialsEntitySyncService.InsertOrUpdate(result.ToEntities()).ConfigureAwait(false);
+            var materials = response.Result.Materials;
+            await _syncDataContextService.MaterialsEntitySyncService.InsertOrUpdate(materials.ToEntities()).ConfigureAwait(false);
             // A page shorter than DefaultPageSize is the last one. Each full page adds one level of
             // recursion.
-            return result.Count() < AppSettings.DefaultPageSize
+            return materials.Count() < AppSettings.DefaultPageSize
                 ? true
-                : await SyncRecursiveMaterials(result.Select(x => x.LastUpdated).NextPageCursor());
+                : await SyncRecursiveMaterials(materials.Select(x => x.LastUpdated).NextPageCursor());
         }
     }
 }

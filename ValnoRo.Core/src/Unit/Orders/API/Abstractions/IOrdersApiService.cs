@@ -16,8 +16,8 @@ namespace ValnoRo.Core.Unit.Orders.API.Abstractions
         /// Fetches orders changed since the given timestamp.
         /// </summary>
         Task<TryApiResult<GetOrdersResponse>> GetUpdatedOrders(long updatedTimestamp);
-        Task<TryOfflineApiResult<AddOrderResponse>> SaveOrder(Order addOrderData);
-        Task<TryOfflineApiResult<AddOrderResponse>> ProceedOrder(Order editOrderData);
+        Task<TryOfflineApiResult<AddOrderResponse>> SaveOrder(Order order);
+        Task<TryOfflineApiResult<AddOrderResponse>> ProceedOrder(Order order);
         Task<TryOfflineApiResult<ResponseStatus>> DeleteOrder(string orderId);
         /// <summary>
         /// Assigns a new barcode to an existing order.

@@ -50,10 +50,10 @@ namespace ValnoRo.Core.Unit.Orders.API.Services
         /// <summary>
         /// Has no response body, only the resulting status.
         /// </summary>
-        public Task<TryOfflineApiResult<ResponseStatus>> DeleteOrder(string id)
+        public Task<TryOfflineApiResult<ResponseStatus>> DeleteOrder(string orderId)
         {
             return _privateRestApiService.TryPostAsyncWithOffline<DeleteOrdersData>(
-                new DeleteOrdersData(id), ResponseStatus.Authorized.ToString(), OrderApiCommand.DeleteOrder.Name);
+                new DeleteOrdersData(orderId), ResponseStatus.Authorized.ToString(), OrderApiCommand.DeleteOrder.Name);
         }
 
         public Task<TryOfflineApiResult<AddOrderResponse>> UpdateOrderBarcode(string orderId, long barcode)

@@ -14,6 +14,6 @@ namespace ValnoRo.Core.Unit.Orders.Services.Abstractions
         /// </summary>
         Task Delete(List<string> orderIds);
 
-        Task<List<OrderTubeEntity>> InsertOrUpdate(List<OrderTubeEntity> orderTubesEntities);
+        Task<List<OrderTubeEntity>> InsertOrUpdate(List<OrderTubeEntity> orderTubeEntities);
     }
 }

@@ -32,7 +32,7 @@ namespace ValnoRo.Core.Unit.Orders.Services.Implementatons
             FROM OrderService orderservice
             LEFT JOIN Services service ON (service.Id = orderservice.ServiceId)
             WHERE orderservice.OrderId = ?";
-        private readonly string GetNotRefundOrderServicesQuery = @"SELECT
+        private readonly string GetNotRefundedOrderServicesQuery = @"SELECT
             orderservice.Id as Id,
             orderservice.OrderId as OrderId,
             orderservice.ServiceId as ServiceId,
@@ -82,7 +82,7 @@ namespace ValnoRo.Core.Unit.Orders.Services.Implementatons
         /// <returns>not refund order services</returns>
         public Task<List<OrderServiceView>> GetNotRefundedOrderServices(string orderId)
         {
-            return _dataContextService.QueryWrapper.QueryAsync<OrderServiceView>(GetNotRefundOrderServicesQuery, orderId);
+            return _dataContextService.QueryWrapper.QueryAsync<OrderServiceView>(GetNotRefundedOrderServicesQuery, orderId);
         }
         #endregion
     }

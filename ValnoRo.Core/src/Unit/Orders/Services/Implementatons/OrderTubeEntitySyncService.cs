@@ -47,32 +47,32 @@ namespace ValnoRo.Core.Unit.Orders.Services.Implementatons
         /// first, then inserted ones. The caller's list is changed: matched items are removed from
         /// it.
         /// </summary>
-        public async Task<List<OrderTubeEntity>> InsertOrUpdate(List<OrderTubeEntity> orderTubesEntities)
+        public async Task<List<OrderTubeEntity>> InsertOrUpdate(List<OrderTubeEntity> orderTubeEntities)
         {
             await _blocker.WaitAsync();
             try
             {
                 List<OrderTubeEntity> entities = new List<OrderTubeEntity>();
-                if (orderTubesEntities == null || !orderTubesEntities.Any())
+                if (orderTubeEntities == null || !orderTubeEntities.Any())
                     return entities;
 
                 // Ids are looked up in chunks of 999 so each IN list stays within SQLite's default
                 // limit on bound parameters. For example, 2500 ids make three queries of 999, 999
                 // and 502.
-                List<OrderTubeEntity>[] orders = await Task.WhenAll(orderTubesEntities.Select(x => x.Id).Batch(999).Select(x =>
+                List<OrderTubeEntity>[] fetchedEntities = await Task.WhenAll(orderTubeEntities.Select(x => x.Id).Batch(999).Select(x =>
                     _context.OrdersTubesRepository.GetAll(y => x.Contains(y.Id))));
-                entities = orders.SelectMany(d => d).ToList();
+                entities = fetchedEntities.SelectMany(d => d).ToList();
                 if (entities.Any())
                 {
                     foreach (OrderTubeEntity entity in entities)
-                        Update(entity, orderTubesEntities.FirstOrDefault(x => x.Id == entity.Id));
+                        Update(entity, orderTubeEntities.FirstOrDefault(x => x.Id == entity.Id));
                     await _context.OrdersTubesRepository.UpdateAll(entities);
                     // Only items with no stored row are left in the list for the insert below.
-                    orderTubesEntities.RemoveAll(x => entities.Any(y => y.Id == x.Id));
+                    orderTubeEntities.RemoveAll(x => entities.Any(y => y.Id == x.Id));
                 }
 
-                await _context.OrdersTubesRepository.InsertAllAsync(orderTubesEntities).ConfigureAwait(false);
-                entities.AddRange(orderTubesEntities);
+                await _context.OrdersTubesRepository.InsertAllAsync(orderTubeEntities).ConfigureAwait(false);
+                entities.AddRange(orderTubeEntities);
                 return entities;
             }
             finally

@@ -1,5 +1,4 @@
 using ValnoRo.Core.Common.Models;
-using ValnoRo.Core.Unit.Network.Interfaces;
 using ValnoRo.Core.Unit.Network.Rest.Interfaces;
 using System.Threading.Tasks;
 using ValnoRo.Core.Unit.Patients.API.Interfaces;
@@ -12,10 +11,10 @@ namespace ValnoRo.Core.Unit.Patients.API.Implementation
 {
     class PatientsApiService : IPatientsApiService
     {
-        private readonly IPrivateRestApiService _restAttempService;
-        public PatientsApiService(IPrivateRestApiService restAttemptService)
+        private readonly IPrivateRestApiService _privateRestApiService;
+        public PatientsApiService(IPrivateRestApiService privateRestApiService)
         {
-            _restAttempService = restAttemptService;
+            _privateRestApiService = privateRestApiService;
         }
 
         /// <summary>
@@ -24,7 +23,7 @@ namespace ValnoRo.Core.Unit.Patients.API.Implementation
         /// </summary>
         public Task<TryApiResult<PatientResponse>> AutocompletePatients(string query, int count, int page)
         {
-            return ((IRestApiService)_restAttempService).TryPostAsync<PatientData, PatientResponse>(new PatientData(query, count, page),
+            return _privateRestApiService.TryPostAsync<PatientData, PatientResponse>(new PatientData(query, count, page),
                 301.ToString(), PatientApiCommand.AutocompletePatients.Name, "");
         }
 
@@ -34,19 +33,19 @@ namespace ValnoRo.Core.Unit.Patients.API.Implementation
         /// </summary>
         public Task<TryOfflineApiResult<UpdatePatientResponse>> SavePartialPatient(Patient patient)
         {
-            return _restAttempService.TryPostAsyncWithOffline<Patient, UpdatePatientResponse>(patient,
+            return _privateRestApiService.TryPostAsyncWithOffline<Patient, UpdatePatientResponse>(patient,
                 301.ToString(), PatientApiCommand.SavePartialPatient.Name, "");
         }
 
         public Task<TryApiResult<PatientResponse>> ActualizePatients(List<PatientInfoView> patientsInfo)
         {
-            return ((IRestApiService)_restAttempService).TryPostAsync<ActualizePatientData, PatientResponse>(new ActualizePatientData(patientsInfo),
+            return _privateRestApiService.TryPostAsync<ActualizePatientData, PatientResponse>(new ActualizePatientData(patientsInfo),
                 301.ToString(), PatientApiCommand.ActualizePatients.Name, "");
         }
 
         public Task<TryApiResult<PatientResponse>> GetPatientsInfo(List<string> patientIds)
         {
-            return ((IRestApiService)_restAttempService).TryPostAsync<PatientInfoData, PatientResponse>(new PatientInfoData(patientIds),
+            return _privateRestApiService.TryPostAsync<PatientInfoData, PatientResponse>(new PatientInfoData(patientIds),
             301.ToString(), PatientApiCommand.GetPatientsInfo.Name, "");
         }
     }

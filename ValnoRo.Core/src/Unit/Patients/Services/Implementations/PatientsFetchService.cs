@@ -40,13 +40,13 @@ namespace ValnoRo.Core.Unit.Patients.Services.Implementations
 
             // For example, ids ["a","b","c"] with "a" cached sends ["b","c"] to the server.
             var idsToFetch = distinct.Where(x => !patientDb.Select(y => y.Id).Contains(x)).ToList();
-            TryApiResult<PatientResponse> apiresult =
+            TryApiResult<PatientResponse> apiResult =
                 await _patientsApiService.GetPatientsInfo(idsToFetch);
             // On a failed call nothing is stored and nothing is thrown, so the missing patients
             // stay absent until a later fetch.
-            if (apiresult.OperationSucceeded)
+            if (apiResult.OperationSucceeded)
             {
-                await _patientsEntityService.InsertOrUpdate(apiresult.Result.Patients.ToEntities());
+                await _patientsEntityService.InsertOrUpdate(apiResult.Result.Patients.ToEntities());
             }
         }
     }

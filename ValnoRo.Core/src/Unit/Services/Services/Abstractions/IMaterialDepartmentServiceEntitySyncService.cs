@@ -9,7 +9,7 @@ namespace ValnoRo.Core.Unit.Services.Services.Abstractions
     /// </summary>
     public interface IMaterialDepartmentServiceEntitySyncService
     {
-        Task InsertMaterialDepartmentService(List<MaterialDepartmentServiceEntity> materialDepartmentServiceInfoEntitiy);
+        Task InsertMaterialDepartmentService(List<MaterialDepartmentServiceEntity> materialDepartmentServiceEntities);
 
         /// <summary>
         /// Deletes the links for the given department service info ids.

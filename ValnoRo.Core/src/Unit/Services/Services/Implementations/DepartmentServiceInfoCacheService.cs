@@ -90,18 +90,18 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
                         offset
                 });
 
-            var servicesMaterials = await departmentOrderServicesTask;
+            var departmentOrderServices = await departmentOrderServicesTask;
 
             var departmentOrderServiceViews =
-                servicesMaterials.Select(x => new DepartmentOrderServiceMaterialView() { Service = x }).ToList();
+                departmentOrderServices.Select(x => new DepartmentOrderServiceMaterialView() { Service = x }).ToList();
 
             var serviceIds = departmentOrderServiceViews.Select(x => x.Service.ServiceId).ToList();
             // Builds one placeholder per id, so three ids give "?,?,?". With no ids this gives "IN
             // ()".
-            var test = string.Join(",", serviceIds.Select(x => "?"));
+            var placeholders = string.Join(",", serviceIds.Select(x => "?"));
 
             var orderMaterialsTask = _dataContextService.QueryWrapper.QueryAsync<OrderMaterialView>(
-               string.Format(DepartmentServicesMaterialsQuery, test),
+               string.Format(DepartmentServicesMaterialsQuery, placeholders),
                new object[1]
                {
                         _profileService.Profile.DepartmentId
@@ -134,18 +134,18 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
                         _profileService.Profile.DepartmentId
                 });
 
-            var servicesMaterials = (await departmentOrderServicesTask)
+            var departmentOrderServices = (await departmentOrderServicesTask)
                 .Where(x => x.Code.ToUpper().Contains(query.ToUpper()) || x.Name.ToUpper().Contains(query.ToUpper()))
                 .Skip(offset).Take(limit);
 
             var departmentOrderServiceViews =
-                servicesMaterials.Select(x => new DepartmentOrderServiceMaterialView() { Service = x }).ToList();
+                departmentOrderServices.Select(x => new DepartmentOrderServiceMaterialView() { Service = x }).ToList();
 
             var serviceIds = departmentOrderServiceViews.Select(x => x.Service.ServiceId).ToList();
-            var test = string.Join(",", serviceIds.Select(x => "?"));
+            var placeholders = string.Join(",", serviceIds.Select(x => "?"));
 
             var orderMaterialsTask = _dataContextService.QueryWrapper.QueryAsync<OrderMaterialView>(
-               string.Format(DepartmentServicesMaterialsQuery, test),
+               string.Format(DepartmentServicesMaterialsQuery, placeholders),
                new object[1]
                {
                         _profileService.Profile.DepartmentId

@@ -125,9 +125,9 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
 
         private void ResetUpdatedTime(List<DepartmentServiceInfoEntity> entities)
         {
-            foreach (var entitiy in entities)
+            foreach (var entity in entities)
             {
-                entitiy.Updated = 0;
+                entity.Updated = 0;
             }
         }
 

@@ -55,10 +55,10 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
                 return false;
             }
             //Update or Delete ordinary department service info
-            var deletedDepartmentServiceInfosIds = operationResult.Result.DepartmentServiceInfos.Where(x => x.IsDeleted).Select(x => x.Id).ToList();
-            await _syncDataContextService.DepartmentServiceInfoEntitySyncService.Delete(deletedDepartmentServiceInfosIds).ConfigureAwait(false);
+            var deletedDepartmentServiceInfoIds = operationResult.Result.DepartmentServiceInfos.Where(x => x.IsDeleted).Select(x => x.Id).ToList();
+            await _syncDataContextService.DepartmentServiceInfoEntitySyncService.Delete(deletedDepartmentServiceInfoIds).ConfigureAwait(false);
             // Material links of deleted service infos are removed along with them.
-            await _syncDataContextService.MaterialDepartmentServiceEntitySyncService.DeleteMaterialDepartmentServices(deletedDepartmentServiceInfosIds).ConfigureAwait(false);
+            await _syncDataContextService.MaterialDepartmentServiceEntitySyncService.DeleteMaterialDepartmentServices(deletedDepartmentServiceInfoIds).ConfigureAwait(false);
             var departmentServiceInfos = operationResult.Result.DepartmentServiceInfos.Where(x => !x.IsDeleted).ToList();
             await _syncDataContextService.DepartmentServiceInfoEntitySyncService.InsertOrUpdate(DepartmentServiceInfoMapper.ToEntities(departmentServiceInfos)).ConfigureAwait(false);
 
@@ -66,8 +66,8 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
             // deleted before the current MaterialIds are inserted, so inserting without this
             // delete would leave duplicate links.
             await _syncDataContextService.MaterialDepartmentServiceEntitySyncService.DeleteMaterialDepartmentServices(departmentServiceInfos.Select(x => x.Id).ToList()).ConfigureAwait(false);
-            var materialDepartmentServiceInfos = departmentServiceInfos.SelectMany(y => MaterialDepartmentServiceMapper.ToEntities(y.MaterialIds, y.DepartmentId, y.ServiceId, y.Id)).ToList();
-            await _syncDataContextService.MaterialDepartmentServiceEntitySyncService.InsertMaterialDepartmentService(materialDepartmentServiceInfos).ConfigureAwait(false);
+            var materialDepartmentServiceEntities = departmentServiceInfos.SelectMany(y => MaterialDepartmentServiceMapper.ToEntities(y.MaterialIds, y.DepartmentId, y.ServiceId, y.Id)).ToList();
+            await _syncDataContextService.MaterialDepartmentServiceEntitySyncService.InsertMaterialDepartmentService(materialDepartmentServiceEntities).ConfigureAwait(false);
 
             // A page shorter than DefaultPageSize is the last one.
             if (operationResult.Result.DepartmentServiceInfos.Count() < AppSettings.DefaultPageSize)

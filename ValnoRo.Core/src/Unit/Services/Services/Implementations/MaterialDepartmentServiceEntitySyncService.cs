@@ -23,14 +23,14 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
             _context = context;
         }
 
-        public async Task InsertMaterialDepartmentService(List<MaterialDepartmentServiceEntity> materialDepartmentServiceInfoEntitiy)
+        public async Task InsertMaterialDepartmentService(List<MaterialDepartmentServiceEntity> materialDepartmentServiceEntities)
         {
             await _blocker.WaitAsync();
             try
             {
                 // Inserts without checking for existing links, so callers delete the old links for
                 // the same service info first.
-                await _context.MaterialDepartmentServiceRepository.InsertAllAsync(materialDepartmentServiceInfoEntitiy);
+                await _context.MaterialDepartmentServiceRepository.InsertAllAsync(materialDepartmentServiceEntities);
             }
             finally
             {

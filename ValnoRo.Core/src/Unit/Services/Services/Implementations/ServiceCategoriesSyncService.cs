@@ -58,19 +58,19 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
 
             // Each page is written before the next one is fetched. A failure partway keeps the
             // pages already stored, and the next run resumes after them.
-            var syncResult = result.Result.ServiceCategories;
+            var serviceCategories = result.Result.ServiceCategories;
 
-            await _syncDataContextService.ServiceCategoriesEntitySyncService.InsertOrUpdate(syncResult.ToEntities()).ConfigureAwait(false);
+            await _syncDataContextService.ServiceCategoriesEntitySyncService.InsertOrUpdate(serviceCategories.ToEntities()).ConfigureAwait(false);
 
             // A page shorter than DefaultPageSize is treated as the last one. A full page always
             // triggers another request.
-            if (syncResult.Count() < AppSettings.DefaultPageSize)
+            if (serviceCategories.Count() < AppSettings.DefaultPageSize)
             {
                 return true;
             }
 
             // An empty full page is impossible only if DefaultPageSize is positive.
-            return await SyncRecursiveServiceCategories(syncResult.Select(x => x.LastUpdated).NextPageCursor());
+            return await SyncRecursiveServiceCategories(serviceCategories.Select(x => x.LastUpdated).NextPageCursor());
         }
     }
 }

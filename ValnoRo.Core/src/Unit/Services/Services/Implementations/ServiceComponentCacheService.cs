@@ -23,13 +23,13 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
         /// </summary>
         public async Task<ServiceComponentView> GetServiceComponents(string serviceId)
         {
-            List<ServiceComponentEntity> componentsEntities = await _dataContext.ServiceComponentRepository
+            List<ServiceComponentEntity> componentEntities = await _dataContext.ServiceComponentRepository
                 .GetAll(x => x.ServiceId == serviceId);
 
             return new ServiceComponentView
             {
                 ServiceId = serviceId,
-                ComponentIds = componentsEntities?.Select(x => x.ComponentId).ToList() ?? new List<string>()
+                ComponentIds = componentEntities?.Select(x => x.ComponentId).ToList() ?? new List<string>()
             };
         }
 
@@ -39,26 +39,26 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
         /// </summary>
         public async Task<List<ServiceComponentView>> GetCompnentsForServices(List<string> serviceIds)
         {
-            List<ServiceComponentView> compnentsForServices = new List<ServiceComponentView>();
+            List<ServiceComponentView> componentsForServices = new List<ServiceComponentView>();
             if (serviceIds == null || serviceIds.Count == 0)
             {
-                return compnentsForServices;
+                return componentsForServices;
             }
 
             // All links are loaded in one query and then grouped in memory, instead of one query
             // per service.
-            List<ServiceComponentEntity> componentsEntities =
+            List<ServiceComponentEntity> componentEntities =
                     await _dataContext.ServiceComponentRepository.GetAll(x => serviceIds.Contains(x.ServiceId));
 
             foreach (string serviceId in serviceIds)
             {
-                compnentsForServices.Add(new ServiceComponentView
+                componentsForServices.Add(new ServiceComponentView
                 {
                     ServiceId = serviceId,
-                    ComponentIds = componentsEntities?.Where(x => x.ServiceId == serviceId).Select(x => x.ComponentId).ToList() ?? new List<string>()
+                    ComponentIds = componentEntities?.Where(x => x.ServiceId == serviceId).Select(x => x.ComponentId).ToList() ?? new List<string>()
                 });
             }
-            return compnentsForServices;
+            return componentsForServices;
         }
     }
 }

@@ -37,9 +37,9 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
             {
                 // Resumes from the newest stored LastUpdated. An empty table gives 0, which
                 // requests everything.
-                var items = await _dataContextService.ServicesRepository.ExecuteScalarAsync("SELECT IFNULL(MAX(LastUpdated), 0) FROM Services");
+                var lastUpdated = await _dataContextService.ServicesRepository.ExecuteScalarAsync("SELECT IFNULL(MAX(LastUpdated), 0) FROM Services");
 
-                return await SyncRecursiveServices(items);
+                return await SyncRecursiveServices(lastUpdated);
             }
             catch (System.Exception ex)
             {

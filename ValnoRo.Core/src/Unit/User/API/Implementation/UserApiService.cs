@@ -12,16 +12,16 @@ namespace ValnoRo.Core.Unit.User.API.Implementation
 	/// </summary>
 	internal class UserApiService : IUserApiService
 	{
-		private readonly IPrivateRestApiService _restAttempService;
+		private readonly IPrivateRestApiService _privateRestApiService;
 
-		public UserApiService(IPrivateRestApiService restAttemptService)
+		public UserApiService(IPrivateRestApiService privateRestApiService)
 		{
-			_restAttempService = restAttemptService;
+			_privateRestApiService = privateRestApiService;
 		}
 
 		public Task<TryApiResult<Profile>> GetProfile()
 		{
-			return _restAttempService.TryPostAsync<object, Profile>(new object(), 300.ToString(), UserApiCommand.GetProfile.Name);
+			return _privateRestApiService.TryPostAsync<object, Profile>(new object(), 300.ToString(), UserApiCommand.GetProfile.Name);
 		}
 	}
 }
