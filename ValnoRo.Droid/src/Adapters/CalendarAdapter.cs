@@ -38,9 +38,7 @@ namespace ValnoRo.Droid.Adapters
             // Position 0 always gets a freshly inflated view and never reuses convertView.
             if (convertView == null || position == 0)
             {
-                var vg = parent as ViewGroup;
-
-                var bindingContext = new MvxAndroidBindingContext(vg.Context, BindingContext.LayoutInflaterHolder);
+                var bindingContext = new MvxAndroidBindingContext(parent.Context, BindingContext.LayoutInflaterHolder);
 
                 var dataContext = GetRawItem(position);
 

@@ -35,7 +35,7 @@ namespace ValnoRo.Droid.Adapters
         {
             // -2 is PagerAdapter.POSITION_NONE, which makes the pager recreate every page when
             // notified of a change.
-            return -2;
+            return PositionNone;
         }
 
         public override int Count => _fragmentList.Count;

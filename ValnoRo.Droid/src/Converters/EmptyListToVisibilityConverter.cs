@@ -16,13 +16,13 @@ namespace ValnoRo.Droid.Converters
         /// </summary>
         public override object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var enumerable = value as IList;
-            if (enumerable == null)
+            var list = value as IList;
+            if (list == null)
             {
                 return ViewStates.Gone;
             }
 
-            if (enumerable.Count() > 0)
+            if (list.Count() > 0)
             {
                 return ViewStates.Visible;
             }

@@ -21,7 +21,7 @@ namespace ValnoRo.Droid.Converters
             }
 
             // Relies on the enum order: only statuses numbered below Proceeded are enabled.
-            if ((int)value < (int)OrderStatus.ProceededOrder)
+            if (value < OrderStatus.ProceededOrder)
             {
                 return true;
             }

@@ -10,7 +10,7 @@ namespace ValnoRo.Droid.Converters
         protected override bool Convert(OrderStatus value, Type targetType, object parameter, CultureInfo culture)
         {
             // ErrorBarcode keeps the field editable even if it is ordered at or after Proceeded.
-            if ((int)value < (int)OrderStatus.ProceededOrder || value == OrderStatus.BarcodeFix)
+            if (value < OrderStatus.ProceededOrder || value == OrderStatus.BarcodeFix)
             {
                 return true;
             }

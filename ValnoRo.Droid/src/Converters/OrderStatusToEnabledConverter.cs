@@ -10,7 +10,7 @@ namespace ValnoRo.Droid.Converters
         protected override bool Convert(OrderStatus value, Type targetType, object parameter, CultureInfo culture)
         {
             // Depends on the numeric order of OrderStatus: below Proceeded means editable.
-            if ((int)value < (int)OrderStatus.ProceededOrder)
+            if (value < OrderStatus.ProceededOrder)
             {
                 return true;
             }

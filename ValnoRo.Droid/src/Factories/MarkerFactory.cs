@@ -18,7 +18,7 @@ namespace ValnoRo.Droid.Factories
 
             if (callout.CalloutStatus == CalloutStatusEnum.Finished)
             {
-                return GetFinisedMarker(callout);
+                return GetFinishedMarker(callout);
             }
 
             return GetScheduledMarker(callout);
@@ -26,7 +26,7 @@ namespace ValnoRo.Droid.Factories
 
         #region Markers helpers
 
-        private static MarkerOptions GetFinisedMarker(CalloutPOCO callout)
+        private static MarkerOptions GetFinishedMarker(CalloutPOCO callout)
         {
             var marker = GetDefaultMarker(callout);
             marker.SetIcon(GetIconFromDrawable(Resource.Drawable.user_green));

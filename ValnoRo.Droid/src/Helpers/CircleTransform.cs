@@ -16,10 +16,10 @@ namespace ValnoRo.Droid.Helpers
 
         public string Id { get; set; }
 
-        public override void UpdateDiskCacheKey(MessageDigest p0)
+        public override void UpdateDiskCacheKey(MessageDigest messageDigest)
         {
             // The disk cache key is fed from the digest's own output, not from Id.
-            p0.Update(p0.Digest());
+            messageDigest.Update(messageDigest.Digest());
         }
 
         protected override Bitmap Transform(IBitmapPool bitmapPool, Bitmap source, int outWidth, int outHeight)

@@ -19,9 +19,7 @@ namespace ValnoRo.Droid.Helpers
         {
             get
             {
-                var factory = new Factory();
-
-                return factory;
+                return new Factory();
             }
         }
 
@@ -37,25 +35,25 @@ namespace ValnoRo.Droid.Helpers
         {
         }
 
-        protected override string GetUrl(Java.Lang.Object p0, int p1, int p2, Options p3)
+        protected override string GetUrl(Java.Lang.Object model, int width, int height, Options options)
         {
-            return p0.ToString();
+            return model.ToString();
         }
 
         /// <summary>
         /// This loader claims every model, so it never declines one.
         /// </summary>
-        public override bool Handles(Java.Lang.Object p0)
+        public override bool Handles(Java.Lang.Object model)
         {
             return true;
         }
 
         public class Factory : Java.Lang.Object, IModelLoaderFactory
         {
-            public IModelLoader Build(MultiModelLoaderFactory p0)
+            public IModelLoader Build(MultiModelLoaderFactory multiFactory)
             {
                 // Delegates to whichever loader is registered for GlideUrl to InputStream.
-                return new CustomGlideLoader(p0.Build(Class.FromType(typeof(GlideUrl)), Class.FromType(typeof(Java.IO.InputStream))));
+                return new CustomGlideLoader(multiFactory.Build(Class.FromType(typeof(GlideUrl)), Class.FromType(typeof(Java.IO.InputStream))));
             }
 
             public void Teardown()

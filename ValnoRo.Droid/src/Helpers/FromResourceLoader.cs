@@ -11,11 +11,9 @@ namespace ValnoRo.Droid.Helpers
     {
         public static bool Check(ImageView imageView, string url)
         {
-            var source = url.StartsWith(ResourcePrefix, StringComparison.InvariantCultureIgnoreCase) &&
+            return url.StartsWith(ResourcePrefix, StringComparison.InvariantCultureIgnoreCase) &&
                    imageView.MaxWidth == int.MaxValue &&
                    imageView.MaxHeight == int.MaxValue;
-
-            return source;
         }
 
         public override void Show(ImageView imageView, string url, GlideOptionalParameters optionalParameters = null)

@@ -14,9 +14,7 @@ namespace ValnoRo.Droid.Helpers
     {
         public static bool Check(ImageView imageView, string url)
         {
-            var source = url.StartsWith(SettingUriData.BaseUri, StringComparison.InvariantCultureIgnoreCase);
-
-            return source;
+            return url.StartsWith(SettingUriData.BaseUri, StringComparison.InvariantCultureIgnoreCase);
         }
 
         public override void Show(ImageView imageView, string url, GlideOptionalParameters optionalParameters = null)

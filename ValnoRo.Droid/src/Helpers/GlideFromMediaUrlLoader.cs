@@ -17,9 +17,7 @@ namespace ValnoRo.Droid.Helpers
 
         public static bool Check(ImageView imageView, string url)
         {
-            var source = url.StartsWith(MediaStorePrefix, StringComparison.InvariantCultureIgnoreCase);
-
-            return source;
+            return url.StartsWith(MediaStorePrefix, StringComparison.InvariantCultureIgnoreCase);
         }
 
         public override void Show(ImageView imageView, string url, GlideOptionalParameters optionalParameters = null)

@@ -13,9 +13,7 @@ namespace ValnoRo.Droid.Helpers
     {
         public static bool Check(ImageView imageView, string url)
         {
-            var source = url.StartsWith("/", StringComparison.InvariantCultureIgnoreCase);
-
-            return source;
+            return url.StartsWith("/", StringComparison.InvariantCultureIgnoreCase);
         }
 
         public override void Show(ImageView imageView, string url, GlideOptionalParameters optionalParameters = null)

@@ -30,7 +30,7 @@ namespace ValnoRo.Droid.Helpers
             {
                 var drawableId = optionalParameters.Placeholder.GetDrawableIdFromString();
                 // The placeholder is set only on API 21 and later.
-                if (drawableId != 0 && (int)Android.OS.Build.VERSION.SdkInt >= 21)
+                if (drawableId != 0 && Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
                 {
                     glideOptions.Placeholder(drawableId);
                 }

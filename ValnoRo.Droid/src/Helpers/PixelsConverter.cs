@@ -9,8 +9,7 @@ namespace ValnoRo.Droid.Helpers
             var metrics = Application.Context.Resources.DisplayMetrics;
             // Density is the logical density (the density bucket over 160). For example, 10dp
             // at density 2 is 10 × 2 = 20px.
-            int px = (int)System.Math.Round(dp * metrics.Density);
-            return px;
+            return (int)System.Math.Round(dp * metrics.Density);
         }
     }
 }

@@ -63,19 +63,19 @@ namespace ValnoRo.Droid.Helpers
         /// Decodes the encoded-polyline format: zigzag-signed deltas in 5-bit chunks, each char
         /// offset by 63, scaled by 1e5. Returns null on null or empty input.
         /// </summary>
-        private static List<LatLng> FnDecodePolylinePoints(string encodedPoints)
+        private static List<LatLng> DecodePolylinePoints(string encodedPoints)
         {
             if (string.IsNullOrEmpty(encodedPoints))
                 return null;
             var poly = new List<LatLng>();
-            char[] polylinechars = encodedPoints.ToCharArray();
+            char[] polylineChars = encodedPoints.ToCharArray();
             int index = 0;
 
             int currentLat = 0;
             int currentLng = 0;
             int next5bits;
 
-            while (index < polylinechars.Length)
+            while (index < polylineChars.Length)
             {
                 int sum = 0;
                 int shifter = 0;
@@ -83,14 +83,14 @@ namespace ValnoRo.Droid.Helpers
                 {
                     // A chunk value of 32 or more sets the continuation bit, so another chunk
                     // follows.
-                    next5bits = (int)polylinechars[index++] - 63;
+                    next5bits = polylineChars[index++] - 63;
                     sum |= (next5bits & 31) << shifter;
                     shifter += 5;
-                } while (next5bits >= 32 && index < polylinechars.Length);
+                } while (next5bits >= 32 && index < polylineChars.Length);
 
                 // A latitude with no longitude after it ends the decode, and the last point is
                 // dropped.
-                if (index >= polylinechars.Length)
+                if (index >= polylineChars.Length)
                     break;
 
                 // Zigzag decode: an odd sum is negative. For example, sum 3 becomes ~1, which is
@@ -101,18 +101,18 @@ namespace ValnoRo.Droid.Helpers
                 shifter = 0;
                 do
                 {
-                    next5bits = (int)polylinechars[index++] - 63;
+                    next5bits = polylineChars[index++] - 63;
                     sum |= (next5bits & 31) << shifter;
                     shifter += 5;
-                } while (next5bits >= 32 && index < polylinechars.Length);
+                } while (next5bits >= 32 && index < polylineChars.Length);
 
-                if (index >= polylinechars.Length && next5bits >= 32)
+                if (index >= polylineChars.Length && next5bits >= 32)
                     break;
 
                 currentLng += (sum & 1) == 1 ? ~(sum >> 1) : (sum >> 1);
                 // For example, currentLat 3850000 becomes 38.5 degrees.
-                var mLatLng = new LatLng(Convert.ToDouble(currentLat) / 100000.0, Convert.ToDouble(currentLng) / 100000.0);
-                poly.Add(mLatLng);
+                var latLng = new LatLng(Convert.ToDouble(currentLat) / 100000.0, Convert.ToDouble(currentLng) / 100000.0);
+                poly.Add(latLng);
             }
 
             return poly;
@@ -125,8 +125,8 @@ namespace ValnoRo.Droid.Helpers
             activity?.HideKeyboard();
             // Looks up the callout Id by marker Id. If no marker matches, null is sent to the
             // command.
-            var data = _annotations.FirstOrDefault(x => x.Value.Id == e.Marker.Id).Key;
-            SelectionChangedCommand?.Execute(data);
+            var calloutId = _annotations.FirstOrDefault(x => x.Value.Id == e.Marker.Id).Key;
+            SelectionChangedCommand?.Execute(calloutId);
         }
 
         #region Extended code from BaseMapAdapter
@@ -223,8 +223,7 @@ namespace ValnoRo.Droid.Helpers
                 return null;
             }
 
-            var map = _googleMap?.AddMarker(marker);
-            return map;
+            return _googleMap?.AddMarker(marker);
         }
 
         protected virtual void RemoveAnnotations(System.Collections.IEnumerable oldItems)
@@ -325,8 +324,8 @@ namespace ValnoRo.Droid.Helpers
             var bounds = builder.Build();
             // Padding is in pixels around the bounds.
             var padding = 100;
-            var cu = CameraUpdateFactory.NewLatLngBounds(bounds, padding);
-            _googleMap.AnimateCamera(cu);
+            var cameraUpdate = CameraUpdateFactory.NewLatLngBounds(bounds, padding);
+            _googleMap.AnimateCamera(cameraUpdate);
 
             SetRoute(locationsForDirections);
         }
@@ -352,7 +351,7 @@ namespace ValnoRo.Droid.Helpers
                 }
 
                 // Only the first route's overview polyline is drawn.
-                var decodedPoints = FnDecodePolylinePoints(operationResult.Result.Routes[0].OverviewPolyline.Points);
+                var decodedPoints = DecodePolylinePoints(operationResult.Result.Routes[0].OverviewPolyline.Points);
 
                 var latLongPoints = new LatLng[decodedPoints.Count];
                 int index = 0;

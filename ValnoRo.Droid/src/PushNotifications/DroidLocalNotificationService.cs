@@ -26,7 +26,7 @@ namespace ValnoRo.Droid.PushNotifications
 
         void TryCreateNotificationChannel()
         {
-            if ((int)Build.VERSION.SdkInt >= 26) //Android O
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O) //Android O
             {    
                 var channel = new NotificationChannel("ovn_channel", "ovn_channel_name", Android.App.NotificationImportance.High);
                 
@@ -87,7 +87,7 @@ namespace ValnoRo.Droid.PushNotifications
             Notification.Builder builder = new Notification.Builder(Application.Context);
             builder.SetSmallIcon(GetAppIcon()).SetContentText(notificationInfo.Text);
 
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 builder.SetChannelId("ovn_channel");
             }
@@ -97,16 +97,16 @@ namespace ValnoRo.Droid.PushNotifications
             builder.SetContentIntent(intent);
             builder.SetAutoCancel(true);
 
-            var notify = builder.Build();
-            notify.Defaults = NotificationDefaults.All;
+            var notification = builder.Build();
+            notification.Defaults = NotificationDefaults.All;
 
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
-                notify.Priority = (int)NotificationPriority.High;
-                notify.Visibility = NotificationVisibility.Private;
+                notification.Priority = (int)NotificationPriority.High;
+                notification.Visibility = NotificationVisibility.Private;
             }
 
-            _notificationManager.Notify(notificationInfo.NotificationId, notify);
+            _notificationManager.Notify(notificationInfo.NotificationId, notification);
         }
 
         int GetAppIcon()
@@ -114,7 +114,7 @@ namespace ValnoRo.Droid.PushNotifications
             return 0;
         }
 
-        Android.Support.V4.App.NotificationCompat.InboxStyle GetIndoxStyle(NotificationInfo notificationInfo)
+        Android.Support.V4.App.NotificationCompat.InboxStyle GetInboxStyle(NotificationInfo notificationInfo)
         {
             var notificationStyle = new Android.Support.V4.App.NotificationCompat.InboxStyle();
 

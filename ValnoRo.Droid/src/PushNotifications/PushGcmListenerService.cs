@@ -22,10 +22,10 @@ namespace ValnoRo.Droid.PushNotifications
             if (!Mvx.Resolve<IApplicationAccessService>().HasCredentials)
                 return;
 
-            // The value is true only when the application reports it is not in the foreground,
-            // despite the variable's name. A null application gives false.
-            var isForeground = (Application as MainApplication)?.IsAppInForeground == false;
-            if (isForeground)
+            // The value is true only when the application reports it is not in the foreground.
+            // A null application gives false.
+            var isInBackground = (Application as MainApplication)?.IsAppInForeground == false;
+            if (isInBackground)
                 Mvx.Resolve<IPushNotificationService>().HandlePushNotification(data, true);
         }
     }

@@ -11,7 +11,7 @@ namespace ValnoRo.Droid.Services
 {
     public class DroidHockeyAppService : IHockeyAppService
     {
-        private bool _isInitializad = false;
+        private bool _isInitialized = false;
 
         private string _hockeyAppAPIKey = "<HOCKEYAPP_API_KEY>";
 
@@ -30,9 +30,9 @@ namespace ValnoRo.Droid.Services
 
         public void Initialize(Application application)
         {
-            if (!_isInitializad)
+            if (!_isInitialized)
             {
-                _isInitializad = true;
+                _isInitialized = true;
             }
         }
 

@@ -14,7 +14,7 @@ namespace ValnoRo.Droid.Views
     [Activity(Label = "", Theme = "@style/ValnoRo.Main", ScreenOrientation = ScreenOrientation.Portrait)]
     public class EditPatientActivity : BaseScrollToolbarActivity<EditPatientViewModel>
     {
-        private ConstraintLayout _tvDateOfBirth;
+        private ConstraintLayout _dateOfBirthLayout;
 
         protected override int LayoutId => Resource.Layout.activity_edit_patient;
         protected override int MenuId => Resource.Menu.SaveMenu;
@@ -51,12 +51,12 @@ namespace ValnoRo.Droid.Views
 
         private void FindViews()
         {
-            _tvDateOfBirth = FindViewById<ConstraintLayout>(Resource.Id.clDate);
+            _dateOfBirthLayout = FindViewById<ConstraintLayout>(Resource.Id.clDate);
         }
 
         private void InitHandlers()
         {
-            _tvDateOfBirth.Click += DateOfBirthClick;
+            _dateOfBirthLayout.Click += DateOfBirthClick;
         }
 
         /// <summary>

@@ -21,13 +21,13 @@ namespace ValnoRo.Droid.Views.Autocompletes
     {
         protected override int LayoutId => Resource.Layout.activity_autocomplete_callout_services;
         protected override int MenuId => Resource.Menu.search__check_menu;
-        private IMenuItem _searchIcon;
+        private IMenuItem _searchMenuItem;
 
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
             base.OnCreateOptionsMenu(menu);
-            _searchIcon = menu.FindItem(Resource.Id.menu_search);
-            (_searchIcon.ActionView as SearchView)?.SetOnQueryTextListener(this);
+            _searchMenuItem = menu.FindItem(Resource.Id.menu_search);
+            (_searchMenuItem.ActionView as SearchView)?.SetOnQueryTextListener(this);
             return true;
         }
 

@@ -21,7 +21,7 @@ namespace ValnoRo.Droid.Views.Autocompletes
     {
         protected override int LayoutId => Resource.Layout.activity_autocomplete_doctor_patient;
         protected override int MenuId => Resource.Menu.search_plus_menu;
-        private IMenuItem _searchIcon;
+        private IMenuItem _searchMenuItem;
 
         /// <summary>
         /// The activity becomes the query listener only if the search item's action view is a
@@ -30,8 +30,8 @@ namespace ValnoRo.Droid.Views.Autocompletes
         public override bool OnCreateOptionsMenu(IMenu menu)
         {
             base.OnCreateOptionsMenu(menu);
-            _searchIcon = menu.FindItem(Resource.Id.menu_search);
-            (_searchIcon.ActionView as SearchView)?.SetOnQueryTextListener(this);
+            _searchMenuItem = menu.FindItem(Resource.Id.menu_search);
+            (_searchMenuItem.ActionView as SearchView)?.SetOnQueryTextListener(this);
             return true;
         }
 

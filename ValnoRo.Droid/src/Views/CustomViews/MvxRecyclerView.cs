@@ -79,7 +79,7 @@ namespace ValnoRo.Droid.Views.CustomViews
         {
         }
 
-        private bool CanLoadMessages(MvxRecyclerView recyclerView)
+        private bool CanLoadMore(MvxRecyclerView recyclerView)
         {
             return recyclerView.CanSendRequestForMessages(GetLastVisibleItemPosition(recyclerView));
         }
@@ -92,9 +92,9 @@ namespace ValnoRo.Droid.Views.CustomViews
         {
             var mvxRecyclerView = recyclerView as MvxRecyclerView;
 
-            if (CanLoadMessages(mvxRecyclerView))
+            if (CanLoadMore(mvxRecyclerView))
             {
-                ((MvxRecyclerView)recyclerView).ReloadCommand?.Execute(null);
+                mvxRecyclerView.ReloadCommand?.Execute(null);
             }
         }
 

@@ -89,35 +89,35 @@ namespace ValnoRo.Droid.Views.Fragments
                 switch (value)
                 {
                     case SyncStatus.Error:
-                        var gradientDrawable = new Android.Graphics.Drawables.GradientDrawable();
-                        gradientDrawable.SetShape(Android.Graphics.Drawables.ShapeType.Rectangle);
-                        gradientDrawable.SetCornerRadius(Helpers.PixelsConverter.DpToPx(10));
-                        gradientDrawable.SetColor(Android.Graphics.Color.ParseColor("#FF3636"));
-                        _clGreenLayout.Background = gradientDrawable;
+                        var errorBackground = new Android.Graphics.Drawables.GradientDrawable();
+                        errorBackground.SetShape(Android.Graphics.Drawables.ShapeType.Rectangle);
+                        errorBackground.SetCornerRadius(Helpers.PixelsConverter.DpToPx(10));
+                        errorBackground.SetColor(Android.Graphics.Color.ParseColor("#FF3636"));
+                        _clGreenLayout.Background = errorBackground;
                         _ivTodayIcon.Visibility = ViewStates.Invisible;
                         break;
                     case SyncStatus.Syncing:
-                        var gradientDrawable1 = new Android.Graphics.Drawables.GradientDrawable();
-                        gradientDrawable1.SetShape(Android.Graphics.Drawables.ShapeType.Rectangle);
-                        gradientDrawable1.SetCornerRadius(Helpers.PixelsConverter.DpToPx(10));
-                        gradientDrawable1.SetColor(Android.Graphics.Color.ParseColor("#00A8FF"));
-                        _clGreenLayout.Background = gradientDrawable1;
+                        var syncingBackground = new Android.Graphics.Drawables.GradientDrawable();
+                        syncingBackground.SetShape(Android.Graphics.Drawables.ShapeType.Rectangle);
+                        syncingBackground.SetCornerRadius(Helpers.PixelsConverter.DpToPx(10));
+                        syncingBackground.SetColor(Android.Graphics.Color.ParseColor("#00A8FF"));
+                        _clGreenLayout.Background = syncingBackground;
                         _ivTodayIcon.Visibility = ViewStates.Invisible;
                         break;
                     case SyncStatus.Synced:
-                        var gradientDrawable2 = new Android.Graphics.Drawables.GradientDrawable();
-                        gradientDrawable2.SetShape(Android.Graphics.Drawables.ShapeType.Rectangle);
-                        gradientDrawable2.SetCornerRadius(Helpers.PixelsConverter.DpToPx(10));
-                        gradientDrawable2.SetColor(Android.Graphics.Color.ParseColor("#1CC272"));
-                        _clGreenLayout.Background = gradientDrawable2;
+                        var syncedBackground = new Android.Graphics.Drawables.GradientDrawable();
+                        syncedBackground.SetShape(Android.Graphics.Drawables.ShapeType.Rectangle);
+                        syncedBackground.SetCornerRadius(Helpers.PixelsConverter.DpToPx(10));
+                        syncedBackground.SetColor(Android.Graphics.Color.ParseColor("#1CC272"));
+                        _clGreenLayout.Background = syncedBackground;
                         _ivTodayIcon.Visibility = ViewStates.Invisible;
                         break;
                     case SyncStatus.Not:
-                        var gradientDrawable3 = new Android.Graphics.Drawables.GradientDrawable();
-                        gradientDrawable3.SetShape(Android.Graphics.Drawables.ShapeType.Rectangle);
-                        gradientDrawable3.SetCornerRadius(Helpers.PixelsConverter.DpToPx(10));
-                        gradientDrawable3.SetColor(Android.Graphics.Color.ParseColor("#FF3636"));
-                        _clGreenLayout.Background = gradientDrawable3;
+                        var notSyncedBackground = new Android.Graphics.Drawables.GradientDrawable();
+                        notSyncedBackground.SetShape(Android.Graphics.Drawables.ShapeType.Rectangle);
+                        notSyncedBackground.SetCornerRadius(Helpers.PixelsConverter.DpToPx(10));
+                        notSyncedBackground.SetColor(Android.Graphics.Color.ParseColor("#FF3636"));
+                        _clGreenLayout.Background = notSyncedBackground;
                         _ivTodayIcon.Visibility = ViewStates.Visible;
                         break;
                 }

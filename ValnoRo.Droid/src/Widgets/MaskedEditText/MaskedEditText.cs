@@ -165,7 +165,7 @@ namespace ValnoRo.Droid.Widgets.MaskedEditText
         /// </summary>
         private void GeneratePositionArrays()
         {
-            int[] aux = new int[Mask.Length];
+            int[] slotPositions = new int[Mask.Length];
             maskToRaw = new int[Mask.Length];
             string charsInMaskAux = "";
             int charIndex = 0;
@@ -175,7 +175,7 @@ namespace ValnoRo.Droid.Widgets.MaskedEditText
                 char currentChar = Mask.ToList()[i];
                 if (currentChar == charRepresentation)
                 {
-                    aux[charIndex] = i;
+                    slotPositions[charIndex] = i;
                     maskToRaw[i] = charIndex++;
                 }
                 else
@@ -195,7 +195,7 @@ namespace ValnoRo.Droid.Widgets.MaskedEditText
 
             rawToMask = new int[charIndex];
             for (int i = 0; i < charIndex; i++)
-                rawToMask[i] = aux[i];
+                rawToMask[i] = slotPositions[i];
         }
 
         /// <summary>
@@ -508,14 +508,14 @@ namespace ValnoRo.Droid.Widgets.MaskedEditText
 
             if (allowedChars != null)
             {
-                System.Text.StringBuilder aux = new System.Text.StringBuilder(value.Length);
+                System.Text.StringBuilder filtered = new System.Text.StringBuilder(value.Length);
                 foreach (char c in value)
                 {
                     if (allowedChars.ToList().Contains(c))
-                        aux.Append(c);
+                        filtered.Append(c);
                 }
 
-                value = aux.ToString();
+                value = filtered.ToString();
             }
 
             return value;
