@@ -184,7 +184,7 @@ namespace ValnoRo.Tests
             var links = new[] { "window", "window", "open", "noStart", "noEnd", "expired", "future", "inactive" }
                 .Select((id, i) => new DiscountDepartmentEntity { Id = "d" + i, DiscountId = id, DepartmentId = "dep1" }).ToList();
             links.Add(new DiscountDepartmentEntity { Id = "other", DiscountId = "otherDepartment", DepartmentId = "dep2" });
-            await Context.DiscountDepartmensRepository.InsertAllAsync(links);
+            await Context.DiscountDepartmentsRepository.InsertAllAsync(links);
 
             var discounts = await new DiscountCacheService(Context, Profile("dep1")).GetDiscountsForOrder();
 
@@ -206,7 +206,7 @@ namespace ValnoRo.Tests
             var counter = new DiscountCounterService(new DepartmentServiceInfoCacheService(Context, Profile("dep1")));
             var discount = new OrderComplexDiscount(new OrderDiscountView { Type = type, Value = 15 }, new List<string> { "listed" });
 
-            var service = await counter.CalculteOrderServiceDiscount(discount, new OrderServicePOCO { ServiceId = serviceId, Price = 199.99, IsDiscountAllowed = true, DiscountAmount = 5 });
+            var service = await counter.CalculateOrderServiceDiscount(discount, new OrderServicePOCO { ServiceId = serviceId, Price = 199.99, IsDiscountAllowed = true, DiscountAmount = 5 });
 
             Assert.Equal(amount, service.Amount, 2);
             Assert.Equal(discountAmount, service.DiscountAmount, 2);
@@ -243,8 +243,8 @@ namespace ValnoRo.Tests
             await Context.MaterialDepartmentServiceRepository.InsertAllAsync(new[] { new MaterialDepartmentServiceEntity { Id = "m", DepartmentId = "dep1", ServiceId = "s2", MaterialId = "tube" } });
             var cache = new DepartmentServiceInfoCacheService(Context, Profile("dep1"));
 
-            Assert.Equal(new[] { "s1", "s4" }, (await cache.SearchAvaliableServicesForDepartmentOrder("bl", 2, 0)).Select(x => x.Service.ServiceId));
-            var next = Assert.Single(await cache.SearchAvaliableServicesForDepartmentOrder("bl", 2, 2));
+            Assert.Equal(new[] { "s1", "s4" }, (await cache.SearchAvailableServicesForDepartmentOrder("bl", 2, 0)).Select(x => x.Service.ServiceId));
+            var next = Assert.Single(await cache.SearchAvailableServicesForDepartmentOrder("bl", 2, 2));
             Assert.Equal(("s2", "tube"), (next.Service.ServiceId, next.MaterialIds.Single()));
         }
 
@@ -337,7 +337,7 @@ namespace ValnoRo.Tests
         [InlineData("get_updated_orders", 10)]
         public void OfflinePriority_PutsDependentCommandsAfterWhatTheyNeed(string command, int priority)
         {
-            Assert.Equal(priority, OfflineCommandProirityFactory.GetOfflineComandPriority(command));
+            Assert.Equal(priority, OfflineCommandProirityFactory.GetOfflineCommandPriority(command));
         }
 
         [Fact]

@@ -37,7 +37,7 @@ namespace ValnoRo.Droid.Views
         /// </summary>
         public async void OnMapReady(GoogleMap googleMap)
         {
-            var canShowLocation = await Mvx.Resolve<IPermissionsService>().CheckPermissionsAccesGrantedAsync(Permission.Location);
+            var canShowLocation = await Mvx.Resolve<IPermissionsService>().CheckPermissionsAccessGrantedAsync(Permission.Location);
             _pointMapManager = new PointMapManager(googleMap, canShowLocation);
 
             var set = this.CreateBindingSet<MapActivity, MapViewModel>();

@@ -12,17 +12,17 @@ namespace ValnoRo.Core.Common.Interfaces
         /// <summary>
         /// Returns whether every permission is granted, asking for those that are not.
         /// </summary>
-        Task<bool> CheckPermissionsAccesGrantedAsync(List<Permission> permissions);
+        Task<bool> CheckPermissionsAccessGrantedAsync(List<Permission> permissions);
 
         /// <summary>
         /// Returns whether the permission is granted, asking for it when it is not.
         /// </summary>
-        Task<bool> CheckPermissionsAccesGrantedAsync(Permission permission);
+        Task<bool> CheckPermissionsAccessGrantedAsync(Permission permission);
 
         /// <summary>
         /// Returns whether the permission is granted, without asking.
         /// </summary>
-        Task<bool> PreCheckPermissionsAccesGrantedAsync(Permission permission);
+        Task<bool> PreCheckPermissionsAccessGrantedAsync(Permission permission);
 
         Task<PermissionStatus> PreCheckPermissionsAccessAsync(Permission permission);
 

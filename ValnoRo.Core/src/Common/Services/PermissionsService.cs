@@ -16,11 +16,11 @@ namespace ValnoRo.Core.Common.Services
         /// Checks the permissions in order and stops at the first one not granted, so later ones
         /// are never requested. An empty list returns true.
         /// </summary>
-        public async Task<bool> CheckPermissionsAccesGrantedAsync(List<Permission> permissions)
+        public async Task<bool> CheckPermissionsAccessGrantedAsync(List<Permission> permissions)
         {
             foreach (var item in permissions)
             {
-                if (!await CheckPermissionsAccesGrantedAsync(item))
+                if (!await CheckPermissionsAccessGrantedAsync(item))
                     return false;
             }
 
@@ -35,7 +35,7 @@ namespace ValnoRo.Core.Common.Services
         /// <summary>
         /// Only reads the current status and never prompts the user.
         /// </summary>
-        public async Task<bool> PreCheckPermissionsAccesGrantedAsync(Permission permission)
+        public async Task<bool> PreCheckPermissionsAccessGrantedAsync(Permission permission)
         {
             return await CrossPermissions.Current.CheckPermissionStatusAsync(permission) == PermissionStatus.Granted;
         }
@@ -50,7 +50,7 @@ namespace ValnoRo.Core.Common.Services
         /// checks all return false. Exceptions, including a missing key in the results, are logged
         /// and not rethrown.
         /// </summary>
-        public async Task<bool> CheckPermissionsAccesGrantedAsync(Permission permission)
+        public async Task<bool> CheckPermissionsAccessGrantedAsync(Permission permission)
         {
             try
             {

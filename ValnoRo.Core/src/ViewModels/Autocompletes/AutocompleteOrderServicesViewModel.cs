@@ -68,7 +68,7 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
 
                     // Start from the first page. After this load the offset is 60.
                     _currentOffset = 0;
-                    var newItems = await _departmentServiceInfoCacheService.GetAvaliableServicesForDepartmentOrder(_pageSize, _currentOffset);
+                    var newItems = await _departmentServiceInfoCacheService.GetAvailableServicesForDepartmentOrder(_pageSize, _currentOffset);
 
                     _currentOffset += _pageSize;
                     ItemsSource = new MvxObservableCollection<DepartmentOrderServiceMaterialView>(newItems);
@@ -141,7 +141,7 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
             {
                 _currentOffset = 0;
                 _searchedQuery = query;
-                var newItems = await _departmentServiceInfoCacheService.SearchAvaliableServicesForDepartmentOrder(query, _pageSize, _currentOffset);
+                var newItems = await _departmentServiceInfoCacheService.SearchAvailableServicesForDepartmentOrder(query, _pageSize, _currentOffset);
                 // A full page means more may follow, however many of it the filter below keeps.
                 _canLoadMore = newItems.Count >= _pageSize;
                 // Narrows the results to a case-insensitive match on code or name, using the
@@ -192,13 +192,13 @@ namespace ValnoRo.Core.ViewModels.Autocompletes
 
                     if (!_isSearch)
                     {
-                        newItems = await _departmentServiceInfoCacheService.GetAvaliableServicesForDepartmentOrder(_pageSize, _currentOffset);
+                        newItems = await _departmentServiceInfoCacheService.GetAvailableServicesForDepartmentOrder(_pageSize, _currentOffset);
                             
                     }
                     else
                     {
                         // The query of the list shown, which the search field may since have left.
-                        newItems = await _departmentServiceInfoCacheService.SearchAvaliableServicesForDepartmentOrder(_searchedQuery, _pageSize, _currentOffset);
+                        newItems = await _departmentServiceInfoCacheService.SearchAvailableServicesForDepartmentOrder(_searchedQuery, _pageSize, _currentOffset);
                         _canLoadMore = newItems.Count >= _pageSize;
                         newItems = newItems.Where(x => x.Service.Code.ToUpper().Contains(_searchedQuery.ToUpper())
                                     || x.Service.Name.ToUpper().Contains(_searchedQuery.ToUpper()))

@@ -432,7 +432,7 @@ namespace ValnoRo.Core.ViewModels.CallOut
                 return;
             }
             var orderService = service.Service.ToOrderServicePOCO();
-            orderService = await _discountCounterService.CalculteOrderServiceDiscount(_discountComplex, orderService);
+            orderService = await _discountCounterService.CalculateOrderServiceDiscount(_discountComplex, orderService);
 
             var serviceMaterials = await _materialsCacheService.GetMaterialsForSavedOrder(new List<string> { orderService.ServiceId });
             // Material ids are stored on the service so CheckAndRemoveMaterials can later tell
@@ -641,7 +641,7 @@ namespace ValnoRo.Core.ViewModels.CallOut
                 SelectedSubstanceType = SubstanceItemsSource.FirstOrDefault(x => x.Type == orderSubstance);
 
                 var orderServices = await _orderServiceCacheService.GetAllOrderServices(_orderId);
-                var serviceComponents = await _serviceComponentCacheService.GetCompnentsForServices(orderServices.Select(x => x.ServiceId).ToList());
+                var serviceComponents = await _serviceComponentCacheService.GetComponentsForServices(orderServices.Select(x => x.ServiceId).ToList());
                 // The component list must match the loaded services so the overlap checks in
                 // TryAddNewServiceToOrder work on a saved order too.
                 _serviceComponents = serviceComponents;

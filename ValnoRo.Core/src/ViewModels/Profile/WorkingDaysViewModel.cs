@@ -159,7 +159,7 @@ namespace ValnoRo.Core.ViewModels.Profile
                         WorkSchedules = ItemsSource.Select(x => x.Schedule).ToList()
                     };
 
-                    var result = await _workSchedulesApiService.SaveWorkShedules(dayWorkScheduleData);
+                    var result = await _workSchedulesApiService.SaveWorkSchedules(dayWorkScheduleData);
 
                     if (!result.OperationSucceeded)
                     {

@@ -24,7 +24,7 @@ namespace ValnoRo.Core.Unit.Database.Interfaces
         BaseRepository<CalloutServiceEntity> CalloutServiceRepository { get; }
 
         BaseRepository<DiscountEntity> DiscountsRepository { get; }
-        BaseRepository<DiscountDepartmentEntity> DiscountDepartmensRepository { get; }
+        BaseRepository<DiscountDepartmentEntity> DiscountDepartmentsRepository { get; }
         BaseRepository<DiscountServiceEntity> DiscountServicesRepository { get; }
 
         BaseRepository<DoctorEntity> DoctorRepository { get; }

@@ -74,7 +74,7 @@ namespace ValnoRo.Core.Unit.Database.Services
             CalloutOrdersRepository = new CalloutOrdersRepository(connection);
             CalloutServiceRepository = new CalloutServiceRepository(connection);
             DiscountsRepository = new DiscountsRepository(connection);
-            DiscountDepartmensRepository = new DiscountDepartmentsRepository(connection);
+            DiscountDepartmentsRepository = new DiscountDepartmentsRepository(connection);
             DiscountServicesRepository = new DiscountServicesRepository(connection);
             DoctorRepository = new DoctorRepository(connection);
             MaterialsRepository = new MaterialsRepository(connection);
@@ -98,7 +98,7 @@ namespace ValnoRo.Core.Unit.Database.Services
         public BaseRepository<CalloutServiceEntity> CalloutServiceRepository { get; }
 
         public BaseRepository<DiscountEntity> DiscountsRepository { get; }
-        public BaseRepository<DiscountDepartmentEntity> DiscountDepartmensRepository { get; }
+        public BaseRepository<DiscountDepartmentEntity> DiscountDepartmentsRepository { get; }
         public BaseRepository<DiscountServiceEntity> DiscountServicesRepository { get; }
 
         public BaseRepository<DoctorEntity> DoctorRepository { get; }

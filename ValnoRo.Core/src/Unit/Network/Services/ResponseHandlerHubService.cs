@@ -23,7 +23,7 @@ namespace ValnoRo.Core.Unit.Network.Services
         /// <summary>
         /// Starts as true because the constructor already launches the loop.
         /// </summary>
-        public bool IsProccessing { get; private set; } = true;
+        public bool IsProcessing { get; private set; } = true;
 
         public ResponseHandlerHubService(ILoggerService loggerService, IHandlerLocatorService handlerLocatorService)
         {
@@ -34,18 +34,18 @@ namespace ValnoRo.Core.Unit.Network.Services
 
         public void Stop()
         {
-            if (IsProccessing)
+            if (IsProcessing)
             {
-                IsProccessing = !IsProccessing;
+                IsProcessing = !IsProcessing;
                 _cancellationTokenSource.Cancel();
             }
         }
 
         public void Start()
         {
-            if (!IsProccessing)
+            if (!IsProcessing)
             {
-                IsProccessing = !IsProccessing;
+                IsProcessing = !IsProcessing;
                 // Starting again launches a new loop over the same queue; the stopped one has ended
                 // or ends at its next Take.
                 _cancellationTokenSource = new CancellationTokenSource();

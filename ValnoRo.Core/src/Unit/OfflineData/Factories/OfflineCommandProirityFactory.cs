@@ -11,7 +11,7 @@ namespace ValnoRo.Core.Unit.OfflineData.Factories
         /// before it is attached to or removed from a callout, with closing last. Unknown commands
         /// get 10, after all known ones.
         /// </summary>
-        public static int GetOfflineComandPriority(string command)
+        public static int GetOfflineCommandPriority(string command)
         {
             if (command == PatientApiCommand.SavePartialPatient.Name)
             {

@@ -22,7 +22,7 @@ namespace ValnoRo.Core.Unit.OfflineData.Mappers
                 Version = serverRequest.Header.Version,
                 Data = JsonConvert.SerializeObject(serverRequest.Data),
                 Timestamp = GetCurrentTimeInUtc,
-                Priority = OfflineCommandProirityFactory.GetOfflineComandPriority(serverRequest.Header.Command)
+                Priority = OfflineCommandProirityFactory.GetOfflineCommandPriority(serverRequest.Header.Command)
             };
         }
 

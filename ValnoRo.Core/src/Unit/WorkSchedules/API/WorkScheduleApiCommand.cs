@@ -10,6 +10,6 @@ namespace ValnoRo.Core.Unit.WorkSchedules.API
         public WorkScheduleApiCommand(int value, string name) : base(value, name) { }
 
         public static readonly WorkScheduleApiCommand GetWorkSchedules = new WorkScheduleApiCommand(0, "get_work_schedules");
-        public static readonly WorkScheduleApiCommand SaveWorkShedules = new WorkScheduleApiCommand(1, "save_work_schedules");
+        public static readonly WorkScheduleApiCommand SaveWorkSchedules = new WorkScheduleApiCommand(1, "save_work_schedules");
     }
 }

@@ -30,7 +30,7 @@ namespace ValnoRo.Core.Unit.Discounts.Services.Implementation
                 if (discountIds == null || !discountIds.Any())
                     return;
 
-                await _context.DiscountDepartmensRepository.DeleteAsync(x => discountIds.Contains(x.DiscountId));
+                await _context.DiscountDepartmentsRepository.DeleteAsync(x => discountIds.Contains(x.DiscountId));
             }
             finally
             {
@@ -52,8 +52,8 @@ namespace ValnoRo.Core.Unit.Discounts.Services.Implementation
                     return;
 
                 var ids = discountDepartmentEntities.Select(x => x.DiscountId);
-                await _context.DiscountDepartmensRepository.DeleteAsync(x => ids.Contains(x.DiscountId));
-                await _context.DiscountDepartmensRepository.InsertAllAsync(discountDepartmentEntities);
+                await _context.DiscountDepartmentsRepository.DeleteAsync(x => ids.Contains(x.DiscountId));
+                await _context.DiscountDepartmentsRepository.InsertAllAsync(discountDepartmentEntities);
             }
             finally
             {

@@ -17,6 +17,6 @@ namespace ValnoRo.Core.Unit.Orders.Services.Abstractions
         /// <summary>
         /// Applies the discount to a single order service.
         /// </summary>
-        Task<OrderServicePOCO> CalculteOrderServiceDiscount(OrderComplexDiscount discount, OrderServicePOCO orderService);
+        Task<OrderServicePOCO> CalculateOrderServiceDiscount(OrderComplexDiscount discount, OrderServicePOCO orderService);
     }
 }

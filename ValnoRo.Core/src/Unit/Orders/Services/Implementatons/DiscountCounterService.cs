@@ -38,13 +38,13 @@ namespace ValnoRo.Core.Unit.Orders.Services.Implementatons
             foreach (var orderService in orderServices)
             {
                 // Awaited one at a time, so the results keep the input order.
-                resultList.Add(await CalculteOrderServiceDiscount(discount, orderService));
+                resultList.Add(await CalculateOrderServiceDiscount(discount, orderService));
             }
 
             return resultList;
         }
 
-        public async Task<OrderServicePOCO> CalculteOrderServiceDiscount(OrderComplexDiscount discount, OrderServicePOCO orderService)
+        public async Task<OrderServicePOCO> CalculateOrderServiceDiscount(OrderComplexDiscount discount, OrderServicePOCO orderService)
         {
             // When the department forbids discounts, the item goes back to full price with zero
             // discount.

@@ -12,11 +12,11 @@ namespace ValnoRo.Core.Unit.Services.Services.Abstractions
         /// <summary>
         /// Pages results using limit and offset.
         /// </summary>
-        Task<List<DepartmentOrderServiceMaterialView>> GetAvaliableServicesForDepartmentOrder(int limit, int offset);
+        Task<List<DepartmentOrderServiceMaterialView>> GetAvailableServicesForDepartmentOrder(int limit, int offset);
         /// <summary>
         /// Like the unfiltered query, but only services matching the query text.
         /// </summary>
-        Task<List<DepartmentOrderServiceMaterialView>> SearchAvaliableServicesForDepartmentOrder(string query, int limit, int offset);
+        Task<List<DepartmentOrderServiceMaterialView>> SearchAvailableServicesForDepartmentOrder(string query, int limit, int offset);
         /// <summary>
         /// Returns whether a discount may be applied to the service.
         /// </summary>

@@ -10,6 +10,6 @@ namespace ValnoRo.Core.Unit.Services.Services.Abstractions
     public interface IServiceComponentCacheService
     {
         Task<ServiceComponentView> GetServiceComponents(string serviceId);
-        Task<List<ServiceComponentView>> GetCompnentsForServices(List<string> serviceIds);
+        Task<List<ServiceComponentView>> GetComponentsForServices(List<string> serviceIds);
     }
 }

@@ -80,7 +80,7 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
         /// Profile must be loaded before this is called, because its DepartmentId is read with no
         /// null check.
         /// </summary>
-        public async Task<List<DepartmentOrderServiceMaterialView>> GetAvaliableServicesForDepartmentOrder(int limit, int offset)
+        public async Task<List<DepartmentOrderServiceMaterialView>> GetAvailableServicesForDepartmentOrder(int limit, int offset)
         {
             var departmentOrderServicesTask = _dataContextService.QueryWrapper.QueryAsync<DepartmentOrderServiceView>(DepartmentOrderServicesQuery,
                 new object[3]
@@ -122,7 +122,7 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
         /// The SQL call only receives the department id; the rows whose code or name hold the
         /// query text, ignoring case, are then paged by limit and offset.
         /// </summary>
-        public async Task<List<DepartmentOrderServiceMaterialView>> SearchAvaliableServicesForDepartmentOrder(string query, int limit, int offset)
+        public async Task<List<DepartmentOrderServiceMaterialView>> SearchAvailableServicesForDepartmentOrder(string query, int limit, int offset)
         {
             if(query == null)
                 query = string.Empty;

@@ -37,7 +37,7 @@ namespace ValnoRo.Core.Unit.Services.Services.Implementations
         /// One view is returned per requested id, in the input order, including ids with no links.
         /// Duplicate input ids produce duplicate views.
         /// </summary>
-        public async Task<List<ServiceComponentView>> GetCompnentsForServices(List<string> serviceIds)
+        public async Task<List<ServiceComponentView>> GetComponentsForServices(List<string> serviceIds)
         {
             List<ServiceComponentView> componentsForServices = new List<ServiceComponentView>();
             if (serviceIds == null || serviceIds.Count == 0)

@@ -17,6 +17,6 @@ namespace ValnoRo.Core.Unit.WorkSchedules.API.Abstractions
         /// </summary>
         Task<TryApiResult<GetWorkSchedulesResponse>> GetWorkSchedules(List<string> userIds, DateTime from, DateTime to);
 
-        Task<TryApiResult<ResponseStatus>> SaveWorkShedules(DayWorkSheduleData dayWorkScheduleData);
+        Task<TryApiResult<ResponseStatus>> SaveWorkSchedules(DayWorkSheduleData dayWorkScheduleData);
     }
 }

@@ -22,10 +22,10 @@ namespace ValnoRo.Core.Unit.WorkSchedules.API.Implementations
             _privateRestApiService = privateRestApiService;
         }
 
-        public Task<TryApiResult<ResponseStatus>> SaveWorkShedules(DayWorkSheduleData dayWorkScheduleData)
+        public Task<TryApiResult<ResponseStatus>> SaveWorkSchedules(DayWorkSheduleData dayWorkScheduleData)
         {
             // The result carries only a status. Read OperationSucceeded before trusting it.
-            return _privateRestApiService.TryPostAsync(dayWorkScheduleData, 308.ToString(), WorkScheduleApiCommand.SaveWorkShedules.Name);
+            return _privateRestApiService.TryPostAsync(dayWorkScheduleData, 308.ToString(), WorkScheduleApiCommand.SaveWorkSchedules.Name);
         }
 
         /// <summary>
