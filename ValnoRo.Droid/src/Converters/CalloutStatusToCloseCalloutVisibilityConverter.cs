@@ -9,7 +9,7 @@ namespace ValnoRo.Droid.Converters
     public class CalloutStatusToCloseCalloutVisibilityConverter : MvxValueConverter<CalloutStatusEnum, ViewStates>
     {
         /// <summary>
-        /// Only OnWay hides the close-callout control (Gone, so it takes no layout space); every
+        /// Only Finished hides the close-callout control (Gone, so it takes no layout space); every
         /// other status, including any added later, shows it.
         /// </summary>
         protected override ViewStates Convert(CalloutStatusEnum value, Type targetType, object parameter, CultureInfo culture) => 

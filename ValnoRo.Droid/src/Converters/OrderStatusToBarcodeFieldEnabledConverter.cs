@@ -9,7 +9,7 @@ namespace ValnoRo.Droid.Converters
     {
         protected override bool Convert(OrderStatus value, Type targetType, object parameter, CultureInfo culture)
         {
-            // ErrorBarcode keeps the field editable even if it is ordered at or after Proceeded.
+            // BarcodeFix keeps the field editable even if it is ordered at or after Proceeded.
             if (value < OrderStatus.ProceededOrder || value == OrderStatus.BarcodeFix)
             {
                 return true;

@@ -9,7 +9,7 @@ namespace ValnoRo.Droid.Converters
     {
         protected override string Convert(OrderStatus value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Statuses at or above Proceeded, except ErrorBarcode, are green. Other values give an
+            // Statuses at or above Proceeded, except BarcodeFix, are green. Other values give an
             // empty string, meaning no image.
             if (value == OrderStatus.SavedOrder || value == OrderStatus.NewOrder)
                 return "res:user_orange";

@@ -48,7 +48,7 @@ namespace ValnoRo.Droid.Views.CustomViews
         /// position. Example: 25 items with position 16 visible gives 9, so true. With 10 or fewer
         /// items it is always false.
         /// </summary>
-        public bool CanSendRequestForMessages(int lastVisiblePosition)
+        public bool CanLoadMore(int lastVisiblePosition)
         {
             if ((Adapter.ItemsSource?.Count() ?? 0) > 10)
             {
@@ -81,7 +81,7 @@ namespace ValnoRo.Droid.Views.CustomViews
 
         private bool CanLoadMore(MvxRecyclerView recyclerView)
         {
-            return recyclerView.CanSendRequestForMessages(GetLastVisibleItemPosition(recyclerView));
+            return recyclerView.CanLoadMore(GetLastVisibleItemPosition(recyclerView));
         }
 
         /// <summary>
